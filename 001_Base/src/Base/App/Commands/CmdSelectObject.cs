@@ -1,0 +1,9 @@
+using System;
+
+namespace Base.App.Commands
+{
+    class CmdSelectObject : CmdBase
+    {
+        public CmdSelectObject(Action<object, CmdEventArgs> action) : base("SelectObject", action) { }
+    }
+}

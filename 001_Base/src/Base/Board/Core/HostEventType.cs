@@ -1,0 +1,13 @@
+namespace Base.Board.Core
+{
+    enum HostEventType
+    {
+        DataProviderChanged,
+        DataTransformChanged,
+
+        DataScrolledHorizontal,
+        DataScrolledVertical,
+        DataContainerResized,
+        DataZoomChanged
+    }
+}

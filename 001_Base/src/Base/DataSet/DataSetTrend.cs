@@ -1,0 +1,4 @@
+namespace Base.DataSet
+{
+    enum DataSetTrend { Up, Down, Equal }
+}

@@ -1,0 +1,9 @@
+namespace Base.DataSet.Formula
+{
+    public enum FormulaAdjustMode
+    {
+        Inherited,
+        Comparative,
+        Screen,
+    }
+}

@@ -1,0 +1,11 @@
+namespace Base.DataSet.Historic
+{
+    enum HistoricLayout
+    {
+        None,
+        Ohlc,
+        Candle,
+        Lineal,
+        Mountain
+    }
+}

@@ -1,0 +1,4 @@
+namespace Base.DataSet
+{
+    public enum HistoricDataSetType { Undefined, Tick, Minute, Day, Week, Month, Year }
+}

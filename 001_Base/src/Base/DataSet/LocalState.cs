@@ -1,0 +1,4 @@
+namespace Base.DataSet
+{
+    enum LocalState { Ready, NotReady, WaitingProviders }
+}

@@ -1,0 +1,4 @@
+namespace Base.Drawing.Calculus.Zoom
+{
+    enum ZoomModifyType { None, FromLeft, FromRight, FromWheel }
+}

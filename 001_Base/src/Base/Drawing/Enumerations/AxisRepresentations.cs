@@ -1,0 +1,4 @@
+namespace Base.Drawing.Enumerations
+{
+    enum AxisRepresentations { AxisX, AxisY }
+}

@@ -1,0 +1,4 @@
+namespace Base.Drawing.Enumerations
+{
+    enum FormulaGlobalState { Disabled, Creating, Calculating, Ready }
+}

@@ -1,0 +1,4 @@
+namespace Base.Drawing.Enumerations
+{
+    enum TransformType { Logarithmic, Lineal, Percentual, Undefined }
+}

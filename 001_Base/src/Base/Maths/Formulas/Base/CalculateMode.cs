@@ -1,0 +1,4 @@
+namespace Base.Maths.Formulas.Base
+{
+    enum CalculateMode { Complete, Partial }
+}

@@ -1,0 +1,4 @@
+namespace Base.Services.Query
+{
+    enum LocalQueryMode { Undefined=-1, ByRecordCount, ByDateRange }
+}

@@ -1,0 +1,9 @@
+using System.Xml;
+
+namespace Base.Xml
+{
+    interface IXmlFragment
+    {
+        void WriteXml(XmlWriter writer);
+    }
+}

@@ -1,0 +1,5 @@
+public struct CStockHeadImplInterface
+{
+    public ushort Market;
+    public string Code;
+}

@@ -1,0 +1,8 @@
+namespace ZalmeLin.Chart.Pages.Models
+{
+    public interface IUpdater
+    {
+        void Update(int Row, ulong Flag);
+        void Update(int Row);
+    }
+}

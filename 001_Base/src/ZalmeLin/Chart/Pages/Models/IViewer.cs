@@ -1,0 +1,7 @@
+namespace ZalmeLin.Chart.Pages.Models
+{
+    public interface IViewer
+    {
+        void Update();
+    }
+}

@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using DevExpress.Utils.Commands;
+namespace DevExpress.Mobile.DataGrid.Commands {
+	public abstract class ColumnGroupSummaryCommandBase : ColumnSummaryCommandBase {
+		protected override IList<GridColumnSummary> Summaries {
+			get { return Control.GroupSummaries; }
+		}
+		protected ColumnGroupSummaryCommandBase(GridControl control) : base(control) {
+		}
+		/// <summary>
+		/// Replaces the whole group summary list with one summary for this column. Choosing a
+		/// summary therefore drops summaries for other columns.
+		/// </summary>
+		protected override void AppendOrChangeSummary() {
+			// An invalid column leaves the existing summaries unchanged.
+			if(!IsColumnValid)
+				return;
+			GridColumnSummary summary = new GridColumnSummary();
+			summary.FieldName = Column.FieldName;
+			summary.Type = SummaryType;
+			Summaries.Clear();
+			Summaries.Add(summary);
+		}
+	}
+}

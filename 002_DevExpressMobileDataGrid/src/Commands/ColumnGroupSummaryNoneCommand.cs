@@ -1,0 +1,17 @@
+using DevExpress.Mobile.DataGrid.Localization;
+using System.Collections.Generic;
+
+namespace DevExpress.Mobile.DataGrid.Commands {
+    using System.Collections.Generic;
+
+    public class ColumnGroupSummaryNoneCommand : ColumnGroupSummaryCommandBase {
+        public override GridStringId MenuCaptionStringId { get { return GridStringId.MenuCmd_ColumnGroupSummaryNone; } }
+        protected override SummaryType SummaryType { get { return SummaryType.None; } }
+        public ColumnGroupSummaryNoneCommand(GridControl control) : base(control) { }
+        /// <summary>
+        /// Removes every summary passed in, whatever its field name, so running this command clears
+        /// the whole group summary list and not just this column's entry.
+        /// </summary>
+        protected override void RemoveSummary(GridColumnSummary summary) { Summaries.Remove(summary); }
+    }
+}

@@ -1,0 +1,6 @@
+namespace DevExpress.Mobile.DataGrid {
+	/// <summary>
+	/// Takes only the event args, with no sender.
+	/// </summary>
+	public delegate void CustomizeCellEventHandler(CustomizeCellEventArgs e);
+}

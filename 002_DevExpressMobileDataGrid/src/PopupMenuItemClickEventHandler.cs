@@ -1,0 +1,3 @@
+namespace DevExpress.Mobile.DataGrid {
+	public delegate void PopupMenuItemClickEventHandler(object sender, PopupMenuItemClickEventArgs e);
+}

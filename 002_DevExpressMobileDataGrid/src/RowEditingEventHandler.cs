@@ -1,0 +1,3 @@
+namespace DevExpress.Mobile.DataGrid {
+	public delegate void RowEditingEventHandler(object sender, RowEditingEventArgs e);
+}

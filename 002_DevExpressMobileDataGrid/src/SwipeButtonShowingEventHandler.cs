@@ -1,0 +1,3 @@
+namespace DevExpress.Mobile.DataGrid {
+    public delegate void SwipeButtonShowingEventHandler(object sender, SwipeButtonShowingEventArgs e);
+}

@@ -1,0 +1,31 @@
+using System;
+
+using Android.Views;
+using DevExpress.Mobile.DataGrid.Internal;
+using DevExpress.Mobile.Core;
+
+using Xamarin.Forms.Platform.Android;
+using Xamarin.Forms;
+
+namespace DevExpress.Mobile.DataGrid.Android
+{
+    internal class SwipeButtonRenderer : VisualElementRenderer<SwipeButton>
+    {
+        /// <summary>
+        /// Every touch is consumed, so nothing reaches the views beneath. Only the release (Up) is
+        /// passed on, and only to the Android gesture recognizer service.
+        /// </summary>
+        public override  bool DispatchTouchEvent(MotionEvent e)
+        {
+            if (e.Action == MotionEventActions.Up)
+            {
+                DroidGestureRecognizerService service = GlobalServices.Instance.GetService<IGestureRecognizerService>() as DroidGestureRecognizerService;
+                if (service != null)
+                {
+                    service.OnTouch(this, e);
+                }
+            }
+            return true;
+        }
+    }
+}
