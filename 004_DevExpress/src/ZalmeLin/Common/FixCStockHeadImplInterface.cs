@@ -36,8 +36,8 @@ namespace ZalmeLin.Common
         public IntPtr OI;
 
         /// <summary>
-        /// Exactly 16 floats must be allocated before marshaling, or marshaling throws; unused
-        /// slots are still sent.
+        /// Left null it is sent as 16 zeros; an allocated array must hold exactly 16 floats, or
+        /// marshaling throws. Unused slots are still sent.
         /// </summary>
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 16)]
         public float[] Param;

@@ -48,7 +48,7 @@ namespace ZalmeLin.Common
         public bool CalculateFormula(ref CompilerInput input, ref CompilerOutput output)
         {
             fixedInputRun.formula.Type = input.formula.Type;
-            fixedInputRun.formula.Code = GBEncoding.GetBytes(input.formula.Code);
+            GetBytes(GBEncoding.GetBytes(input.formula.Code), fixedInputRun.formula.Code = new byte[32]);
             fixedInputRun.DataCount = input.DataCount;
 
             fixedInputRun.stock.Code = input.stock.Code;
@@ -59,8 +59,10 @@ namespace ZalmeLin.Common
             if (output.Outputs == null)
                 return false;
 
-            // Only addresses are taken; the arrays must stay fixed in memory until the native call
-            // returns.
+            // Only addresses are taken, so the arrays are pinned until the native call returns.
+            var pins = new List<GCHandle>();
+            foreach (Array a in new Array[] { input.Time, input.Open, input.Close, input.High, input.Low, input.Vol, input.Amount, input.OI })
+                pins.Add(GCHandle.Alloc(a, GCHandleType.Pinned));
             fixedInputRun.Time = Marshal.UnsafeAddrOfPinnedArrayElement<uint>(input.Time, 0);
             fixedInputRun.Open = Marshal.UnsafeAddrOfPinnedArrayElement<float>(input.Open, 0);
             fixedInputRun.Close = Marshal.UnsafeAddrOfPinnedArrayElement<float>(input.Close, 0);
@@ -72,6 +74,7 @@ namespace ZalmeLin.Common
 
             for (int i = 0; i < output.Outputs.Length; ++i)
             {
+                pins.Add(GCHandle.Alloc(output.Outputs[i].pfloatValue, GCHandleType.Pinned));
                 fixedOutputRun.Formulas[i] = Marshal.UnsafeAddrOfPinnedArrayElement<float>(output.Outputs[i].pfloatValue,0);
             }
 
@@ -88,6 +91,8 @@ namespace ZalmeLin.Common
 
                 }
             }
+            foreach (var pin in pins)
+                pin.Free();
 
             return true;
         }
@@ -125,7 +130,7 @@ namespace ZalmeLin.Common
         public bool GetFormulaInfo(ref FormulaItem input, ref CompilerOutput output)
         {
             fixedInputInfo.Type = input.Type;
-            fixedInputInfo.Code = GBEncoding.GetBytes(input.Code);
+            GetBytes(GBEncoding.GetBytes(input.Code), fixedInputInfo.Code = new byte[32]);
 
             if (GetFormulaInfo(ref fixedInputInfo, ref inputArrayInfo, ref outputArrayInfo) != 0)
             {
