@@ -101,7 +101,7 @@ namespace ZalmeLin.Pages
         // 120. Needs a CurrentItem.
         if (RowDefinitions[1].Height.Value > 0)
         {
-          RowDefinitions[0].Height = (model.CurrentItem.BidAskCount * StockItem.FontHeight * 2 / BaseModel.FontScale);
+          RowDefinitions[0].Height = (model.CurrentItem.BidAskCount * StockItem.FontHeight * 2 / OxyPlot.BaseModel.FontScale);
         }
       }
     }

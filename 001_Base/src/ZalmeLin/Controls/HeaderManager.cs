@@ -113,7 +113,7 @@ namespace ZalmeLin.Controls
         
             DrawItem(rc, ref p, str2, Color, bSwap, fs);
             // Advances past the drawn text plus a gap scaled by the font scale.
-            p.X += rc.MeasureText(str2, null, fs, 500).Width + gap;
+            p += new ScreenVector(rc.MeasureText(str2, null, fs, 500).Width + gap, 0);
 
             // Open, high and low are coloured by comparison with the reference close. Equal values
             // count as down.
@@ -128,7 +128,7 @@ namespace ZalmeLin.Controls
             bSwap = IsHis == false && CurrentItem.GetSwap(1);
             str =  StockItemBase.openString + rec.Open.ToString(format);
             DrawItem(rc, ref p, str, Color, bSwap, fs);
-            p.X += rc.MeasureText(str, null, fs, 500).Width + gap;
+            p += new ScreenVector(rc.MeasureText(str, null, fs, 500).Width + gap, 0);
 
             if (rec.High > lastClose)
             {
@@ -142,7 +142,7 @@ namespace ZalmeLin.Controls
             bSwap = IsHis == false && CurrentItem.GetSwap(2);
             str =   StockItemBase.highString + rec.High.ToString(format);
             DrawItem(rc, ref p, str, Color, bSwap, fs);
-            p.X += rc.MeasureText(str, null, fs, 500).Width + gap;
+            p += new ScreenVector(rc.MeasureText(str, null, fs, 500).Width + gap, 0);
 
             if (rec.Low > lastClose)
             {

@@ -102,7 +102,7 @@ namespace OxyPlot.Xamarin.Forms {
 			if ((DrawMask & 2) == 0)
 				return;
 			Rectangle r = this.Bounds;
-			((IPlotModel)Model).OnSize (AndroidScale (r.Width), AndroidScale (r.Height));
+			Model.OnSize (AndroidScale (r.Width), AndroidScale (r.Height));
 		}
 
 

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Xml;
 
 using ZalmeLin.Chart.Drawing.Planes;
-using ZalmeLin.Chart.Drawing.Parsers.Line;
 using ZalmeLin.Chart.Drawing.Paths;
 using ZalmeLin.Chart.Pages.Chart;
 using ZalmeLin.Chart.Pages.Models;
@@ -259,7 +258,7 @@ namespace ZalmeLin.Chart.Drawing.Panels
                     {
                         // Scale deltas multiply into lastZoom, so the zoom stays relative to the
                         // info captured at touch-down.
-                        lastZoom *= tr.DeltaScale;
+                        lastZoom = new ScreenVector(lastZoom.X * tr.DeltaScale.X, lastZoom.Y * tr.DeltaScale.Y);
                         double zoom = lastZoom.X;
                         if (zoom < 0) zoom = -zoom;
                         FrameCtx.SetZoomByScale(lastZoom.X, info);
@@ -379,8 +378,7 @@ namespace ZalmeLin.Chart.Drawing.Panels
 
         private void UpdateCross(OxyMouseEventArgs e)
         {
-            FrameCtx.CrossPoint.X = e.Position.X;
-            FrameCtx.CrossPoint.Y = e.Position.Y;
+            FrameCtx.CrossPoint = e.Position;
 
             FrameCtx.CurrentItem = FrameCtx.InverseFx(FrameCtx.CrossPoint.X);
             FrameCtx.firePointerMoved(this, e);

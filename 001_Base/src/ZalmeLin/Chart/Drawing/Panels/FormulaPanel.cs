@@ -1,21 +1,18 @@
 using System;
 
-using Base.Board.Design;
 
 using ZalmeLin.Chart.Controls;
 using ZalmeLin.Chart.Main;
-using ZalmeLin.Chart.Sky;
 using ZalmeLin.Chart.Pages.Chart;
 using ZalmeLin.Chart.Drawing.Paths;
 
 using Base.Board.Core;
-using Base.Board.Enumerations;
 using Base.Drawing.Calculus.Timeline;
 using Base.Drawing.Calculus.Scale;
-using Base.Drawing.Formatters;
 using Base.Drawing.Context;
 using Base.Drawing.Enumerations;
 
+using Base.DataSet;
 using Base.DataSet.Formula;
 using Base.Maths.Formulas.Base;
 
@@ -79,7 +76,7 @@ namespace ZalmeLin.Chart.Drawing.Panels
 			string txt1 = formula.Display;
 			rc.DrawText(p, txt1, OxyTheme.ForeColor, null, 13d, 500d);
 
-			p.X += rc.MeasureText(txt1, null, 13d, 500d).Width + rightPanelWidth;
+			p += new ScreenVector(rc.MeasureText(txt1, null, 13d, 500d).Width + rightPanelWidth, 0);
 
 			// Screen mode formats values through the context. Every other mode uses the stock's
 			// format string.
@@ -100,7 +97,7 @@ namespace ZalmeLin.Chart.Drawing.Panels
 						   ((line.StartIndex >= 0) && (i >= line.StartIndex) ? (isStockMode ?
 							s[i].ToString(fmt) : formulaContext.FormatPrice(s[i])) : "-");
 				rc.DrawText(p, txt2, line.Stroke, null, 13d, 500d);
-				p.X += rc.MeasureText(txt2, null, 13d, 500d).Width + rightPanelWidth;
+				p += new ScreenVector(rc.MeasureText(txt2, null, 13d, 500d).Width + rightPanelWidth, 0);
 			}
 		}
 

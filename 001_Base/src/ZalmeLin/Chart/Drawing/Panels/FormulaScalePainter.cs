@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 
-using Base.Drawing.Formatters;
 
 using ZalmeLin.Chart.Pages.Chart;
 using ZalmeLin.Chart.Drawing.Panels.Scale;
 
 using Base.Board.Core;
-using Base.Board.Enumerations;
 using Base.Drawing.Calculus.Timeline;
 using Base.Drawing.Calculus.Scale;
 using Base.Drawing.Context;
@@ -60,7 +58,7 @@ namespace ZalmeLin.Chart.Drawing.Panels
 			if ((DrawFlag & DrawFlags.DRAW_MODEL_UPDATED) != 0)
 			{
 				// Subtracting 1 keeps the right and bottom border edges inside the plot area.
-				OxyRect rect = new OxyRect() { Width = PlotArea.Width - 1, Height = PlotArea.Height - 1 };
+				OxyRect rect = new OxyRect(0, 0, PlotArea.Width - 1, PlotArea.Height - 1);
 				rc.DrawRectangle(rect, OxyColors.Transparent, OxyColors.Red);
 			}
 

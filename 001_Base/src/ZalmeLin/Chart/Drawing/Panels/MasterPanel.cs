@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Base.Board.Design;
-using Base.Board.XML;
 using ZalmeLin.Chart.Controls;
 using ZalmeLin.Chart.Main;
 using ZalmeLin.Chart.Pages.Chart;
 
 using Base.Board.Core;
-using Base.Board.Enumerations;
 using Base.Drawing.Context;
 using Base.Drawing.Calculus.Timeline;
 using Base.Drawing.Calculus.Scale;
@@ -17,11 +14,8 @@ using Base.DataSet.Historic;
 using Base.DataSet.Formula;
 using Base.DataSet;
 
-using Base.Indicator.Setup;
-using Base.Indicator.Setup.Calculus;
 
 using ZalmeLin.Chart.Drawing.Planes;
-using Base.CodeBlock;
 using OxyPlot;
 using Base.Maths.Formulas.Base;
 
@@ -180,11 +174,11 @@ namespace ZalmeLin.Chart.Drawing.Panels
             rc.DrawText(p, stockInSelfStock ? "-" : "+", cor, null, 20, 500, 0, OxyPlot.HorizontalAlignment.Center, OxyPlot.VerticalAlignment.Middle);
 
             cor = OxyColors.Red;
-            p.Y += w * 2;
+            p += new ScreenVector(0, w * 2);
             rc.DrawCircle(p, w, OxyColors.Transparent, OxyColors.Red, 1);
             rc.DrawText(p, "<", cor, null, 20, 500, 0, OxyPlot.HorizontalAlignment.Center, OxyPlot.VerticalAlignment.Middle);
             
-            p.Y += w * 2;
+            p += new ScreenVector(0, w * 2);
             rc.DrawCircle(p, w, OxyColors.Transparent, OxyColors.Red, 1);
             rc.DrawText(p, ">", cor, null, 20, 500, 0, OxyPlot.HorizontalAlignment.Center, OxyPlot.VerticalAlignment.Middle);
 

@@ -4,10 +4,8 @@ using ZalmeLin.Chart.Pages.Chart;
 using ZalmeLin.Chart.Drawing.Panels.Scale;
 
 using Base.Board.Core;
-using Base.Board.Enumerations;
 using Base.Drawing.Calculus.Timeline;
 using Base.Drawing.Calculus.Scale;
-using Base.Drawing.Formatters;
 using Base.Drawing.Context;
 using Base.Drawing.Enumerations;
 
@@ -36,7 +34,7 @@ namespace ZalmeLin.Chart.Drawing.Panels
 			//
 			// Draw a border box
 			//
-			OxyRect rect = new OxyRect() { Width = PlotArea.Width - 1, Height = PlotArea.Height };
+			OxyRect rect = new OxyRect(0, 0, PlotArea.Width - 1, PlotArea.Height);
 			// Only the width is reduced by 1, so the bottom border edge lies on the plot area
 			// edge.
 			rc.DrawRectangle(rect, OxyColors.Transparent, OxyColors.Red);

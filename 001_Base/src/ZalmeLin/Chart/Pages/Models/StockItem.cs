@@ -4,8 +4,6 @@
 using System;
 
 using OxyPlot;
-using ZalmeLin.Chart.Model.Update;
-using ZalmeLin.Chart.Pages.Controls;
 
 using Main = ZalmeLin.Chart.Main;
 
@@ -405,7 +403,7 @@ namespace ZalmeLin.Chart.Pages.Models
         /// </summary>
         void DrawItem(IRenderContext rc, ref ScreenPoint p, byte Index)
         {
-            p.X += delta;
+            p += new ScreenVector(delta, 0);
             if (isHeader)
             {
                 FieldInfo Field = Main.Globals.FieldList[Index];
@@ -414,7 +412,7 @@ namespace ZalmeLin.Chart.Pages.Models
             else if (Index == (byte) FieldIndex.NameIndex)
             {
                 rc.DrawText(p, Name, ColorFore, null, 13, 500, 0, HorizontalAlignment.Right);
-                p.Y += FontHeight;
+                p += new ScreenVector(0, FontHeight);
                 rc.DrawText(p, Code, ColorFore, null, 13, 500, 0, HorizontalAlignment.Right);
             }
             else
@@ -453,7 +451,7 @@ namespace ZalmeLin.Chart.Pages.Models
             else if (Index == (byte) FieldIndex.NameIndex)
             {
                 rc.DrawText(p, Name, ColorFore, null, 13, 500, 0, HorizontalAlignment.Right);
-                p.Y += FontHeight;
+                p += new ScreenVector(0, FontHeight);
                 rc.DrawText(p, Code, ColorFore, null, 13, 500, 0, HorizontalAlignment.Right);
             }
             else
@@ -479,7 +477,7 @@ namespace ZalmeLin.Chart.Pages.Models
             if (Index == (byte) FieldIndex.NameIndex)
             {
                 rc.DrawText(p, Name, ColorFore, null, 13, 500, 0, HorizontalAlignment.Right);
-                p.Y += FontHeight;
+                p += new ScreenVector(0, FontHeight);
                 rc.DrawText(p, Code, ColorFore, null, 13, 500, 0, HorizontalAlignment.Right);
                 return;
             }
@@ -536,7 +534,7 @@ namespace ZalmeLin.Chart.Pages.Models
             // Data rows are skipped while price updates are disabled; header rows still draw.
             if ((!isHeader) && (!StockItemBase.CanUpdatePrice)) return;
             ScreenPoint p = new ScreenPoint(BaseModel.FontScale, BaseModel.FontScale);
-            p.Y += nTopDelta;
+            p += new ScreenVector(0, nTopDelta);
             delta = Math.Max(80 * zoomFactor, (int) (width/20 - 1.0));
 
             DrawItem(rc, ref p, (byte) FieldIndex.NameIndex);
@@ -579,29 +577,29 @@ namespace ZalmeLin.Chart.Pages.Models
             delta = 72*BaseModel.FontScale;
             fieldWidth = delta;
             ScreenPoint p = new ScreenPoint(BaseModel.FontScale, BaseModel.FontScale);
-            p.Y += nTopDelta;
+            p += new ScreenVector(0, nTopDelta);
             if (!isHeader)
             {
                 rc.DrawText(p, Name, ColorFore, null, 13, 500, 0);
-                p.Y += FontHeight;
+                p += new ScreenVector(0, FontHeight);
                 rc.DrawText(p, Code, ColorFore, null, 13, 500, 0);
                 // Y is restored so the price column lines up with the Name row.
-                p.Y -= FontHeight;
-                p.X += delta;
+                p -= new ScreenVector(0, FontHeight);
+                p += new ScreenVector(delta, 0);
             }
             else
             {
-                p.X += delta;
+                p += new ScreenVector(delta, 0);
                 DrawItem3(rc, p, (byte) FieldIndex.NameIndex);
             }
             delta = 60*BaseModel.FontScale;
             fieldWidth = delta;
 
-            p.X = width;
+            p = new ScreenPoint(width, p.Y);
             if ((isHeader) || (hasData))
             {
                 DrawItem3(rc, p, (byte) FieldIndex.PriceIndex);
-                p.Y += FontHeight;
+                p += new ScreenVector(0, FontHeight);
 
                 if (!isHeader)
                     DrawItem3(rc, p, (byte) FieldIndex.UpDownIndex);
@@ -611,70 +609,70 @@ namespace ZalmeLin.Chart.Pages.Models
         public unsafe void DrawRight(IRenderContext rc, double width, double height, int DrawFlag)
         {
             ScreenPoint p = new ScreenPoint(BaseModel.FontScale, BaseModel.FontScale);
-            p.Y += nTopDelta;
+            p += new ScreenVector(0, nTopDelta);
             delta = 60*BaseModel.FontScale;
             fieldWidth = delta;
             if ((isHeader) || (hasData))
             {
-                p.X += delta;
+                p += new ScreenVector(delta, 0);
                 DrawItem3(rc, p, (byte) FieldIndex.UpDownRateIndex);
-                p.X += delta;
+                p += new ScreenVector(delta, 0);
                 DrawItem3(rc, p, (byte) FieldIndex.BuyPriceIndex);
                 if (!isHeader)
                 {
-                    p.Y += FontHeight;
+                    p += new ScreenVector(0, FontHeight);
                     // A zero volume is left blank instead of printing "0".
                     if (Value[6] > 0)
                     {
                         DrawItem3(rc, p, (byte) FieldIndex.BuyVolumeIndex);
                     }
-                    p.Y -= FontHeight;
+                    p -= new ScreenVector(0, FontHeight);
                 }
-                p.X += delta;
+                p += new ScreenVector(delta, 0);
                 DrawItem3(rc, p, (byte) FieldIndex.SellPriceIndex);
                 if (!isHeader)
                 {
-                    p.Y += FontHeight;
+                    p += new ScreenVector(0, FontHeight);
                     if (Value[12] > 0)
                     {
                         DrawItem3(rc, p, (byte) FieldIndex.SellVolumeIndex);
                     }
-                    p.Y -= FontHeight;
+                    p -= new ScreenVector(0, FontHeight);
                 }
-                p.X += delta;
+                p += new ScreenVector(delta, 0);
                 DrawItem3(rc, p, (byte) FieldIndex.OpenIndex);
-                p.X += delta;
+                p += new ScreenVector(delta, 0);
                 DrawItem3(rc, p, (byte) FieldIndex.HighIndex);
-                p.X += delta;
+                p += new ScreenVector(delta, 0);
                 DrawItem3(rc, p, (byte) FieldIndex.LowIndex);
 
                 // Volume and amount get a column 1.5 times wider, and the width is restored
                 // straight after.
                 fieldWidth = delta*1.5;
 
-                p.X += fieldWidth;
+                p += new ScreenVector(fieldWidth, 0);
                 DrawItem3(rc, p, (byte) FieldIndex.TotalVolumeIndex);
-                p.Y += FontHeight;
+                p += new ScreenVector(0, FontHeight);
                 DrawItem3(rc, p, (byte) FieldIndex.AmountIndex);
 
                 fieldWidth = delta;
 
-                p.X += delta;
-                p.Y -= FontHeight;
+                p += new ScreenVector(delta, 0);
+                p -= new ScreenVector(0, FontHeight);
                 DrawItem3(rc, p, (byte) FieldIndex.LastSettleIndex);
-                p.X += delta;
+                p += new ScreenVector(delta, 0);
                 DrawItem3(rc, p, (byte) FieldIndex.TotalOpenIndex);
-                p.X += delta;
+                p += new ScreenVector(delta, 0);
                 // Index 133 has no named constant; it resolves through FieldList and GetValue like
                 // the others.
                 DrawItem3(rc, p, (byte) 133);
-                p.X += delta;
+                p += new ScreenVector(delta, 0);
                 DrawItem3(rc, p, (byte) FieldIndex.LimitUpIndex);
-                p.X += delta;
+                p += new ScreenVector(delta, 0);
                 DrawItem3(rc, p, (byte) FieldIndex.LimitDownIndex);
-                p.X += delta;
+                p += new ScreenVector(delta, 0);
                 DrawItem3(rc, p, (byte) FieldIndex.TotalBidVolumeIndex);
-                p.X += delta;
+                p += new ScreenVector(delta, 0);
                 DrawItem3(rc, p, (byte) FieldIndex.TotalAskVolumeIndex);
             }
         }
@@ -727,26 +725,26 @@ namespace ZalmeLin.Chart.Pages.Models
                 rc.DrawText(p[0], askString + ii, OxyTheme.ForeColor, null, 13, 500, 0);
                 rc.DrawText(p[1], bidString + ii, OxyTheme.ForeColor, null, 13, 500, 0);
 
-                p[0].X = p[0].X + (leftDelta + width/2);
+                p[0] = new ScreenPoint(p[0].X + (leftDelta + width/2), p[0].Y);
                 // The bid X is built from the ask X that was just updated, so the two price
                 // columns end up at different offsets.
-                p[1].X = p[1].X + p[0].X;
+                p[1] = new ScreenPoint(p[1].X + p[0].X, p[1].Y);
 
                 BidAskDrawItem(rc, ref p[0], Ask[i]);
                 BidAskDrawItem(rc, ref p[1], Bid[i]);
 
                 // Volumes are right-aligned at the full width, and X is reset to 2 for the next
                 // row's labels.
-                p[0].X = width;
-                p[1].X = width;
+                p[0] = new ScreenPoint(width, p[0].Y);
+                p[1] = new ScreenPoint(width, p[1].Y);
                 BidAskDrawItemVol(rc, ref p[0], AskVol[i], isChinaStock);
                 BidAskDrawItemVol(rc, ref p[1], BidVol[i], isChinaStock);
 
 
-                p[0].X = 2;
-                p[1].X = 2;
-                p[0].Y -= rowHeight;
-                p[1].Y += rowHeight;
+                p[0] = new ScreenPoint(2, p[0].Y);
+                p[1] = new ScreenPoint(2, p[1].Y);
+                p[0] -= new ScreenVector(0, rowHeight);
+                p[1] += new ScreenVector(0, rowHeight);
             }
 
             //下边界线
@@ -777,24 +775,24 @@ namespace ZalmeLin.Chart.Pages.Models
                 }
 
                 rc.DrawText(p, timeString, OxyTheme.ForeColor, null, 13, 500, 0);
-                p.X += delta;
+                p += new ScreenVector(delta, 0);
 
                 rc.DrawText(p, priceString, OxyTheme.ForeColor, null, 13, 500, 0);
-                p.X += delta;
+                p += new ScreenVector(delta, 0);
 
                 rc.DrawText(p, volString, OxyTheme.ForeColor, null, 13, 500, 0);
-                p.X = 0;
-                p.Y += FontHeight;
+                p = new ScreenPoint(0, p.Y);
+                p += new ScreenVector(0, FontHeight);
 
                 bool isChinaStock = Exchange.IsChinaStock;
                 for (int i = n; i < DetailList.Count; i++)
                 {
                     TradeDetail detail = DetailList[i];
                     rc.DrawText(p, detail.Time, OxyTheme.ForeColor, null, 13, 500, 0);
-                    p.X += delta;
+                    p += new ScreenVector(delta, 0);
 
                     rc.DrawText(p, detail.Price.ToString(Format), GetUpdownColor(detail.upDown), null, 13, 500, 0);
-                    p.X += delta;
+                    p += new ScreenVector(delta, 0);
 
                     // The per-tick volume is the difference between consecutive cumulative totals,
                     // divided by 100 for China stocks.
@@ -802,8 +800,8 @@ namespace ZalmeLin.Chart.Pages.Models
                         OxyTheme.ForeColor, null, 13, 500, 0);
                     lastVol = detail.Volume;
 
-                    p.X = 0;
-                    p.Y += FontHeight;
+                    p = new ScreenPoint(0, p.Y);
+                    p += new ScreenVector(0, FontHeight);
                 } //for
             } //if
         } //draw
@@ -876,7 +874,7 @@ namespace ZalmeLin.Chart.Pages.Models
             {
                 Title += ":";
                 rc.DrawText(p, Title, OxyTheme.ForeColor, null, FontSize, 500, 0, align);
-                p.X += BaseModel.FontScale*22;
+                p += new ScreenVector(BaseModel.FontScale*22, 0);
             }
             rc.DrawText(p, strDraw, FilledColor, null, FontSize, 500, 0, align);
         }
@@ -913,7 +911,7 @@ namespace ZalmeLin.Chart.Pages.Models
                 DynDrawItem(rc, p, index1, FontSize+5, HorizontalAlignment.Center);
 
                 string UpDown = GetString((byte) FieldIndex.UpDownIndex)+" "+ GetString((byte) FieldIndex.UpDownRateIndex);
-                p.Y += 30*BaseModel.FontScale;
+                p += new ScreenVector(0, 30*BaseModel.FontScale);
                 DynDrawItem(rc, p, UpDown, FontSize, HorizontalAlignment.Center);
               }
                 
@@ -922,23 +920,23 @@ namespace ZalmeLin.Chart.Pages.Models
             // The OHLC columns start at 31% of the width and step by 23%.
             delta = width*0.23;
 
-            p.X = Dat;
+            p = new ScreenPoint(Dat, p.Y);
             double p1 = 8 * BaseModel.FontScale;
             double p2 = 30*BaseModel.FontScale;
-            p.Y = p1;
+            p = new ScreenPoint(p.X, p1);
             DynDrawItem(rc, p, (byte) 1, FontSize, HorizontalAlignment.Left, openString);
 
-            p.X += delta;
+            p += new ScreenVector(delta, 0);
             DynDrawItem(rc, p, (byte) 2, FontSize, HorizontalAlignment.Left, highString);
 
-            p.X += delta;
+            p += new ScreenVector(delta, 0);
             DynDrawItem(rc, p, (byte) 3, FontSize, HorizontalAlignment.Left, lowString);
 
-            p.X = Dat;
-            p.Y = p2;
+            p = new ScreenPoint(Dat, p.Y);
+            p = new ScreenPoint(p.X, p2);
             DynDrawItem(rc, p, (byte) 17, FontSize, HorizontalAlignment.Left, volumnString);
 
-            p.X += delta*1.3;
+            p += new ScreenVector(delta*1.3, 0);
             DynDrawItem(rc, p, (byte) 18, FontSize, HorizontalAlignment.Left, amountString);
         }
 
@@ -954,7 +952,7 @@ namespace ZalmeLin.Chart.Pages.Models
                 rc.DrawText(p, Title, OxyTheme.ForeColor, null, FontSize, 500, 0);
                 // Text is drawn at its measured width so items pack left to right with no fixed
                 // columns.
-                p.X += rc.MeasureText(Title, null, FontSize).Width;
+                p += new ScreenVector(rc.MeasureText(Title, null, FontSize).Width, 0);
             }
             string strDraw = GetString(Index, ref FilledColor);
             double w = rc.MeasureText(strDraw, null, FontSize).Width;
@@ -967,7 +965,7 @@ namespace ZalmeLin.Chart.Pages.Models
             {
                 rc.DrawText(p, strDraw, FilledColor, null, FontSize, 500, 0);
             }
-            p.X += w;
+            p += new ScreenVector(w, 0);
         }
 
         void DynDrawItemPad(IRenderContext rc, ref ScreenPoint p, string text, int FontSize = 13)
@@ -987,7 +985,7 @@ namespace ZalmeLin.Chart.Pages.Models
             {
                 rc.DrawText(p, text, FilledColor, null, FontSize, 500, 0);
             }
-            p.X += w;
+            p += new ScreenVector(w, 0);
         }
         public void DynDrawPad(IRenderContext rc, double width, double height, int DrawFlag)
         {
@@ -1005,21 +1003,21 @@ namespace ZalmeLin.Chart.Pages.Models
 
             double deltaPad = BaseModel.FontScale*10;
             DynDrawItemPad(rc, ref p, strPriceUpDown,FontSize);
-            p.X += deltaPad;
+            p += new ScreenVector(deltaPad, 0);
             DynDrawItemPad(rc, ref p, (byte) 5, FontSize, bidString);
-            p.X += deltaPad;
+            p += new ScreenVector(deltaPad, 0);
             DynDrawItemPad(rc, ref p, (byte) 11, FontSize, askString);
-            p.X += deltaPad;
+            p += new ScreenVector(deltaPad, 0);
             DynDrawItemPad(rc, ref p, (byte) 1, FontSize, openString);
-            p.X += deltaPad;
+            p += new ScreenVector(deltaPad, 0);
             DynDrawItemPad(rc, ref p, (byte) 2, FontSize, highString);
-            p.X += deltaPad;
+            p += new ScreenVector(deltaPad, 0);
             DynDrawItemPad(rc, ref p, (byte) 3, FontSize, lowString);
-            p.X += deltaPad;
+            p += new ScreenVector(deltaPad, 0);
             DynDrawItemPad(rc, ref p, (byte) 17, FontSize, volumnString);
-            p.X += deltaPad;
+            p += new ScreenVector(deltaPad, 0);
             DynDrawItemPad(rc, ref p, (byte) 18, FontSize, amountString);
-            p.X += deltaPad;
+            p += new ScreenVector(deltaPad, 0);
         }
 
         internal bool isValidPrice(VCPIndex Index)

@@ -64,10 +64,8 @@ namespace ZalmeLin.Chart.Drawing.Panels.Foot
             {
                 // A mark runs from y = h down to y = 0, and its label is drawn at the top point.
                 int h = TimePainter.markHeight[ts.Deep - 1];
-                top.X = (int)Math.Round(ts.OffsetX);
-                top.Y = h;
-                bottom.X = top.X;
-                bottom.Y = 0;
+                top = new ScreenPoint((int)Math.Round(ts.OffsetX), h);
+                bottom = new ScreenPoint(top.X, 0);
                 // Depth-2 delimiters use the grey label brush. Every other depth uses the reddish
                 // main brush.
                 if (ts.Deep == 2)
@@ -158,7 +156,7 @@ namespace ZalmeLin.Chart.Drawing.Panels.Foot
                 {
                     // Width and height are reduced by 1 so the 1 px stroke stays inside the plot
                     // area.
-                    OxyRect r = new OxyRect() { Width = this.PlotArea.Width - 1, Height = this.PlotArea.Height - 1 };
+                    OxyRect r = new OxyRect(0, 0, this.PlotArea.Width - 1, this.PlotArea.Height - 1);
                     rc.DrawRectangle(r, OxyColors.Transparent, OxyColors.Red, 1);
 
                 }

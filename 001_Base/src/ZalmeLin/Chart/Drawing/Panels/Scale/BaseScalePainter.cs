@@ -41,7 +41,7 @@ namespace ZalmeLin.Chart.Drawing.Panels.Scale
         /// Records whether the press used the right button and where it happened. The stored point
         /// keeps its old value when the press used another button.
         /// </summary>
-        void This_PointerPressed(object sender, OxyMouseEventArgs currentPoint)
+        void This_PointerPressed(object sender, OxyTouchEventArgs currentPoint)
         {
             this.isRightButtonPressed = currentPoint.ChangedButton == OxyMouseButton.Right;
             if (this.isRightButtonPressed)
