@@ -42,6 +42,8 @@ namespace Base.DataSet
             InitialLoad,
             RealtimeUpdate,
             None,
+            EOS,
+            RESET,
         }
         /// <summary>
         /// The data set that sends out this info

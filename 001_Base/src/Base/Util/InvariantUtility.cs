@@ -20,18 +20,18 @@ namespace Base.Util
 			return Convert.ToDouble(value, CultureInfo.InvariantCulture);
 		}
 
-		public static int ToInt32(string value)
+		public static int ToInt32(this string value)
 		{
 			// A null string gives 0; text out of Int32 range throws OverflowException.
 			return Convert.ToInt32(value, CultureInfo.InvariantCulture);
 		}
 
-		public static bool ToBoolean(string value)
+		public static bool ToBoolean(this string value)
 		{
 			return Convert.ToBoolean(value, CultureInfo.InvariantCulture);
 		}
 
-		public static DateTime ToDateTime(string value)
+		public static DateTime ToDateTime(this string value)
 		{
 			return Convert.ToDateTime(value, CultureInfo.InvariantCulture);
 		}

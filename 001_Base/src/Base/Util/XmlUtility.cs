@@ -53,7 +53,7 @@ namespace Base.Util
 		/// <summary>
 		/// Reads a whole document; DTDs are ignored and invalid characters are not rejected.
 		/// </summary>
-		public static void ReadXmlDocument(IXmlSerializable obj, string xml)
+		public static void ReadXmlDocument(this IXmlSerializable obj, string xml)
 		{
 			var xmlStringReader = new StringReader(xml);
 			try

@@ -17,6 +17,11 @@ namespace Base.Xml
 			_TagName = tagName;
 		}
 
+		public System.Xml.Schema.XmlSchema GetSchema()
+		{
+			return null;
+		}
+
 		public void ReadXml(XmlReader reader)
 		{
 			// Skips the declaration and whitespace so the first node is the element itself.

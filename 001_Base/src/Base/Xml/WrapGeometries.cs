@@ -14,6 +14,11 @@ namespace Base.Xml
 		public IXmlFragment GeometriesWriter;
 		internal int TargetBoardId;
 
+		public System.Xml.Schema.XmlSchema GetSchema()
+		{
+			return null;
+		}
+
 		public void ReadXml(XmlReader reader)
 		{
 			GeometriesXml = reader.ReadInnerXml();

@@ -2,10 +2,8 @@ using System;
 using System.Runtime.CompilerServices;
 using Base.App.Commands;
 using Base.Board;
-using Base.Board.Drawing;
 using Base.Context;
 using Base.Context.Consumers;
-using Base.Context.Resources;
 using Base.Drawing.Calculus.Zoom;
 using Base.Drawing.Context;
 using Base.Drawing.Enumerations;
@@ -18,7 +16,6 @@ using OxyPlot;
 using ZalmeLin.Chart.Bridge;
 using ZalmeLin.Chart.Drawing;
 using ZalmeLin.Chart.Drawing.Managers;
-using ZalmeLin.Chart.Drawing.Contents;
 using ZalmeLin.Chart.Drawing.Panels;
 using ZalmeLin.Chart.Main;
 using ZalmeLin.Chart.Pages;
@@ -552,7 +549,7 @@ namespace ZalmeLin.Controls
 		{
 			ChartLayoutItem item = e.Parameters[0] as ChartLayoutItem;
 			HistoricLayout historicLayout = ChartLayoutModel.ToHistoricLayout(item);
-			if (historicLayout != HistoricLayout.Undefined)
+			if (historicLayout != HistoricLayout.None)
 			{
 				this.SetChartType(historicLayout);
 			}

@@ -5,5 +5,8 @@ namespace Base.DataSet.Formula
         Inherited,
         Comparative,
         Screen,
+        AddOn = Inherited,
+        Extended = Comparative,
+        Full = Screen,
     }
 }

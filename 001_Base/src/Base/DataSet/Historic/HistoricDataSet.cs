@@ -116,7 +116,7 @@ namespace Base.DataSet.Historic
             // An initial load replaces all rows rather than merging.
             RemoveRecords();
             OperationInfo oi = new OperationInfo(this);
-            oi.ProductorState = OperationInfo.PrimaryProductorState.InitialLoad;
+            oi.ProductorState = OperationInfo.PrimaryProductorState.EOS;
             oi.Data = opInfo.Data;
 
             HistoricRecordCollection hrc = opInfo.Data as HistoricRecordCollection;

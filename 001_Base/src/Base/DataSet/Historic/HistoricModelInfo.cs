@@ -1,6 +1,5 @@
 using Base.Util;
 using Base.Tables;
-using Base.Packet;
 
 namespace Base.DataSet.Historic
 {

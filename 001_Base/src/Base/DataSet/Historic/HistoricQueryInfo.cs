@@ -3,8 +3,6 @@ using System;
 using Base.Util;
 using Base.Services.Query;
 
-using Mem = Base.Services.DataMapping.MemoryDataset;
-using Base.Packet.Request;
 
 
 using ZalmeLin.Chart.Pages.Models;

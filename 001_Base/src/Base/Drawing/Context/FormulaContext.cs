@@ -1,6 +1,5 @@
 using System;
 
-using Base.Resources;
 using Base.DataSet;
 using Base.Drawing.Enumerations;
 using Base.DataSet.Formula;
@@ -79,7 +78,7 @@ namespace Base.Drawing.Context
             {
                 // One Stick line is enough to pin the bottom at 0 instead of at low minus the
                 // margin.
-                if (rl.Style == (int)RenderLineMode.Stick)
+                if (rl.Style == (int)LineDrawMode.STICK)
                     forceMin = true;
 
                 if (rl.IsColum)

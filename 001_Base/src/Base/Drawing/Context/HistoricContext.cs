@@ -1,7 +1,6 @@
 using System;
 
 using Base.Drawing.Calculus.Scale;
-using Base.Resources;
 using Base.DataSet.Historic;
 using Base.Drawing.Calculus;
 

@@ -5,8 +5,6 @@ using Base.Drawing.Calculus.Scale;
 using Base.Drawing.Enumerations;
 using Base.Xml;
 using Base.DataSet.Historic;
-using Base.DataSet.Price;
-using Base.DataSet.Price.Antiquity;
 
 
 namespace Base.Drawing.Context

@@ -1,5 +1,4 @@
 using System;
-using Base.Resources;
 using Base.Drawing.Calculus;
 
 namespace Base.Drawing.Context

@@ -1,7 +1,6 @@
 using Base.Context;
 using Base.Drawing.Context;
 using Base.Drawing.Enumerations;
-using Base.Graphic;
 using Base.Maths.Formulas.Base;
 using ZalmeLin.Chart.Pages.Chart;
 using Base.App;
@@ -36,7 +35,7 @@ namespace ZalmeLin.Chart.Main {
         public FormulasManager(FrameContext frameCtx) {
             _frameCtx = frameCtx;
         }
-        private static Base.Maths.Formulas.Base.CompilerOutput formulaInfo;
+        private static CompilerOutput formulaInfo;
         /// <summary>
         /// Compiles the model's formula and registers a context for it; a compile failure raises
         /// FormulaDataSetFailed and registers nothing. Adding the same model twice throws from
@@ -138,7 +137,7 @@ namespace ZalmeLin.Chart.Main {
 
             // A non-FormulaEventArgs argument makes fe null and throws here.
             FormulaEventArgs fe = e as FormulaEventArgs;
-            if(fe.Mode == IntermediateMode.Step) {
+            if(fe.Mode == CalculateMode.Partial) {
                 // Only Screen formulas own a board whose amplitude must be recomputed on each
                 // step.
                 if(fc.AdjustMode == Base.DataSet.Formula.FormulaAdjustMode.Screen) {

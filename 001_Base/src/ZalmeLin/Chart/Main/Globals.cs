@@ -1,5 +1,4 @@
 using Base.Context;
-using Base.Graphic;
 using OxyPlot;
 using ZalmeLin.Chart.Pages.Models;
 using Base.Xml;

@@ -1,6 +1,5 @@
 using System.Text;
 
-using Base.Resources;
 using Base.DataSet;
 using Base.DataSet.Formula;
 using Base.DataSet.Producer;
@@ -21,7 +20,7 @@ namespace Base.Maths.Formulas.Base
         {
         }
 
-        protected override void OnInitLine(Maths.Formulas.Base.FormulaOutputItem ld)
+        protected override void OnInitLine(FormulaOutputItem ld)
         {
             // One series per output line, registered under the line's name. OnCalculate later
             // pairs Lines[i] with GetSerial(i) by position.
@@ -155,7 +154,7 @@ namespace Base.Maths.Formulas.Base
         /// </summary>
         private void ProductorDataEventCore(BaseDataSet dataSet, OperationInfo result)
         {
-            if (ProducerState.RESET == result.ProductorState)
+            if (OperationInfo.PrimaryProductorState.RESET == result.ProductorState)
             {
                 CalculateFull();
                 return;

@@ -2,11 +2,8 @@ using ZalmeLin.Chart.Controls;
 using ZalmeLin.Chart.Pages.Chart;
 
 using Base.Board.Core;
-using Base.Board.Design;
-using Base.Board.Enumerations;
 using Base.Drawing.Calculus.Timeline;
 using Base.Drawing.Calculus.Scale;
-using Base.Drawing.Formatters;
 using Base.Drawing.Context;
 using Base.Drawing.Enumerations;
 

@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using ZalmeLin.Chart.Pages.Chart;
 
 using Base.Board.Core;
-using Base.Board.Enumerations;
 using Base.Drawing.Calculus.Timeline;
 using Base.Drawing.Calculus.Scale;
-using Base.Drawing.Formatters;
 using Base.Drawing.Context;
 using Base.Drawing.Enumerations;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZalmeLin.Chart.Drawing.Parsers.Line;
 using OxyPlot;
 
 using Base.Drawing;

@@ -13,7 +13,6 @@ using ZalmeLin.Chart.Historic;
 using ZalmeLin.Chart.Main;
 using ZalmeLin.Chart.Pages.Models;
 using ZalmeLin.Chart.Workspace;
-using ZalmeLin.Chart.Workspace.Boards.Charts.Main;
 
 using OxyPlot;
 using System;

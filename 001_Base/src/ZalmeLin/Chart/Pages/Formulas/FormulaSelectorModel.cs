@@ -1,6 +1,5 @@
 using Base;
 using Base.DataSet.Formula;
-using ZalmeLin.Chart.Pages.Controls;
 using System;
 using System.Collections.Generic;
 

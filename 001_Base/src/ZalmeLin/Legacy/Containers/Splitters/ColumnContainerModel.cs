@@ -1,9 +1,5 @@
-using Base.UI.Entity;
-using Base.UI.Util;
 using ZalmeLin.Chart.Pages.Models;
-using ZalmeLin.Chart.Common;
 using ZalmeLin.Chart.Pages.Chart;
-using ZalmeLin.Chart.Pages.Chart.Tools;
 using ZalmeLin.Chart.Controls;
 using OxyPlot;
 

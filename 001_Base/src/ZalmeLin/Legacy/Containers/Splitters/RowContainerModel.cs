@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Base.Maths.Kernel;
-using Base.UI.Entity;
-using Base.UI.Util;
-using ZalmeLin.Chart.Pages.Chart.Tools;
 using ZalmeLin.Chart.Controls;
 using ZalmeLin.Chart.Pages.Models;
 using OxyPlot;
