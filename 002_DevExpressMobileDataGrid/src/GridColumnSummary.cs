@@ -19,6 +19,7 @@ namespace DevExpress.Mobile.DataGrid {
 		int rowHandleTo;
 		InnerGroupInfo groupInfo;
 		bool isGroupSummary;
+		object summaryValue;
 
 		#region ICancellableReader
 		/// <summary>
@@ -71,6 +72,92 @@ namespace DevExpress.Mobile.DataGrid {
 			}
 		}
 		internal bool IsGroupSummary { set { isGroupSummary = value; } }
+		/// <summary>
+		/// Computed from the controller's rows when first read after a reset: all rows for a total
+		/// summary, RowHandleFrom..RowHandleTo for a group summary. Sum and Average give a
+		/// decimal, Count an int, Min and Max the field value; null when there is nothing to
+		/// compute.
+		/// </summary>
+		public object SummaryValue {
+			get {
+				if(!isValid) {
+					CancellationTokenSource source = new CancellationTokenSource();
+					cancellation = source;
+					object value = Calculate(source.Token);
+					if(!source.IsCancellationRequested) {
+						summaryValue = value;
+						isValid = true;
+					}
+					return value;
+				}
+				return summaryValue;
+			}
+		}
+		object Calculate(CancellationToken token) {
+			if(controller == null || Type == SummaryType.None)
+				return null;
+			if(Type == SummaryType.Custom) {
+				GridDataController gridDataController = controller as GridDataController;
+				if(gridDataController == null)
+					return null;
+				var args = new CustomSummaryEventArgs(this, groupInfo);
+				gridDataController.RaiseCalculateCustomSummary(args);
+				return args.Value;
+			}
+			int from = 0, to = controller.RowCount - 1;
+			if(isGroupSummary) {
+				from = rowHandleFrom;
+				to = rowHandleTo;
+			}
+			int count = 0;
+			decimal sum = 0;
+			object extremum = null;
+			IRowData row = null;
+			for(int rowHandle = from; rowHandle <= to && !token.IsCancellationRequested; rowHandle++) {
+				row = controller.GetRow(rowHandle, row);
+				object value = row == null ? null : row.GetFieldValue(FieldName);
+				if(value == null) {
+					if(!IgnoreNullValues && (Type == SummaryType.Count || Type == SummaryType.Average))
+						count++;
+					continue;
+				}
+				count++;
+				if(Type == SummaryType.Sum || Type == SummaryType.Average)
+					sum += ToDecimal(value);
+				else if(Type == SummaryType.Min || Type == SummaryType.Max) {
+					int compare = extremum == null ? 0 : System.Collections.Comparer.Default.Compare(value, extremum);
+					if(extremum == null || (Type == SummaryType.Min ? compare < 0 : compare > 0))
+						extremum = value;
+				}
+			}
+			switch(Type) {
+				case SummaryType.Sum:
+					return sum;
+				case SummaryType.Count:
+					return count;
+				case SummaryType.Average:
+					return count == 0 ? null : (object)(sum / count);
+				default:
+					return extremum;
+			}
+		}
+		/// <summary>
+		/// Numbers and numeric text convert as they are (text read in the invariant culture); null,
+		/// NaN, infinities and anything else count as 0.
+		/// </summary>
+		public decimal ToDecimal(object value) {
+			string text = value as string;
+			if(text != null) {
+				decimal result;
+				return decimal.TryParse(text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out result) ? result : 0;
+			}
+			IConvertible convertible = value as IConvertible;
+			if(convertible == null || value is DateTime || value is bool)
+				return 0;
+			if((value is double || value is float) && !double.IsFinite(convertible.ToDouble(null)))
+				return 0;
+			return convertible.ToDecimal(System.Globalization.CultureInfo.InvariantCulture);
+		}
 		public GridColumnSummary(string column) {
 			this.FieldName = column;
 			// Row bounds start at -1 until internal callers assign them.

@@ -231,6 +231,10 @@ namespace DevExpress.Mobile.DataGrid {
 			}
 			return true;
 		}
+		internal void RaiseCalculateCustomSummary(CustomSummaryEventArgs args) {
+			if(CalculateCustomSummary != null)
+				CalculateCustomSummary(this, args);
+		}
 		protected virtual void RaiseGroupRowCollapsed(RowEventArgs args) {
 			if(GroupRowCollapsed != null)
 				GroupRowCollapsed(this, args);

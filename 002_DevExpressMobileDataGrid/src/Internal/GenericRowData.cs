@@ -4,7 +4,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 	/// subclasses are found.
 	/// </summary>
 	public class GenericRowData<T> : IEditableRowData, IRowData {
-		readonly PropertyAccessorCache cache = new PropertyAccessorCache();
+		readonly PropertyAccessorCache cache;
 		T obj;
 		int rowHandle;
 		public int RowHandle {
@@ -19,6 +19,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 		GenericRowData(T obj, int rowHandle, PropertyAccessorCache cache) {
 			this.obj = obj;
 			this.rowHandle = rowHandle;
+			this.cache = cache;
 		}
 		public static GenericRowData<T> Create(T obj, int rowHandle, PropertyAccessorCache cache) {
 			return new GenericRowData<T>(obj, rowHandle, cache);
