@@ -1,4 +1,5 @@
 using System;
+using DevExpress.Mobile.DataGrid.Localization;
 
 namespace DevExpress.Mobile.DataGrid.Internal {
 	/// <summary>
@@ -10,6 +11,15 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 				return value;
 			DateTime date = (DateTime)value;
 			return new DateTime(date.Year, date.Month, 1);
+		}
+		/// <summary>
+		/// The group shows the month through GroupIntervalMonthDisplayFormat.
+		/// </summary>
+		public override object GetGroupValue(object transformedValue) {
+			if(!(transformedValue is DateTime))
+				return transformedValue;
+			DateTime date = (DateTime)transformedValue;
+			return string.Format(GridLocalizer.GetString(GridStringId.GroupIntervalMonthDisplayFormat), date);
 		}
 	}
 }

@@ -6,7 +6,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 	/// Groups dates by how far they are from today. A date becomes the number of its interval,
 	/// counted from the past to the future, so intervals sort in time order; the group value is
 	/// the interval's name, the item of that number in the ';'-separated GridOutlookIntervals
-	/// text. Weeks start on Monday.
+	/// text (the number itself where that text names no such interval). Weeks start on Monday.
 	/// </summary>
 	public class DateRangeRowData : TransformedRowData {
 		const int Older = 0, LastMonth = 1, EarlierThisMonth = 2, LastWeek = 3, EarlierThisWeek = 4, Yesterday = 5, Today = 6,
@@ -45,7 +45,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 				return transformedValue;
 			string[] names = GridLocalizer.GetString(GridStringId.GridOutlookIntervals).Split(';');
 			int interval = (int)transformedValue;
-			return interval < names.Length ? names[interval] : transformedValue;
+			return interval < names.Length && names[interval].Length > 0 ? names[interval] : transformedValue;
 		}
 	}
 }
