@@ -10,39 +10,31 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 		public static void Sort<T>(T[] keys, int left, int right, IComparer<T> comparer, IList<int> items) {
 			if(right <= left)
 				return;
-			int[] positions = new int[right - left + 1];
-			for(int i = 0; i < positions.Length; i++)
-				positions[i] = left + i;
-			int[] buffer = new int[positions.Length];
-			SortPositions(keys, positions, buffer, 0, positions.Length - 1, comparer);
-			T[] sortedKeys = new T[positions.Length];
-			int[] sortedItems = new int[positions.Length];
-			for(int i = 0; i < positions.Length; i++) {
+			var positions = new List<int>(right - left + 1);
+			for(int i = left; i <= right; i++)
+				positions.Add(i);
+			MergeSort.Sort(positions, 0, positions.Count - 1, new KeyComparer<T>(keys, comparer));
+			T[] sortedKeys = new T[positions.Count];
+			int[] sortedItems = new int[positions.Count];
+			for(int i = 0; i < positions.Count; i++) {
 				sortedKeys[i] = keys[positions[i]];
 				sortedItems[i] = items[positions[i]];
 			}
-			for(int i = 0; i < positions.Length; i++) {
+			for(int i = 0; i < positions.Count; i++) {
 				keys[left + i] = sortedKeys[i];
 				items[left + i] = sortedItems[i];
 			}
 		}
-		static void SortPositions<T>(T[] keys, int[] positions, int[] buffer, int left, int right, IComparer<T> comparer) {
-			if(right <= left)
-				return;
-			int middle = left + ((right - left) >> 1);
-			SortPositions(keys, positions, buffer, left, middle, comparer);
-			SortPositions(keys, positions, buffer, middle + 1, right, comparer);
-			if(comparer.Compare(keys[positions[middle]], keys[positions[middle + 1]]) <= 0)
-				return;
-			int l = left, r = middle + 1, n = left;
-			while(l <= middle && r <= right)
-				buffer[n++] = comparer.Compare(keys[positions[r]], keys[positions[l]]) < 0 ? positions[r++] : positions[l++];
-			while(l <= middle)
-				buffer[n++] = positions[l++];
-			while(r <= right)
-				buffer[n++] = positions[r++];
-			for(int i = left; i <= right; i++)
-				positions[i] = buffer[i];
+		class KeyComparer<T> : IComparer<int> {
+			readonly T[] keys;
+			readonly IComparer<T> comparer;
+			public KeyComparer(T[] keys, IComparer<T> comparer) {
+				this.keys = keys;
+				this.comparer = comparer;
+			}
+			public int Compare(int x, int y) {
+				return comparer.Compare(keys[x], keys[y]);
+			}
 		}
 	}
 }
