@@ -1,5 +1,5 @@
 namespace DevExpress.Mobile.DataGrid.Internal {
-	public enum DialogFormStyle { Fullscreen, Popup }
+	public enum DialogFormStyle { FullScreen, Popup }
     
     public enum GridElementType {
         /// <summary>

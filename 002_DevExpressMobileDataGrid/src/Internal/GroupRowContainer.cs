@@ -121,7 +121,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 					// A null column gives an empty caption and format, so the label reads like ":
 					// 5".
 					string columnText = col == null ? string.Empty : col.ActualCaption, columnFormat = col == null ? string.Empty : col.DisplayFormat;
-					groupValueLabel.Text = string.Format("{0}: {1}", columnText, DevExpress.Mobile.DataGrid.DisplayTextHelper.Instance.GetDisplayText(columnFormat, groupData.Value)); 
+					groupValueLabel.Text = string.Format("{0}: {1}", columnText, DisplayTextHelper.Instance.GetDisplayText(columnFormat, groupData.Value)); 
 					// Subscribe before generating so the summary text raised by this call reaches
 					// the label.
 					groupData.PropertyChanged += new PropertyChangedEventHandler(OnGroupSummaryTextChanged);

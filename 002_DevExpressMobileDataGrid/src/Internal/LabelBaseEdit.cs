@@ -37,7 +37,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
             set {
                 // Stores text formatted with Column.DisplayFormat, so the getter returns that
                 // string, not the assigned value.
-                Editor.LabelText = DevExpress.Mobile.DataGrid.Theme.DisplayTextHelper.Instance.GetDisplayText(Column.DisplayFormat, value);
+                Editor.LabelText = DisplayTextHelper.Instance.GetDisplayText(Column.DisplayFormat, value);
             }
         }
         bool IBaseEdit.IsFocused {

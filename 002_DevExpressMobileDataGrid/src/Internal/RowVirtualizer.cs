@@ -545,7 +545,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 				return null;			
 			VirtualRowContainer rowContainer = VisibleRows[rowIndex];
 			return new GridHitInfo(rowsLayout.ContentView, location, rowContainer.RowHandle, rowContainer.GetCellInfoByPosition(location.X), rowContainer,
-				rowContainer is GroupRowContainer ? GridElementType.GroupRow : GridElementType.DataRow);	
+				rowContainer is GroupRowContainer ? GridElementType.GroupRow : GridElementType.Row);	
 		}
 
 		/// <summary>
