@@ -26,7 +26,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
             if(!Comparer.IsSingleColumn)
                 ResetIndexMap();
             else {
-                if(Comparer.SortOrder == Data.ColumnSortOrder.None) {
+                if(Comparer.SortOrder == DevExpress.Data.ColumnSortOrder.None) {
                     // The position is translated through the current map before the reset, so the
                     // same row stays selected.
                     int selectedRow = IndexMap[SelectedRow];
@@ -55,12 +55,12 @@ namespace DevExpress.Mobile.DataGrid.Internal {
                 return null;
             ReverseOrderedList<int> reverseList = map as ReverseOrderedList<int>;
             if(reverseList != null) {
-                if(Comparer.SortOrder == Data.ColumnSortOrder.Ascending)
+                if(Comparer.SortOrder == DevExpress.Data.ColumnSortOrder.Ascending)
                     return reverseList.OriginalList;
                 else
                     return map;
             } else {
-                if(Comparer.SortOrder == Data.ColumnSortOrder.Ascending)
+                if(Comparer.SortOrder == DevExpress.Data.ColumnSortOrder.Ascending)
                     return map;
                 else
                     return new ReverseOrderedList<int>(map);
