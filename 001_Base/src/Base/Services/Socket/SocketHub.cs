@@ -1,16 +1,8 @@
 using Base;
 using Base.Context;
-using Base.Publiccode;
 using Base.Service.Socket;
-using Base.Services.Cache;
-using Base.Services.Socket.Bulletin;
-using Base.Services.Socket.Download;
 using Base.Services.Socket.Historic;
 using Base.Services.Socket.Login;
-using Base.Services.Socket.News;
-using Base.Services.Socket.PkgExchange;
-using Base.Services.Socket.Regular;
-using Base.Services.SQL3db;
 using Base.Services.Web.Login;
 using ZalmeLin.Models;
 using System;

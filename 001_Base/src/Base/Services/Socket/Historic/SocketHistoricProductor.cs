@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Base.Context;
-using Base.DataSet.OperationInfo;
+using static Base.DataSet.OperationInfo;
 using Base.DataSet.Historic;
 using Base.Services.Socket.Login;
 using FlatBuffers;

@@ -16,6 +16,7 @@ namespace Base.Services.Socket.Login
         ReLoginPacket = 7,
         TestPacket = 8,
         HistoryPacketEx = 9,
-        MessagePacket = 10
+        MessagePacket = 10,
+        InfoPacket = 11
     }
 }

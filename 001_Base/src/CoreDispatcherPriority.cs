@@ -1,0 +1,7 @@
+/// <summary>
+/// The priorities ICoreDispatcher.RunAsync takes.
+/// </summary>
+public static class CoreDispatcherPriority
+{
+    public const int Normal = 0;
+}
