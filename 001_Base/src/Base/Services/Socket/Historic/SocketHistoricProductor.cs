@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Base.Context;
+using Base.DataSet;
 using static Base.DataSet.OperationInfo;
 using Base.DataSet.Historic;
 using Base.Services.Socket.Login;
