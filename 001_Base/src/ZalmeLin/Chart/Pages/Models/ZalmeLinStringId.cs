@@ -392,30 +392,30 @@ namespace ZalmeLin.Chart.Pages.Models
         /// 256 or more can never be mistaken for a field. These keys continue one by one without
         /// gaps.
         /// </summary>
-        O = 256,
-        H = 257,
-        L = 258,
-        C = 259,
-        V = 260,
-        A = 261,
+        OpenString = 256,
+        HighString = 257,
+        LowString = 258,
+        CloseString = 259,
+        VolumeString = 260,
+        AmountString = 261,
         OI = 262,
-        Bid = 263,
-        Ask = 264,
-        Time = 265,
-        Price = 266,
-        Vol = 267,
+        BidString = 263,
+        AskString = 264,
+        TimeString = 265,
+        PriceString = 266,
+        VolString = 267,
         /// <summary>
         /// These text keys cover the chart period names, from tick to year, in ascending order.
         /// </summary>
-        Tick = 268,
-        Min = 269,
-        Minutes = 270,
+        TickString = 268,
+        MinString = 269,
+        MinutesString = 270,
         Minutes1 = 271,
-        Day = 272,
+        DayString = 272,
         Day1 = 273,
-        Week = 274,
-        Month = 275,
-        Year = 276,
+        WeekString = 274,
+        MonthString = 275,
+        YearString = 276,
         /// <summary>
         /// These are the titles for the period, indicator, symbol and market pickers.
         /// </summary>
@@ -435,8 +435,8 @@ namespace ZalmeLin.Chart.Pages.Models
         /// </summary>
         NetworkError = 287,
         NetworkDisconnected = 288,
-        FavoriteAdd = 289,
-        FavoriteDelete = 290,
+        QuoteOptionalAdd = 289,
+        QuoteOptionalRemove = 290,
         CommandList = 291,
         ChartCommandList = 292,
         Indicator = 293,
@@ -482,9 +482,16 @@ namespace ZalmeLin.Chart.Pages.Models
         ScreenOn = 326,
         NoPublicNotice = 327,
         /// <summary>
-        /// The last and highest text key. New keys should go after 328 so that existing numbers
-        /// keep their meaning.
+        /// New keys go after 328 so that existing numbers keep their meaning.
         /// </summary>
-        SymbolTitleChart = 328,
+        SymbolChart = 328,
+        /// <summary>
+        /// The texts of the chart's buttons.
+        /// </summary>
+        IndicatorButtonString = 329,
+        SetupButtonString = 330,
+        PeriodButtonString = 331,
+        MarketButtonString = 332,
+        SymbolButtonString = 333,
 	}
 }
