@@ -1,5 +1,4 @@
 using DevExpress.Mobile.DataGrid.Internal;
-using DevExpress.Mobile.DataGrid.Runtime;
 using DevExpress.Mobile.DataGrid.Theme;
 using Xamarin.Forms;
 

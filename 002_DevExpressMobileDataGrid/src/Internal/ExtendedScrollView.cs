@@ -58,6 +58,8 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 		public bool PreventAndroidScrolling { get; set; }
 		public ExtendedScrollView() {
 			PreventAndroidScrolling = false;
+			// Without a native view the scroll view's own offset is the one to follow.
+			Scrolled += (sender, e) => ((IExtendedScrollView)this).SetOffset(new Point(e.ScrollX, e.ScrollY));
 		}
 		void IExtendedScrollView.RegisterNativeScrollView(INativeScrollView nativeScrollView) {
 			this.nativeScrollView = nativeScrollView;
@@ -70,10 +72,12 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 			}
 		}
 		void ScrollTo(object sender, ScrolledToEventArgs e) {
-			// Requests made before a native view registers are dropped. Scrolling is never
+			// Without a native view the scroll view's own position moves. Scrolling is never
 			// animated here.
 			if (nativeScrollView != null)
 				nativeScrollView.ScrollTo(e.Offset, false);
+			else
+				((IScrollViewController)this).SetScrolledPosition(e.Offset.X, e.Offset.Y);
 		}
 		void RaiseScrollEvent() {
 			if(scrollDelegate != null)

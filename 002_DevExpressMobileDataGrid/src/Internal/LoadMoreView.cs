@@ -1,10 +1,8 @@
-using DevExpress.Mobile.Forms;
 using System;
 
 namespace DevExpress.Mobile.DataGrid.Internal {
     using DevExpress.Mobile.DataGrid.Localization;
     using DevExpress.Mobile.DataGrid.Theme;
-    using DevExpress.Utils.DeviceSpecific;
     using Xamarin.Forms;
 	using System.Windows.Input;
 	/// <summary>

@@ -4,7 +4,6 @@ using System;
 using System.Linq.Expressions;
 
 namespace DevExpress.Mobile.DataGrid.Internal {
-	using DevExpress.Mobile.DataGrid.Columns;
 	using DevExpress.Mobile.DataGrid.Theme;
     using System;
     using DevExpress.Mobile.Core;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DevExpress.Mobile.DataGrid.Data;
-using DevExpress.Mobile.Core.Theme;
 using Xamarin.Forms;
 
 namespace DevExpress.Mobile.DataGrid.Internal {

@@ -5,7 +5,6 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 	using System.ComponentModel;
 	using System.Linq;
 	using DevExpress.Data;
-	using Interfaces;
 	/// <summary>
 	/// Chooses the data controller's sort comparer and group descriptor from the column settings,
 	/// and rebuilds them whenever columns are added, removed or edited.

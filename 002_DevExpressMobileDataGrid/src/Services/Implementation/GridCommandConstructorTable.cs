@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Reflection;
-using DevExpress.Mobile.DataGrid.Services.Commands;
 using DevExpress.Mobile.DataGrid.Commands;
 
 namespace DevExpress.Mobile.DataGrid.Services.Implementation {
