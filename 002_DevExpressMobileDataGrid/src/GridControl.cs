@@ -76,10 +76,6 @@ namespace DevExpress.Mobile.DataGrid {
 		public GridControl() {
 			RowSpacing = 0;
 			ColumnSpacing = 0;
-			RowDefinitions.Add(new RowDefinition { Height = new GridLength(columnHeadersHeight) });
-			RowDefinitions.Add(new RowDefinition { Height = new GridLength(0) });
-			RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
-			RowDefinitions.Add(new RowDefinition { Height = new GridLength(0) });
 			BackgroundColor = ThemeManager.Theme.GridControlCustomizer.BackgroundColor;
 
 			actionDispatcher = new ActionDispatcher();
@@ -111,6 +107,11 @@ namespace DevExpress.Mobile.DataGrid {
 			adorner = new AdornerView { InputTransparent = true };
 			popupMenu = new GridPopupMenuView();
 
+			// A changed definition lays the grid out at once, so the parts must exist first.
+			RowDefinitions.Add(new RowDefinition { Height = new GridLength(columnHeadersHeight) });
+			RowDefinitions.Add(new RowDefinition { Height = new GridLength(0) });
+			RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
+			RowDefinitions.Add(new RowDefinition { Height = new GridLength(0) });
 			Children.Add(headers, 0, 0);
 			Children.Add(newItemRow, 0, 1);
 			Children.Add(scrollView, 0, 2);
