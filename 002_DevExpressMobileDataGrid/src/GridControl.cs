@@ -255,11 +255,14 @@ namespace DevExpress.Mobile.DataGrid {
 			if(RowTap != null)
 				RowTap(this, new RowTapEventArgs(rowHandle, fieldName));
 		}
+		/// <summary>
+		/// The container showing the row, or null while the row is scrolled out.
+		/// </summary>
+		public VirtualRowContainer GetVisibleRow(int rowHandle) {
+			return rowVirtualizer.GetVisibleRow(rowHandle);
+		}
 		public void ScrollToRowInit(int rowHandle) {
 			rowVirtualizer.ScrollToRowInit(rowHandle);
-		}
-		public void ScrollToRow(int rowHandle) {
-			rowVirtualizer.ScrollToRow(rowHandle);
 		}
 		void OnRowChanged(object obj, int rowHandle, bool show) {
 			if(RowChanged != null)

@@ -41,6 +41,14 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 		protected override void AwakeForReuse() {
 			UpdateLayout();
 		}
+		/// <summary>
+		/// A changed value of one cell: its data is read and formatted again.
+		/// </summary>
+		protected override void UpdateCellColor(CellView cell) {
+			for(int i = 0; i < Cells.Count; i++)
+				if(Cells[i] == cell)
+					UpdateCellData(cell, i);
+		}
 		public override void UpdateRowSelection() {
 			Color color = IsSelected ? CurrentTheme.CellCustomizer.SelectionColor : CurrentTheme.CellCustomizer.BackgroundColor;
 			foreach(BaseCellView cell in Cells)
