@@ -214,6 +214,22 @@ namespace ZalmeLin.Tests
 			Assert.Equal(new[] { "Add", "Close" }, shown.Items.Select(i => i.Caption));
 		}
 
+		[Fact]
+		public void GroupedRowsShowGroupRowsThatCollapseOnTap()
+		{
+			List<Quote> quotes = Quotes();
+			quotes.Add(new Quote { Name = "D", Price = 2 });
+			GridControl grid = TextGrid(quotes);
+			grid.Columns[1].IsGrouped = true;
+			Pump();
+			Func<List<string>> shown = () => Descendants<VirtualRowContainer>(grid).Where(r => r.IsVisible && r.Parent != null).OrderBy(r => r.Y)
+				.Select(r => r is GroupRowContainer ? Descendants<Label>(r).First().Text : string.Join("|", Descendants<LabelControl>(r).Select(l => l.LabelText))).ToList();
+			Assert.Equal(new[] { "Price: 1", "A|1", "Price: 2", "B|2", "D|2", "Price: 3", "C|3" }, shown());
+			((IGestureRecognizerDelegate)grid).GestureRecognized(Gesture.SingleTap, At(Rows(grid), 150, grid.RowHeight * 2.5));
+			Pump();
+			Assert.Equal(new[] { "Price: 1", "A|1", "Price: 2", "Price: 3", "C|3" }, shown());
+		}
+
 		public class QuoteCell : ContentView
 		{
 		}

@@ -41,8 +41,11 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 		}
 		public bool IsHidden {
 			set {
+				// Without a native element (no platform renderer) the row itself is hidden.
 				if(NativeElement != null)
 					NativeElement.IsHidden = value;
+				else
+					IsVisible = !value;
 			}
 		}
 		
