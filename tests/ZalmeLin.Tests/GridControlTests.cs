@@ -230,6 +230,26 @@ namespace ZalmeLin.Tests
 			Assert.Equal(new[] { "Price: 1", "A|1", "Price: 2", "Price: 3", "C|3" }, shown());
 		}
 
+		[Fact]
+		public void ScrollViewOffsetMovesTheShownRowsAndTheHits()
+		{
+			List<Quote> quotes = Enumerable.Range(0, 40).Select(i => new Quote { Name = "Q" + i, Price = i }).ToList();
+			GridControl grid = TextGrid(quotes);
+			Assert.DoesNotContain("Q30|30", RowTexts(grid));
+			((IScrollViewController)Rows(grid)).SetScrolledPosition(0, grid.RowHeight * 30);
+			Pump();
+			Assert.Contains("Q30|30", RowTexts(grid));
+			Assert.DoesNotContain("Q0|0", RowTexts(grid));
+			int tapped = -1;
+			grid.RowTap += (s, e) => tapped = e.RowHandle;
+			((IGestureRecognizerDelegate)grid).GestureRecognized(Gesture.SingleTap, At(Rows(grid), 150, grid.RowHeight * 0.5));
+			Assert.Equal(30, tapped);
+			// Scrolling to a row moves the scroll view itself.
+			grid.ScrollToRowInit(5);
+			Pump();
+			Assert.Equal(grid.RowHeight * 5, Rows(grid).ScrollY);
+		}
+
 		public class QuoteCell : ContentView
 		{
 		}
