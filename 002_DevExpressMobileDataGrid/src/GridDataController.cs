@@ -170,7 +170,11 @@ namespace DevExpress.Mobile.DataGrid {
 			this.totalSummaries = new GridColumnSummaryCollection(this);
 			this.groupSummaries = new GridColumnSummaryCollection(this);
 			this.conditionalFormatSummaries = new GridColumnSummaryCollection(this);
+			this.groupSummaries.CollectionChanged += OnGroupSummariesCollectionChanged;
 			UpdateActualDataSource();
+		}
+		void OnGroupSummariesCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) {
+			UpdateGroupSummaries();
 		}
 		void OnSortParametersChanging() {
 			RaiseBeforeDataChanged(GridDataControllerDataChangedType.SortingChanged);
