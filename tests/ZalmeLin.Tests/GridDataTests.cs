@@ -158,7 +158,13 @@ namespace ZalmeLin.Tests {
 		public void RowAddedOrRemovedInSourceShowsUpWithSelectionKept() {
 			var quotes = Quotes();
 			var grid = new Grid(quotes, GridSortMode.Single);
+			grid.Controller.SelectedRow = 2;
+			quotes.Insert(0, new Quote { Name = "G", Price = 9 });
+			Assert.Equal("C", grid.Selected());
+			quotes.RemoveAt(0);
+			Assert.Equal("C", grid.Selected());
 			grid["Price"].SortOrder = ColumnSortOrder.Ascending;
+			Assert.Equal("C", grid.Selected());
 			grid.Controller.SelectedRow = 2;
 			Assert.Equal("A", grid.Selected());
 			quotes.Insert(0, new Quote { Name = "F", Price = 0.5 });

@@ -128,7 +128,18 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 			this.DataSource.GroupCollectionChanged -= OnDataSourceGroupCollectionChanged;
 		}
 		private void OnDataSourceRowCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) {
+			KeepSelectedRow(e);
 			RaiseRowCollectionChanged(CustomNotifyCollectionChangedEventArgs.Create(e));
+		}
+		/// <summary>
+		/// Rows added or removed before the selected row move it, so the selection moves with it.
+		/// </summary>
+		void KeepSelectedRow(NotifyCollectionChangedEventArgs e) {
+			int selectedRow = selection.Index.Value;
+			if(e.Action == NotifyCollectionChangedAction.Add && e.NewStartingIndex >= 0 && e.NewStartingIndex <= selectedRow)
+				SelectedRow = selectedRow + e.NewItems.Count;
+			else if(e.Action == NotifyCollectionChangedAction.Remove && e.OldStartingIndex >= 0 && e.OldStartingIndex < selectedRow)
+				SelectedRow = Math.Max(e.OldStartingIndex, selectedRow - e.OldItems.Count);
 		}
 		private void OnDataSourceGroupCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) {
 			RaiseGroupCollectionChanged(CustomNotifyCollectionChangedEventArgs.Create(e));
