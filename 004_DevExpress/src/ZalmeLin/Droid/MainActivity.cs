@@ -58,7 +58,7 @@ namespace ZalmeLin.Droid
         {
             get
             {
-                Android.Util.DisplayMetrics dm = this.Resources.DisplayMetrics;
+                global::Android.Util.DisplayMetrics dm = this.Resources.DisplayMetrics;
                 // Example: 1080 px / 480 xdpi = 2.25 in and 1920 / 480 = 4 in, giving a diagonal
                 // of about 4.59 in, which counts as a phone.
                 float x = ((float)this.WindowManager.DefaultDisplay.Width / dm.Xdpi);

@@ -12,6 +12,7 @@ using DevExpress.Mobile.Core.Internal;
 using System.ComponentModel;
 using DevExpress.Mobile.DataGrid.Internal;
 using DevExpress.Mobile.DataGrid;
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(HyperlinkEdit), typeof(global::DevExpress.Mobile.Core.Android.HyperlinkEditRenderer))]
 
 namespace DevExpress.Mobile.Core.Android
 {

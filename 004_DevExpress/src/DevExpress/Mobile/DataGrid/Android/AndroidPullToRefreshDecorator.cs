@@ -8,6 +8,7 @@ using Android.Widget;
 using DevExpress.Mobile.DataGrid.Internal;
 using Xamarin.Forms.Platform.Android;
 using ProgressBar = Android.Widget.ProgressBar;
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(PullToRefreshView), typeof(global::DevExpress.Mobile.DataGrid.Android.AndroidPullToRefreshViewRenderer))]
 
 namespace DevExpress.Mobile.DataGrid.Android
 {

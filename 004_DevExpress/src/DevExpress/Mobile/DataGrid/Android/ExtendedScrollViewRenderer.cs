@@ -7,6 +7,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Xamarin.Forms.Platform.Android;
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(global::DevExpress.Mobile.DataGrid.Internal.ExtendedScrollView), typeof(global::DevExpress.Mobile.DataGrid.Android.ExtendedScrollViewRenderer))]
 
 namespace DevExpress.Mobile.DataGrid.Android {
 	/// <summary>

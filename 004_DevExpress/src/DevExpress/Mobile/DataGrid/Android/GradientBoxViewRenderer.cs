@@ -3,6 +3,7 @@ using Android.Content.Res;
 using Android.Graphics.Drawables;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(global::DevExpress.Mobile.DataGrid.Internal.GradientBoxView), typeof(global::DevExpress.Mobile.DataGrid.Android.GradientBoxViewRenderer))]
 
 namespace DevExpress.Mobile.DataGrid.Android {
 	/// <summary>

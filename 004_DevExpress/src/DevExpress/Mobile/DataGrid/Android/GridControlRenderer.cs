@@ -9,6 +9,7 @@ using Android.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using DevExpress.Utils;
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(global::DevExpress.Mobile.DataGrid.GridControl), typeof(global::DevExpress.Mobile.DataGrid.Android.GridControlRenderer))]
 
 namespace DevExpress.Mobile.DataGrid.Android {
 	internal class GridControlRenderer : VisualElementRenderer<Grid> {

@@ -4,6 +4,7 @@ using Android.Content;
 using Android.Webkit;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(global::DevExpress.Mobile.DataGrid.Internal.HTMLView), typeof(global::DevExpress.Mobile.DataGrid.Android.HTMLViewRenderer))]
 
 namespace DevExpress.Mobile.DataGrid.Android {
 	internal class HTMLViewRenderer : ViewRenderer<HTMLView, HTMLViewRenderer.NativeWebView> {

@@ -4,6 +4,7 @@ using Android.Views;
 using Android.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(global::DevExpress.Mobile.DataGrid.Internal.LabelControl), typeof(global::DevExpress.Mobile.DataGrid.Android.LabelControlRenderer))]
 
 namespace DevExpress.Mobile.DataGrid.Android {
 	/// <summary>

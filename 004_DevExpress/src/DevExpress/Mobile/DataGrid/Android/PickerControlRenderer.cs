@@ -6,6 +6,7 @@ using Xamarin.Forms.Platform.Android;
 using Android.Widget;
 using Android.OS;
 using Android.Util;
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(PickerControl), typeof(global::DevExpress.Mobile.DataGrid.Android.PickerControlRenderer))]
 
 namespace DevExpress.Mobile.DataGrid.Android {
 	internal class PickerControlRenderer : PickerRenderer {

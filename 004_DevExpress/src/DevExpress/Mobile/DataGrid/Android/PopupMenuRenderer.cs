@@ -8,6 +8,7 @@ using Android.Views;
 using Android.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(global::DevExpress.Mobile.DataGrid.PopupMenuView), typeof(global::DevExpress.Mobile.DataGrid.Android.PopupMenuRenderer))]
 
 namespace DevExpress.Mobile.DataGrid.Android {
 	/// <summary>

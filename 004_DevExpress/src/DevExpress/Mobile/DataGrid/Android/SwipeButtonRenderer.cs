@@ -6,6 +6,7 @@ using DevExpress.Mobile.Core;
 
 using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms;
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(global::DevExpress.Mobile.DataGrid.Internal.SwipeButton), typeof(global::DevExpress.Mobile.DataGrid.Android.SwipeButtonRenderer))]
 
 namespace DevExpress.Mobile.DataGrid.Android
 {

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using DevExpress.Mobile.DataGrid.Internal;
 using DevExpress.Mobile.DataGrid.Theme;
 using Android.Views;
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(global::DevExpress.Mobile.DataGrid.Internal.SwitchControl), typeof(global::DevExpress.Mobile.DataGrid.Android.SwitchControRenderer))]
 
 namespace DevExpress.Mobile.DataGrid.Android
 {

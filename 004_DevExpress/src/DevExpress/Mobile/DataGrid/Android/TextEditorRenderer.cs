@@ -2,6 +2,7 @@ using System;
 using Xamarin.Forms.Platform.Android;
 using Android.Views;
 using DevExpress.Mobile.Core;
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(global::DevExpress.Mobile.DataGrid.Internal.TextEditor), typeof(global::DevExpress.Mobile.DataGrid.Android.TextEditorRenderer))]
 
 namespace DevExpress.Mobile.DataGrid.Android
 {

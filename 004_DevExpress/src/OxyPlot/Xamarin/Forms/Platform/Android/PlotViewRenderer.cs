@@ -6,6 +6,7 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(global::OxyPlot.Xamarin.Forms.PlotView), typeof(global::OxyPlot.Xamarin.Forms.Platform.Android.PlotViewRenderer))]
 
 namespace OxyPlot.Xamarin.Forms.Platform.Android
 {

@@ -1,0 +1,4 @@
+namespace DevExpress.Mobile.Core.Internal {
+	class DroidPathService : IPathService {
+	}
+}
