@@ -3,6 +3,7 @@
 // listener, OnTouchEvent) and draw nothing.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.Graphics;
@@ -517,7 +518,8 @@ namespace Android.Views
 		readonly IOnGestureListener listener;
 		readonly IOnDoubleTapListener doubleTapListener;
 		readonly float touchSlop, minFling;
-		MotionEvent currentDown, previousUp, lastMove;
+		readonly List<MotionEvent> moves = new List<MotionEvent>();
+		MotionEvent currentDown, previousUp;
 		float lastX, lastY;
 		bool alwaysInTapRegion, inLongPress, stillDown, isDoubleTapping;
 		object showPressTimer, longPressTimer, tapTimer;
@@ -549,6 +551,7 @@ namespace Android.Views
 							tapTimer = Phone.MainLooper.PostDelayed(() => { tapTimer = null; if (!stillDown) doubleTapListener.OnSingleTapConfirmed(currentDown); }, TimeSpan.FromMilliseconds(DoubleTapTimeout));
 					}
 					currentDown = e;
+					moves.Clear();
 					lastX = e.GetX();
 					lastY = e.GetY();
 					alwaysInTapRegion = true;
@@ -586,7 +589,7 @@ namespace Android.Views
 						lastX = e.GetX();
 						lastY = e.GetY();
 					}
-					lastMove = e;
+					moves.Add(e);
 					break;
 				case MotionEventActions.Up:
 					stillDown = false;
@@ -601,14 +604,17 @@ namespace Android.Views
 						handled = listener.OnSingleTapUp(e);
 					else if (currentDown != null)
 					{
-						MotionEvent from = lastMove ?? currentDown;
+						// The velocity over the last 100 ms of the gesture, as Android's VelocityTracker.
+						MotionEvent from = currentDown;
+						if (e.EventTime - from.EventTime > 100)
+							from = moves.FirstOrDefault(move => e.EventTime - move.EventTime <= 100) ?? e;
 						float dt = Math.Max(1, e.EventTime - from.EventTime) / 1000f;
 						float vx = (e.GetX() - from.GetX()) / dt, vy = (e.GetY() - from.GetY()) / dt;
 						if (Math.Abs(vx) > minFling || Math.Abs(vy) > minFling)
 							handled = listener.OnFling(currentDown, e, vx, vy);
 					}
 					previousUp = e;
-					lastMove = null;
+					moves.Clear();
 					Cancel(ref showPressTimer);
 					Cancel(ref longPressTimer);
 					break;
@@ -616,7 +622,7 @@ namespace Android.Views
 					stillDown = false;
 					inLongPress = false;
 					isDoubleTapping = false;
-					lastMove = null;
+					moves.Clear();
 					Cancel(ref showPressTimer);
 					Cancel(ref longPressTimer);
 					Cancel(ref tapTimer);

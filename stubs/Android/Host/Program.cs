@@ -1,0 +1,124 @@
+// Stand-in for the phone (DESIGN.md "The start"): starts the app's MainLauncher activity on the
+// Android stand-in, prints each page it comes to, and reads typed lines from standard input.
+//   dotnet run --project stubs/Android/Host [-- --tablet] [--assets DIR] [--storage DIR]
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using Xamarin.Forms;
+
+namespace PhoneHost
+{
+	static class Program
+	{
+		static int Main(string[] args)
+		{
+			string root = FindRoot();
+			string assets = Path.Combine(root, "003_ZalmeLin", "src", "Files");
+			string storage = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ZalmeLin.Phone");
+			for (int i = 0; i < args.Length; i++)
+			{
+				if (args[i] == "--tablet")
+					Phone.SetScreen(1280, 800, 1.5f);
+				else if (args[i] == "--assets" && i + 1 < args.Length)
+					assets = args[++i];
+				else if (args[i] == "--storage" && i + 1 < args.Length)
+					storage = args[++i];
+				else
+				{
+					Console.Error.WriteLine("usage: Host [--tablet] [--assets DIR] [--storage DIR]");
+					return 2;
+				}
+			}
+			Directory.CreateDirectory(storage);
+			Phone.AssetsFolder = assets;
+			Phone.StorageFolder = storage;
+			Assembly app = Assembly.Load("ZalmeLin.Droid");
+			try
+			{
+				Phone.Launch(app);
+				Page shown = null;
+				bool reading = false;
+				var started = DateTime.UtcNow;
+				while (!Phone.MainLooper.HasQuit)
+				{
+					Phone.MainLooper.RunFor(TimeSpan.FromMilliseconds(100));
+					Page page = Platform.VisiblePage;
+					if (page != shown && page != null)
+					{
+						shown = page;
+						Console.WriteLine(Screen.Show());
+					}
+					if (!reading && (shown != null || DateTime.UtcNow - started > TimeSpan.FromSeconds(15)))
+					{
+						reading = true;
+						new Thread(ReadCommands) { IsBackground = true }.Start();
+					}
+				}
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("crash: " + e);
+				return 1;
+			}
+			return 0;
+		}
+
+		/// <summary>Typed lines, each run on the phone's main thread.</summary>
+		static void ReadCommands()
+		{
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				string command = line.Trim();
+				if (command.Length == 0)
+					continue;
+				var done = new ManualResetEventSlim();
+				Phone.MainLooper.Post(() => { try { Run(command); } finally { done.Set(); } });
+				done.Wait();
+			}
+			Phone.MainLooper.Post(Phone.MainLooper.Quit);
+		}
+
+		static void Run(string command)
+		{
+			string verb = command.Split(' ')[0];
+			string rest = command.Substring(verb.Length).Trim();
+			switch (verb)
+			{
+				case "show":
+					Console.WriteLine(Screen.Show());
+					break;
+				case "back":
+					Phone.Back();
+					break;
+				case "sleep":
+					Phone.Sleep();
+					break;
+				case "resume":
+					Phone.Resume();
+					break;
+				case "wait":
+					double seconds;
+					if (double.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
+						Phone.MainLooper.RunFor(TimeSpan.FromSeconds(seconds));
+					break;
+				case "quit":
+					Phone.MainLooper.Quit();
+					break;
+				default:
+					Console.WriteLine("? " + command);
+					break;
+			}
+		}
+
+		static string FindRoot()
+		{
+			for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+				if (File.Exists(Path.Combine(dir.FullName, "ZalmeLin.sln")))
+					return dir.FullName;
+			return Directory.GetCurrentDirectory();
+		}
+	}
+}
