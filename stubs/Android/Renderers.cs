@@ -306,9 +306,14 @@ namespace Xamarin.Forms.Platform.Android
 		}
 	}
 
-	/// <summary>A scroll view: scrolling moves its content and tells the element the new position.</summary>
+	/// <summary>
+	/// A scroll view: it takes the touches that reach it and a vertical drag scrolls its content;
+	/// scrolling, by touch or by the element's ScrollToAsync, tells the element the new position.
+	/// </summary>
 	public class ScrollViewRenderer : ViewGroup, IVisualElementRenderer
 	{
+		float lastY;
+
 		public ScrollViewRenderer() : base(Phone.CurrentActivity)
 		{
 		}
@@ -323,12 +328,24 @@ namespace Xamarin.Forms.Platform.Android
 		public void SetElement(VisualElement element)
 		{
 			VisualElement oldElement = Element;
+			if (oldElement is IScrollViewController)
+				((IScrollViewController)oldElement).ScrollToRequested -= OnScrollToRequested;
 			Element = element;
+			if (element is IScrollViewController)
+				((IScrollViewController)element).ScrollToRequested += OnScrollToRequested;
 			OnElementChanged(new VisualElementChangedEventArgs(oldElement, element));
 		}
 
 		protected virtual void OnElementChanged(VisualElementChangedEventArgs e)
 		{
+		}
+
+		void OnScrollToRequested(object sender, ScrollToRequestedEventArgs e)
+		{
+			var controller = (IScrollViewController)Element;
+			Point position = e.Mode == ScrollToMode.Element ? controller.GetScrollPositionForElement((VisualElement)e.Element, e.Position) : new Point(e.ScrollX, e.ScrollY);
+			ScrollTo((int)Math.Round(position.X * Phone.Density), (int)Math.Round(position.Y * Phone.Density));
+			controller.SendScrollFinished();
 		}
 
 		public void ScrollTo(int x, int y)
@@ -339,6 +356,21 @@ namespace Xamarin.Forms.Platform.Android
 		public void SmoothScrollTo(int x, int y)
 		{
 			ScrollToPixels(x, y);
+		}
+
+		public override bool OnTouchEvent(MotionEvent e)
+		{
+			if (e.Action == MotionEventActions.Move)
+			{
+				int range = 0;
+				for (int i = 0; i < ChildCount; i++)
+					range = Math.Max(range, GetChildAt(i).Top + GetChildAt(i).Height - Height);
+				int y = Math.Max(0, Math.Min(range, ScrollY + (int)(lastY - e.GetY())));
+				if (y != ScrollY)
+					ScrollToPixels(ScrollX, y);
+			}
+			lastY = e.GetY();
+			return true;
 		}
 
 		protected override void OnScrollChanged(int l, int t, int oldl, int oldt)

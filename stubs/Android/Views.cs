@@ -139,8 +139,8 @@ namespace Android.Views
 		public int Top { get; private set; }
 		public int Width { get; private set; }
 		public int Height { get; private set; }
-		internal int ScrollX { get; set; }
-		internal int ScrollY { get; set; }
+		public int ScrollX { get; internal set; }
+		public int ScrollY { get; internal set; }
 
 		public event EventHandler<FocusChangeEventArgs> FocusChange;
 

@@ -4,7 +4,6 @@ using View = Android.Views.View;
 using Android.Preferences;
 using Android.Runtime;
 using Android.Widget;
-using SkyBlack.UI;
 using ZalmeLin.Droid;
 
 namespace ZalmeLin.Droid
