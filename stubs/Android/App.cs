@@ -130,7 +130,7 @@ namespace Android.App
 
 		public void Show()
 		{
-			Phone.ShowDialog(this, "date " + Date.ToString("yyyy-MM-dd"));
+			Phone.ShowDialog(this);
 		}
 
 		/// <summary>The user picks a date: the listener gets it.</summary>

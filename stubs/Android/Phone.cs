@@ -108,6 +108,8 @@ namespace PhoneHost
 		public bool RunUntil(Func<bool> done, TimeSpan timeout)
 		{
 			owner = Thread.CurrentThread;
+			if (!(SynchronizationContext.Current is MainThreadContext))
+				SynchronizationContext.SetSynchronizationContext(new MainThreadContext(this));
 			long end = timeout == Timeout.InfiniteTimeSpan ? long.MaxValue : UptimeMillis + (long)timeout.TotalMilliseconds;
 			while (true)
 			{
@@ -148,6 +150,39 @@ namespace PhoneHost
 				if (AfterEach != null)
 					AfterEach();
 			}
+		}
+	}
+
+	/// <summary>As on Android's main thread: awaits made on it continue on it.</summary>
+	sealed class MainThreadContext : SynchronizationContext
+	{
+		readonly Looper looper;
+
+		public MainThreadContext(Looper looper)
+		{
+			this.looper = looper;
+		}
+
+		public override void Post(SendOrPostCallback d, object state)
+		{
+			looper.Post(() => d(state));
+		}
+
+		public override void Send(SendOrPostCallback d, object state)
+		{
+			if (looper.IsMainThread)
+			{
+				d(state);
+				return;
+			}
+			var done = new ManualResetEventSlim();
+			looper.Post(() => { try { d(state); } finally { done.Set(); } });
+			done.Wait();
+		}
+
+		public override SynchronizationContext CreateCopy()
+		{
+			return this;
 		}
 	}
 
@@ -362,9 +397,67 @@ namespace PhoneHost
 			MainLooper.RunFor(TimeSpan.Zero);
 		}
 
-		internal static void ShowDialog(object dialog, string what)
+		/// <summary>
+		/// The user answers the dialog on top (alert, action sheet, popup menu, date picker) with a
+		/// button, item or date; false when no dialog takes that answer.
+		/// </summary>
+		public static bool Answer(string answer)
+		{
+			if (dialogs.Count == 0)
+				return false;
+			object dialog = dialogs[dialogs.Count - 1];
+			var alert = dialog as Xamarin.Forms.Internals.AlertArguments;
+			if (alert != null && (answer == alert.Accept || answer == alert.Cancel))
+			{
+				dialogs.Remove(dialog);
+				alert.SetResult(answer == alert.Accept);
+				return true;
+			}
+			var sheet = dialog as Xamarin.Forms.Internals.ActionSheetArguments;
+			if (sheet != null && (sheet.Buttons.Contains(answer) || answer == sheet.Cancel || answer == sheet.Destruction))
+			{
+				dialogs.Remove(dialog);
+				sheet.SetResult(answer);
+				return true;
+			}
+			var menu = dialog as Android.Widget.PopupMenu;
+			if (menu != null)
+				return menu.Pick(answer);
+			var date = dialog as DatePickerDialog;
+			DateTime picked;
+			if (date != null && DateTime.TryParse(answer, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out picked))
+			{
+				dialogs.Remove(dialog);
+				date.Pick(picked);
+				return true;
+			}
+			return false;
+		}
+
+		/// <summary>What the dialog on top offers, as text; null without a dialog.</summary>
+		public static string ShowDialog()
+		{
+			if (dialogs.Count == 0)
+				return null;
+			object dialog = dialogs[dialogs.Count - 1];
+			var alert = dialog as Xamarin.Forms.Internals.AlertArguments;
+			if (alert != null)
+				return "alert: " + alert.Title + " / " + alert.Message + string.Concat(new[] { alert.Accept, alert.Cancel }.Where(b => b != null).Select(b => " [" + b + "]"));
+			var sheet = dialog as Xamarin.Forms.Internals.ActionSheetArguments;
+			if (sheet != null)
+				return "action sheet: " + sheet.Title + " " + string.Join(" ", sheet.Buttons.Concat(new[] { sheet.Destruction, sheet.Cancel }).Where(b => b != null).Select(b => "[" + b + "]"));
+			var menu = dialog as Android.Widget.PopupMenu;
+			if (menu != null)
+				return "menu: " + string.Join(" ", menu.Titles.Select(t => "[" + t + "]"));
+			var date = dialog as DatePickerDialog;
+			return "date: " + date.Date.ToString("yyyy-MM-dd");
+		}
+
+		/// <summary>A dialog opens on top: the phone prints what it offers.</summary>
+		internal static void ShowDialog(object dialog)
 		{
 			dialogs.Add(dialog);
+			Print(ShowDialog());
 		}
 
 		internal static void CloseDialog(object dialog)

@@ -38,7 +38,19 @@ namespace PhoneHost
 			DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
 			Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
 			Phone.MainLooper.AfterEach = Sync;
+			MessagingCenter.Unsubscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName);
+			MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(Subscriber, Page.ActionSheetSignalName);
+			MessagingCenter.Subscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName, (page, alert) =>
+			{
+				Phone.ShowDialog(alert);
+			});
+			MessagingCenter.Subscribe<Page, ActionSheetArguments>(Subscriber, Page.ActionSheetSignalName, (page, sheet) =>
+			{
+				Phone.ShowDialog(sheet);
+			});
 		}
+
+		static readonly object Subscriber = new object();
 
 		/// <summary>LoadApplication: the app's pages go on the activity's window.</summary>
 		internal static void Show(Activity owner, Application app)

@@ -351,7 +351,7 @@ namespace Android.Widget
 
 		public void Show()
 		{
-			Phone.ShowDialog(this, "menu");
+			Phone.ShowDialog(this);
 		}
 
 		public void Dismiss()

@@ -2,6 +2,7 @@ using DevExpress.Mobile.DataGrid;
 using DevExpress.Mobile.DataGrid.Internal;
 using Xamarin.Forms.Platform.Android;
 using View = Xamarin.Forms.View;
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(AdornerView), typeof(global::DevExpress.Mobile.DataGrid.Android.AdornerViewRenderer))]
 
 namespace DevExpress.Mobile.DataGrid.Android
 {

@@ -3,6 +3,7 @@ using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms;
 using Android.Views;
 using DevExpress.Mobile.DataGrid.Internal;
+[assembly: global::Xamarin.Forms.ExportRenderer(typeof(VirtualRowContainer), typeof(global::DevExpress.Mobile.DataGrid.Android.RowContainerRenderer))]
 
 namespace DevExpress.Mobile.DataGrid.Android
 {
