@@ -271,6 +271,17 @@ namespace PhoneHost
 			get { return applicationContext ?? (applicationContext = new Context()); }
 		}
 
+		/// <summary>A fresh phone: no activity, no dialog, a new main thread queue.</summary>
+		public static void Reset()
+		{
+			foreach (Activity activity in activities.ToList())
+				Platform.Clear(activity);
+			activities.Clear();
+			dialogs.Clear();
+			Killed = false;
+			MainLooper = new Looper();
+		}
+
 		public static void Print(string text)
 		{
 			Output(text);

@@ -60,12 +60,15 @@ namespace PhoneHost
 			Sync();
 		}
 
-		internal static void Clear(Activity owner)
+		internal static void Clear(Android.App.Activity owner)
 		{
 			if (activity != owner)
 				return;
-			foreach (IVisualElementRenderer renderer in renderers.Values.ToList())
-				Detach(renderer);
+			foreach (KeyValuePair<VisualElement, IVisualElementRenderer> pair in renderers.ToList())
+			{
+				pair.Key.PropertyChanged -= OnVisibilityChanged;
+				Detach(pair.Value);
+			}
 			renderers.Clear();
 			activity = null;
 			application = null;
@@ -143,6 +146,7 @@ namespace PhoneHost
 				}
 				foreach (VisualElement gone in renderers.Keys.Where(e => !seen.Contains(e)).ToList())
 				{
+					gone.PropertyChanged -= OnVisibilityChanged;
 					Detach(renderers[gone]);
 					renderers.Remove(gone);
 				}
@@ -172,6 +176,8 @@ namespace PhoneHost
 						renderer = (IVisualElementRenderer)Activator.CreateInstance(type, true);
 						renderers[visual] = renderer;
 						renderer.SetElement(visual);
+						renderer.View.Visibility = visual.IsVisible ? ViewStates.Visible : ViewStates.Invisible;
+						visual.PropertyChanged += OnVisibilityChanged;
 						parent.AddView(renderer.View);
 						if (parent == activity.Window.DecorView || parent.IsAttachedToWindow)
 							renderer.View.DispatchAttachedToWindow();
@@ -209,7 +215,15 @@ namespace PhoneHost
 			int width = (int)Math.Round(element.Width * d), height = (int)Math.Round(element.Height * d);
 			if (view.Left != left || view.Top != top || view.Width != width || view.Height != height)
 				view.Layout(left, top, left + width, top + height);
-			view.Visibility = element.IsVisible ? ViewStates.Visible : ViewStates.Invisible;
+		}
+
+		/// <summary>As Android's tracker: the native view shows or hides when the element's IsVisible changes.</summary>
+		static void OnVisibilityChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+		{
+			IVisualElementRenderer renderer;
+			var element = (VisualElement)sender;
+			if (e.PropertyName == VisualElement.IsVisibleProperty.PropertyName && renderers.TryGetValue(element, out renderer))
+				renderer.View.Visibility = element.IsVisible ? ViewStates.Visible : ViewStates.Invisible;
 		}
 
 		/// <summary>A size for an element's text: about 0.55 em a Latin letter, 1 em a CJK one.</summary>

@@ -62,6 +62,8 @@ namespace PhoneHost
 				Console.WriteLine("crash: " + e);
 				return 1;
 			}
+			if (Phone.Killed)
+				Console.WriteLine("app closed");
 			return 0;
 		}
 
