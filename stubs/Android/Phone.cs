@@ -291,6 +291,12 @@ namespace PhoneHost
 		public static Type Launch(Assembly app)
 		{
 			PackageName = app.GetName().Name;
+			// As on Android, the app's process starts in the phone's language.
+			var culture = new System.Globalization.CultureInfo(Locale);
+			System.Globalization.CultureInfo.DefaultThreadCurrentCulture = culture;
+			System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = culture;
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+			System.Globalization.CultureInfo.CurrentUICulture = culture;
 			Type main = app.GetTypes().FirstOrDefault(t => t.GetCustomAttributes(typeof(ActivityAttribute), false).Cast<ActivityAttribute>().Any(a => a.MainLauncher));
 			if (main == null)
 				throw new InvalidOperationException("No MainLauncher activity in " + PackageName);

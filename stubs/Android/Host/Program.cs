@@ -1,6 +1,6 @@
 // Stand-in for the phone (DESIGN.md "The start"): starts the app's MainLauncher activity on the
 // Android stand-in, prints each page it comes to, and reads typed lines from standard input.
-//   dotnet run --project stubs/Android/Host [-- --tablet] [--assets DIR] [--storage DIR]
+//   dotnet run --project stubs/Android/Host [-- --tablet] [--locale en-US] [--assets DIR] [--storage DIR]
 using System;
 using System.IO;
 using System.Linq;
@@ -21,13 +21,15 @@ namespace PhoneHost
 			{
 				if (args[i] == "--tablet")
 					Phone.SetScreen(1280, 800, 1.5f);
+				else if (args[i] == "--locale" && i + 1 < args.Length)
+					Phone.Locale = args[++i];
 				else if (args[i] == "--assets" && i + 1 < args.Length)
 					assets = args[++i];
 				else if (args[i] == "--storage" && i + 1 < args.Length)
 					storage = args[++i];
 				else
 				{
-					Console.Error.WriteLine("usage: Host [--tablet] [--assets DIR] [--storage DIR]");
+					Console.Error.WriteLine("usage: Host [--tablet] [--locale zh-CN|en-US] [--assets DIR] [--storage DIR]");
 					return 2;
 				}
 			}
