@@ -307,7 +307,8 @@ namespace Xamarin.Forms.Platform.Android
 	}
 
 	/// <summary>
-	/// A scroll view: it takes the touches that reach it and a vertical drag scrolls its content;
+	/// A scroll view: it takes the touches that reach it and a vertical drag scrolls its content
+	/// (through OverScrollBy, as Android's);
 	/// scrolling, by touch or by the element's ScrollToAsync, tells the element the new position.
 	/// </summary>
 	public class ScrollViewRenderer : ViewGroup, IVisualElementRenderer
@@ -362,12 +363,9 @@ namespace Xamarin.Forms.Platform.Android
 		{
 			if (e.Action == MotionEventActions.Move)
 			{
-				int range = 0;
-				for (int i = 0; i < ChildCount; i++)
-					range = Math.Max(range, GetChildAt(i).Top + GetChildAt(i).Height - Height);
-				int y = Math.Max(0, Math.Min(range, ScrollY + (int)(lastY - e.GetY())));
-				if (y != ScrollY)
-					ScrollToPixels(ScrollX, y);
+				var scrollView = Element as ScrollView;
+				int range = scrollView == null ? 0 : (int)(scrollView.ContentSize.Height * Phone.Density) - Height;
+				OverScrollBy(0, (int)(lastY - e.GetY()), ScrollX, ScrollY, 0, Math.Max(0, range), 0, 0, true);
 			}
 			lastY = e.GetY();
 			return true;

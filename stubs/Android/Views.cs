@@ -212,9 +212,14 @@ namespace Android.Views
 		{
 		}
 
+		/// <summary>Android's: scrolls by the deltas within the ranges; true when a range stopped it.</summary>
 		protected virtual bool OverScrollBy(int deltaX, int deltaY, int scrollX, int scrollY, int scrollRangeX, int scrollRangeY, int maxOverScrollX, int maxOverScrollY, bool isTouchEvent)
 		{
-			return false;
+			int x = Math.Max(-maxOverScrollX, Math.Min(scrollRangeX + maxOverScrollX, scrollX + deltaX));
+			int y = Math.Max(-maxOverScrollY, Math.Min(scrollRangeY + maxOverScrollY, scrollY + deltaY));
+			if (x != ScrollX || y != ScrollY)
+				ScrollToPixels(x, y);
+			return x != scrollX + deltaX || y != scrollY + deltaY;
 		}
 
 		internal void ScrollToPixels(int x, int y)
