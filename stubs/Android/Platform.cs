@@ -55,9 +55,48 @@ namespace PhoneHost
 		/// <summary>LoadApplication: the app's pages go on the activity's window.</summary>
 		internal static void Show(Activity owner, Application app)
 		{
+			if (application != null)
+			{
+				application.DescendantAdded -= OnDescendantAdded;
+				application.DescendantRemoved -= OnDescendantRemoved;
+			}
 			activity = owner;
 			application = app;
+			app.DescendantAdded += OnDescendantAdded;
+			app.DescendantRemoved += OnDescendantRemoved;
 			Sync();
+		}
+
+		/// <summary>
+		/// As Android's packager: an element added under a shown one gets its renderer at once, in
+		/// the native view of its nearest ancestor with one.
+		/// </summary>
+		static void OnDescendantAdded(object sender, ElementEventArgs e)
+		{
+			if (activity == null || syncing)
+				return;
+			ViewGroup parent = (ViewGroup)activity.Window.DecorView;
+			for (Element ancestor = e.Element.Parent; ancestor != null; ancestor = ancestor.Parent)
+			{
+				IVisualElementRenderer renderer = GetRenderer(ancestor as VisualElement);
+				if (renderer != null)
+				{
+					parent = renderer.View as ViewGroup ?? parent;
+					break;
+				}
+			}
+			Enable(e.Element, parent, new HashSet<VisualElement>());
+		}
+
+		static void OnDescendantRemoved(object sender, ElementEventArgs e)
+		{
+			var visual = e.Element as VisualElement;
+			IVisualElementRenderer renderer = GetRenderer(visual);
+			if (renderer == null || syncing)
+				return;
+			visual.PropertyChanged -= OnVisibilityChanged;
+			Detach(renderer);
+			renderers.Remove(visual);
 		}
 
 		internal static void Clear(Android.App.Activity owner)
@@ -70,6 +109,11 @@ namespace PhoneHost
 				Detach(pair.Value);
 			}
 			renderers.Clear();
+			if (application != null)
+			{
+				application.DescendantAdded -= OnDescendantAdded;
+				application.DescendantRemoved -= OnDescendantRemoved;
+			}
 			activity = null;
 			application = null;
 		}

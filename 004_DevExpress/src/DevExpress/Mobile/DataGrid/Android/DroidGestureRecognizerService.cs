@@ -76,8 +76,15 @@ namespace DevExpress.Mobile.DataGrid.Android {
 			lastResult = handled;
 			return handled;
 		}
+		/// <summary>
+		/// A touch that starts on the grid's own view over a registered part (headers, summaries) is
+		/// taken, so the rest of the gesture comes to the grid. On the rows' scroll view it is left to
+		/// native scrolling.
+		/// </summary>
 		public bool OnDown(MotionEvent e) {
-			return false;
+			if(!nativeGrids.ContainsKey(touchedView))
+				return false;
+			return Find(Gesture.Tap | Gesture.Scale | Gesture.SwipeLeft | Gesture.SwipeRight | Gesture.HorisontalDrag, e) != null;
 		}
 		public bool OnSingleTapUp(MotionEvent e) {
 			return Send(Gesture.SingleTap, e, GestureState.Start, new TapGestureData());
@@ -125,16 +132,9 @@ namespace DevExpress.Mobile.DataGrid.Android {
 		/// one handles it.
 		/// </summary>
 		bool Send(Gesture gesture, MotionEvent e, GestureState state, GestureData data) {
-			GridControl grid = FindGrid(touchedView);
-			if(grid == null)
-				return false;
 			Point point = ToScreenPoints(touchedView, e);
-			foreach(Registration registration in new List<Registration>(topRegistrations).Concat(registrations)) {
-				if((registration.Gestures & gesture) == 0 || !IsShownIn(registration.View, grid))
-					continue;
+			foreach(Registration registration in RegistrationsAt(gesture, point)) {
 				Rectangle bounds = ScreenBounds(registration.View);
-				if(!bounds.Contains(point))
-					continue;
 				data.State = state;
 				data.AffectedView = registration.View;
 				data.Location = new Point(point.X - bounds.X, point.Y - bounds.Y);
@@ -142,6 +142,21 @@ namespace DevExpress.Mobile.DataGrid.Android {
 					return true;
 			}
 			return false;
+		}
+		Registration Find(Gesture gestures, MotionEvent e) {
+			return RegistrationsAt(gestures, ToScreenPoints(touchedView, e)).FirstOrDefault();
+		}
+		/// <summary>
+		/// The views of the touched grid registered for the gesture whose bounds hold the point.
+		/// </summary>
+		IEnumerable<Registration> RegistrationsAt(Gesture gestures, Point point) {
+			GridControl grid = FindGrid(touchedView);
+			if(grid == null)
+				yield break;
+			foreach(Registration registration in new List<Registration>(topRegistrations).Concat(registrations)) {
+				if((registration.Gestures & gestures) != 0 && IsShownIn(registration.View, grid) && ScreenBounds(registration.View).Contains(point))
+					yield return registration;
+			}
 		}
 		GridControl FindGrid(View view) {
 			for(View v = view; v != null; v = v.Parent) {
