@@ -9,7 +9,6 @@ using DevExpress.Mobile.DataGrid.Localization;
 using DevExpress.Mobile.Core;
 using ZalmeLin.Pages;
 using System.Globalization;
-using ZalmeLin.Chart.Pages.Charts;
 using ZalmeLin.Common;
 using Base.Services.Socket;
 
@@ -35,7 +34,7 @@ namespace ZalmeLin {
             Base.Context.Storage.WindowsStoreStorage.Dict = Properties;
             AppContext.Initialize(GlobalContext);
 			
-			StockItemBase.OS = Device.OS;
+			StockItemBase.OS = (TargetPlatformSky)Device.OS;
             StockItemBase.isPhone = Device.Idiom == TargetIdiom.Phone;
 			StockItemBase.IsMicrosoft = (Device.OS == Xamarin.Forms.TargetPlatform.WinPhone || Device.OS == Xamarin.Forms.TargetPlatform.Windows);
 			// The soft keyboard is used on phones except Windows Phone.

@@ -9,7 +9,6 @@ using ZalmeLin.Chart.Pages.Models;
 using ZalmeLin.Chart.Pages.Formulas;
 using ZalmeLin.Chart.Main;
 using ZalmeLin.Models;
-using startup;
 
 namespace ZalmeLin.Pages
 {

@@ -5,6 +5,13 @@ namespace ZalmeLin.Pages
         void Startup();
         void End();
     }
+
+    /// <summary>
+    /// Marks the page that shows the quote list (BaseContentPage.GetMainPage).
+    /// </summary>
+    interface IMainPage
+    {
+    }
     
     /// <summary>
     /// Values are fixed explicitly, so existing numbers must not be reordered or reused.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DevExpress.Mobile.Core.Internal.CommandLogic.DropDownCommandLogic;
 using OxyPlot;
 using OxyPlot.Xamarin.Forms;
 using ZalmeLin.Chart.Pages.Models;

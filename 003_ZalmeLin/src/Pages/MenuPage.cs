@@ -1,12 +1,10 @@
 using ZalmeLin.Chart.Pages.Models;
-using ZalmeLin.Chart.Pages.Net;
 using System.Collections.Generic;
 using System;
 using Xamarin;
 using Xamarin.Forms;
 using OxyPlot.Xamarin.Forms;
 using DevExpress.Mobile.DataGrid;
-using DevExpress.Mobile.DataGrid.Converter;
 using DevExpress.Mobile.DataGrid.Theme;
 
 namespace ZalmeLin.Pages

@@ -1,6 +1,5 @@
 using OxyPlot;
 using ZalmeLin.Chart.Pages.Models;
-using ZalmeLin.Chart.Pages.Net;
 using ZalmeLin.Chart.Main;
 using System.Collections.Generic;
 using Xamarin;

@@ -5,7 +5,6 @@ using System.Linq;
 using OxyPlot;
 using Xamarin.Forms;
 
-using ZalmeLin.Chart.Models;
 using ZalmeLin.Models;
 using ZalmeLin.Chart.Pages.Models;
 using DevExpress.Mobile.DataGrid;
@@ -748,7 +747,7 @@ namespace ZalmeLin.Pages
             columns.Add(new TemplateColumn
             {
                 FieldID = 0,
-                FixedStyle = FixedStyle.Near,
+                FixedStyle = FixedStyle.Left,
                 Width = 16 * 8.5,
                 DisplayTemplate = new DataTemplate(typeof(SkyGridCell3)),
                 HeaderTemplate = new DataTemplate(typeof(SkyGridCellHeader3)),

@@ -1,10 +1,8 @@
 using OxyPlot;
 using OxyPlot.Xamarin.Forms;
-using ZalmeLin.Pages.Models;
 using ZalmeLin.Chart.Main;
 using DevExpress.Data;
 using DevExpress.Mobile.DataGrid;
-using DevExpress.Mobile.DataGrid.Editors;
 using DevExpress.Mobile.DataGrid.Internal;
 using System;
 using System.Collections.Generic;

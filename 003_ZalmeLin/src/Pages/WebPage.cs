@@ -1,9 +1,5 @@
-using Sky.Base;
-using ZalmeLin.Pages.ADX;
-using ZalmeLin.Chart.ADX.Data;
 using ZalmeLin.Chart.Main;
 using ZalmeLin.Chart.Pages.Models;
-using ZalmeLin.Chart.Tools;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
