@@ -20,6 +20,7 @@ namespace ZalmeLin.Tests {
 			public string Market { get; set; }
 			public double Price { get; set; }
 			public int? Volume { get; set; }
+			public DateTime Listed { get; set; }
 		}
 		/// <summary>
 		/// Sorting and selection ask Forms for the platform; where no test has set one, this one
@@ -43,11 +44,11 @@ namespace ZalmeLin.Tests {
 		}
 		static ObservableCollection<Quote> Quotes() {
 			return new ObservableCollection<Quote> {
-				new Quote { Name = "A", Market = "SH", Price = 3, Volume = 10 },
-				new Quote { Name = "B", Market = "SZ", Price = 1, Volume = 20 },
-				new Quote { Name = "C", Market = "SH", Price = 5, Volume = null },
-				new Quote { Name = "D", Market = "SZ", Price = 4, Volume = 40 },
-				new Quote { Name = "E", Market = "SH", Price = 2, Volume = 50 },
+				new Quote { Name = "A", Market = "SH", Price = 3, Volume = 10, Listed = new DateTime(2024, 5, 1) },
+				new Quote { Name = "B", Market = "SZ", Price = 1, Volume = 20, Listed = new DateTime(2023, 1, 9) },
+				new Quote { Name = "C", Market = "SH", Price = 5, Volume = null, Listed = new DateTime(2024, 2, 3) },
+				new Quote { Name = "D", Market = "SZ", Price = 4, Volume = 40, Listed = new DateTime(2023, 12, 31) },
+				new Quote { Name = "E", Market = "SH", Price = 2, Volume = 50, Listed = new DateTime(2024, 1, 1) },
 			};
 		}
 		class Grid {
@@ -59,6 +60,7 @@ namespace ZalmeLin.Tests {
 					Columns.Add(new TextColumn { FieldName = field });
 				foreach(string field in new[] { "Price", "Volume" })
 					Columns.Add(new NumberColumn { FieldName = field });
+				Columns.Add(new DateColumn { FieldName = "Listed" });
 				SortingColumnManager.Create(Columns, Controller, sortMode, true);
 			}
 			public GridColumn this[string field] { get { return Columns.First(c => c.FieldName == field); } }
@@ -127,6 +129,14 @@ namespace ZalmeLin.Tests {
 			grid["Market"].IsGrouped = false;
 			Assert.Equal(0, controller.GroupCount);
 			Assert.Equal("FBEADC", grid.Names());
+		}
+		[Fact]
+		public void GroupsDatesByYear() {
+			var grid = new Grid(Quotes(), GridSortMode.Single);
+			grid["Listed"].GroupInterval = ColumnGroupInterval.DateYear;
+			grid["Listed"].IsGrouped = true;
+			Assert.Equal(new object[] { "2023", "2024" }, new[] { grid.Controller.GetGroupInfo(~0).Value, grid.Controller.GetGroupInfo(~1).Value });
+			Assert.Equal("BDACE", grid.Names());
 		}
 		static readonly SummaryType[] Kinds = { SummaryType.Sum, SummaryType.Min, SummaryType.Max, SummaryType.Average, SummaryType.Count };
 		[Fact]
