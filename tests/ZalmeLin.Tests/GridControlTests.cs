@@ -12,6 +12,7 @@ using DevExpress.Mobile.DataGrid.Internal;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xunit;
+using GestureState = DevExpress.Mobile.Core.GestureState;
 
 namespace ZalmeLin.Tests
 {
@@ -248,6 +249,33 @@ namespace ZalmeLin.Tests
 			grid.ScrollToRowInit(5);
 			Pump();
 			Assert.Equal(grid.RowHeight * 5, Rows(grid).ScrollY);
+		}
+
+		[Fact]
+		public void DragScrollsTheUnfixedColumnsAndPinchResizesAColumn()
+		{
+			GridControl grid = new GridControl();
+			grid.Columns.Add(new TextColumn { FieldName = "Name", Width = 100, FixedStyle = FixedStyle.Left });
+			grid.Columns.Add(new NumberColumn { FieldName = "Price", Width = 400 });
+			Show(grid, Quotes());
+			IGestureRecognizerDelegate gestures = grid;
+			Func<double> priceX = () => Descendants<CellView>(Descendants<RowContainer>(grid).OrderBy(r => r.Y).First()).Single(c => ((LabelControl)c.Content).LabelText == "2").X;
+			double x = priceX();
+			// A drag that starts on the fixed column moves nothing.
+			gestures.GestureRecognized(Gesture.HorisontalDrag, new DragGestureData { State = GestureState.Began, AffectedView = Rows(grid), Location = new Point(50, 5), Distanse = -50 });
+			gestures.GestureRecognized(Gesture.HorisontalDrag, new DragGestureData { State = GestureState.Ended, AffectedView = Rows(grid) });
+			Assert.Equal(x, priceX());
+			gestures.GestureRecognized(Gesture.HorisontalDrag, new DragGestureData { State = GestureState.Began, AffectedView = Rows(grid), Location = new Point(150, 5), Distanse = -50 });
+			Assert.Equal(x - 50, priceX());
+			// No further than the columns reach: 500 wide in 360.
+			gestures.GestureRecognized(Gesture.HorisontalDrag, new DragGestureData { State = GestureState.SingleStepIteration, Distanse = -500 });
+			gestures.GestureRecognized(Gesture.HorisontalDrag, new DragGestureData { State = GestureState.Ended });
+			Assert.Equal(x - 140, priceX());
+
+			gestures.GestureRecognized(Gesture.Scale, new ScaleGestureData { State = GestureState.Began, AffectedView = grid.Headers, Location = new Point(150, 5), Scale = 1.5 });
+			gestures.GestureRecognized(Gesture.Scale, new ScaleGestureData { State = GestureState.Ended, AffectedView = grid.Headers, Location = new Point(150, 5), Scale = 1 });
+			Assert.Equal(600, grid.Columns[1].Width);
+			Assert.Equal(100, grid.Columns[0].Width);
 		}
 
 		public class QuoteCell : ContentView
