@@ -43,6 +43,7 @@ namespace DevExpress.Mobile.DataGrid {
 		readonly HeadersContainer headers;
 		readonly NewItemRowContainer newItemRow;
 		readonly TotalSummaryContainer totalSummary;
+		readonly SaveCancelEditingRowControl saveCancelPanel;
 		readonly AdornerView adorner;
 		readonly GridPopupMenuView popupMenu;
 		readonly GridGestureHandler gestureHandler;
@@ -104,6 +105,9 @@ namespace DevExpress.Mobile.DataGrid {
 			totalSummary = new TotalSummaryContainer(totalSummaryContentProvider) { IsVisible = false };
 			totalSummaryContentProvider.SetTotalSummariesCollection(dataController.TotalSummaries);
 			dataController.TotalSummaries.CollectionChanged += OnTotalSummariesChanged;
+			saveCancelPanel = new SaveCancelEditingRowControl { IsVisible = false };
+			saveCancelPanel.SaveClicked += (sender, e) => CloseEditor(true);
+			saveCancelPanel.CancelClicked += (sender, e) => CloseEditor(false);
 			adorner = new AdornerView { InputTransparent = true };
 			popupMenu = new GridPopupMenuView();
 
@@ -112,12 +116,14 @@ namespace DevExpress.Mobile.DataGrid {
 			RowDefinitions.Add(new RowDefinition { Height = new GridLength(0) });
 			RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
 			RowDefinitions.Add(new RowDefinition { Height = new GridLength(0) });
+			RowDefinitions.Add(new RowDefinition { Height = new GridLength(0) });
 			Children.Add(headers, 0, 0);
 			Children.Add(newItemRow, 0, 1);
 			Children.Add(scrollView, 0, 2);
 			Children.Add(totalSummary, 0, 3);
+			Children.Add(saveCancelPanel, 0, 4);
 			Children.Add(adorner, 0, 0);
-			Grid.SetRowSpan(adorner, 4);
+			Grid.SetRowSpan(adorner, 5);
 
 			AddService<IGridCommandFactoryService>(new GridCommandFactoryService(this));
 			AddService<IGestureHandlerService>(new GridGestureHandlerService(this));
@@ -150,6 +156,7 @@ namespace DevExpress.Mobile.DataGrid {
 			service.Register(headers, this, all);
 			service.Register(scrollView, this, all);
 			service.Register(totalSummary, this, Gesture.Tap);
+			service.Register(saveCancelPanel, this, Gesture.Tap);
 		}
 		bool IGestureRecognizerDelegate.GestureRecognized(Gesture gesture, GestureData data) {
 			return GestureHandler.HandleGesture(gesture, data);
@@ -461,6 +468,8 @@ namespace DevExpress.Mobile.DataGrid {
 				return totalSummary;
 			if(view == newItemRow)
 				return newItemRow;
+			if(view == saveCancelPanel)
+				return saveCancelPanel;
 			if(view == scrollView)
 				return new ScrollHitTestAccessor(new ScrolledRowsHitTestAccessor(rowVirtualizer, scrollView), headers);
 			if(view == scrollContentLayout || view == rowsLayout)
@@ -518,6 +527,14 @@ namespace DevExpress.Mobile.DataGrid {
 			VirtualRowContainer container = rowVirtualizer.GetVisibleRow(cellIndex.RowHandle);
 			editRowLayout.SetEditRowBounds(container != null ? container.Bounds : new Rectangle(0, 0, VisibleRowWidth, rowHeight));
 			editRowLayout.OpenEditRow(cellIndex.RowHandle, columnIndex, editValues);
+			ShowSaveCancelPanel(true);
+		}
+		/// <summary>
+		/// The Apply/Cancel panel under the rows is shown while a row is edited.
+		/// </summary>
+		void ShowSaveCancelPanel(bool show) {
+			saveCancelPanel.IsVisible = show;
+			RowDefinitions[4].Height = new GridLength(show ? rowHeight : 0);
 		}
 		/// <summary>
 		/// Closes the edit row; with apply the edited values are written to the row first.
@@ -532,6 +549,7 @@ namespace DevExpress.Mobile.DataGrid {
 			editRowLayout.CloseEditRow();
 			editingRow = null;
 			editValues = null;
+			ShowSaveCancelPanel(false);
 		}
 		public void DeleteRow(int rowHandle) {
 			CloseEditor(false);

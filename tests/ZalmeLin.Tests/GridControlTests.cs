@@ -278,6 +278,27 @@ namespace ZalmeLin.Tests
 			Assert.Equal(100, grid.Columns[0].Width);
 		}
 
+		[Fact]
+		public void DoubleTapEditsTheRowAndApplyWritesTheValues()
+		{
+			List<Quote> quotes = Quotes();
+			GridControl grid = TextGrid(quotes);
+			IGestureRecognizerDelegate gestures = grid;
+			gestures.GestureRecognized(Gesture.DoubleTap, At(Rows(grid), 50, grid.RowHeight * 1.5));
+			Assert.True(grid.IsEditingRowOpened);
+			TextEditor name = Descendants<TextEditor>(grid).First(e => e.Text == "C");
+			name.Text = "Z";
+			Assert.Equal("C", quotes[1].Name);
+			SaveCancelEditingRowControl panel = grid.Children.OfType<SaveCancelEditingRowControl>().Single();
+			Pump();
+			Label apply = Descendants<Label>(panel).Single(l => l.Text == "Apply");
+			gestures.GestureRecognized(Gesture.SingleTap, At(panel, apply.Bounds.Center.X, apply.Bounds.Center.Y));
+			Pump();
+			Assert.False(grid.IsEditingRowOpened);
+			Assert.Equal("Z", quotes[1].Name);
+			Assert.Equal("Z|3", RowTexts(grid)[1]);
+		}
+
 		public class QuoteCell : ContentView
 		{
 		}

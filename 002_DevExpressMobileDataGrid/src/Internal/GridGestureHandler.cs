@@ -7,7 +7,8 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 	/// Turns the gestures on the grid into its commands by what they hit: a tap selects a row,
 	/// sorts by a header, collapses a group or opens the summary menu; a double tap edits a row; a
 	/// long tap opens the menu of a row, header, group row or summary; a swipe shows a row's swipe
-	/// buttons. Drags and pinches go to the current state (row drag, column resize).
+	/// buttons; a tap on the Apply/Cancel panel ends the editing. Drags and pinches go to the
+	/// current state (row drag, column resize).
 	/// </summary>
 	public class GridGestureHandler : ControlGestureHandler<GridControl> {
 		public GridGestureHandler(GridControl control) : base(control) {
@@ -31,6 +32,12 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 			GridHitInfo hitInfo = data == null ? null : HitInfoHelper.GetHitInfo(Control, data.AffectedView, data.Location);
 			if(hitInfo == null)
 				return false;
+			if(hitInfo.GridElementType == GridElementType.SaveCancelButtonsPanel) {
+				if(gesture != Gesture.SingleTap)
+					return false;
+				((SaveCancelEditingRowControl)hitInfo.RelativeView).TapInsideControl(hitInfo.Location);
+				return true;
+			}
 			if(gesture == Gesture.SwipeLeft || gesture == Gesture.SwipeRight) {
 				if(hitInfo.GridElementType != GridElementType.Row)
 					return false;
