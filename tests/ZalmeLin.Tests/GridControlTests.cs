@@ -299,6 +299,39 @@ namespace ZalmeLin.Tests
 			Assert.Equal("Z|3", RowTexts(grid)[1]);
 		}
 
+		class RecordingGestureService : IGestureRecognizerService
+		{
+			public readonly Dictionary<View, IGestureRecognizerDelegate> Delegates = new Dictionary<View, IGestureRecognizerDelegate>();
+			public void Register(View view, IGestureRecognizerDelegate recognizerDelegate, Gesture gestures) { Delegates[view] = recognizerDelegate; }
+			public void RegisterTop(View view, IGestureRecognizerDelegate recognizerDelegate, Gesture gestures) { Delegates[view] = recognizerDelegate; }
+			public void Unregister(View view) { Delegates.Remove(view); }
+		}
+
+		[Fact]
+		public void SwipeShowsTheSwipeButtonsAndATapOnOneRaisesSwipeButtonClick()
+		{
+			RecordingGestureService service = new RecordingGestureService();
+			GlobalServices.Instance.AddService<IGestureRecognizerService>(service);
+			try
+			{
+				GridControl grid = TextGrid(Quotes());
+				grid.LeftSwipeButtons.Add(new SwipeButtonInfo { ButtonName = "Delete" });
+				SwipeButtonEventArgs clicked = null;
+				grid.SwipeButtonClick += (s, e) => clicked = e;
+				service.Delegates[Rows(grid)].GestureRecognized(Gesture.SwipeLeft, At(Rows(grid), 150, grid.RowHeight * 1.5));
+				SwipeButton button = Descendants<SwipeButton>(grid).Single();
+				Assert.True(service.Delegates[button].GestureRecognized(Gesture.SingleTap, At(button, 5, 5)));
+				Assert.Equal(1, clicked.RowHandle);
+				// A tap on a row puts the buttons away.
+				service.Delegates[Rows(grid)].GestureRecognized(Gesture.SingleTap, At(Rows(grid), 150, 5));
+				Assert.Empty(Descendants<SwipeButton>(grid));
+			}
+			finally
+			{
+				GlobalServices.Instance.AddService<IGestureRecognizerService>(null);
+			}
+		}
+
 		public class QuoteCell : ContentView
 		{
 		}
