@@ -11,9 +11,17 @@ using Xunit;
 
 namespace ZalmeLin.Tests {
 	/// <summary>
+	/// Forms' platform and the grid's dispatcher are static: these tests run alone, not beside
+	/// tests that set or pump them.
+	/// </summary>
+	[CollectionDefinition("GridData", DisableParallelization = true)]
+	public class GridDataCollection {
+	}
+	/// <summary>
 	/// The grid's data layer as GridControl drives it: columns handed to the sorting manager,
 	/// which sets the controller's sort and group descriptors.
 	/// </summary>
+	[Collection("GridData")]
 	public class GridDataTests {
 		public class Quote {
 			public string Name { get; set; }
@@ -154,6 +162,9 @@ namespace ZalmeLin.Tests {
 			Assert.Equal(new object[] { 110m, 20, 50, 27.5m, 4, 3 }, controller.TotalSummaries.Select(s => s.SummaryValue).ToArray());
 			controller.TotalSummaries[0].Type = SummaryType.Max;
 			Assert.Equal("Max: 50.0", cell.SummaryText);
+			controller.CalculateCustomSummary += (s, e) => e.Value = e.Summary.FieldName + controller.RowCount;
+			controller.TotalSummaries[0].Type = SummaryType.Custom;
+			Assert.Equal("Volume4", controller.TotalSummaries[0].SummaryValue);
 		}
 		[Fact]
 		public void ComputesGroupSummariesOfEachKind() {
