@@ -184,18 +184,20 @@ namespace ZalmeLin.Tests {
 			Assert.Equal("C", grid.Selected());
 			quotes.RemoveAt(0);
 			Assert.Equal("C", grid.Selected());
-			grid["Price"].SortOrder = ColumnSortOrder.Ascending;
+			// Descending order is the ascending map read back to front; new rows go into it.
+			grid["Price"].SortOrder = ColumnSortOrder.Descending;
 			Assert.Equal("C", grid.Selected());
 			grid.Controller.SelectedRow = 2;
 			Assert.Equal("A", grid.Selected());
 			quotes.Insert(0, new Quote { Name = "F", Price = 0.5 });
-			Assert.Equal("FBEADC", grid.Names());
+			quotes.Insert(0, new Quote { Name = "H", Price = 3.5 });
+			Assert.Equal("CDHAEBF", grid.Names());
 			Assert.Equal("A", grid.Selected());
-			quotes.RemoveAt(2);
-			Assert.Equal("FEADC", grid.Names());
+			quotes.RemoveAt(3);
+			Assert.Equal("CDHAEF", grid.Names());
 			Assert.Equal("A", grid.Selected());
 			grid.Controller.DeleteRow(0);
-			Assert.Equal("EADC", grid.Names());
+			Assert.Equal("DHAEF", grid.Names());
 			Assert.Equal("A", grid.Selected());
 		}
 	}
