@@ -12,6 +12,7 @@ using DevExpress.Mobile.DataGrid.Internal;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xunit;
+using GestureState = DevExpress.Mobile.Core.GestureState;
 
 namespace ZalmeLin.Tests
 {
@@ -248,6 +249,87 @@ namespace ZalmeLin.Tests
 			grid.ScrollToRowInit(5);
 			Pump();
 			Assert.Equal(grid.RowHeight * 5, Rows(grid).ScrollY);
+		}
+
+		[Fact]
+		public void DragScrollsTheUnfixedColumnsAndPinchResizesAColumn()
+		{
+			GridControl grid = new GridControl();
+			grid.Columns.Add(new TextColumn { FieldName = "Name", Width = 100, FixedStyle = FixedStyle.Left });
+			grid.Columns.Add(new NumberColumn { FieldName = "Price", Width = 400 });
+			Show(grid, Quotes());
+			IGestureRecognizerDelegate gestures = grid;
+			Func<double> priceX = () => Descendants<CellView>(Descendants<RowContainer>(grid).OrderBy(r => r.Y).First()).Single(c => ((LabelControl)c.Content).LabelText == "2").X;
+			double x = priceX();
+			// A drag that starts on the fixed column moves nothing.
+			gestures.GestureRecognized(Gesture.HorisontalDrag, new DragGestureData { State = GestureState.Began, AffectedView = Rows(grid), Location = new Point(50, 5), Distanse = -50 });
+			gestures.GestureRecognized(Gesture.HorisontalDrag, new DragGestureData { State = GestureState.Ended, AffectedView = Rows(grid) });
+			Assert.Equal(x, priceX());
+			gestures.GestureRecognized(Gesture.HorisontalDrag, new DragGestureData { State = GestureState.Began, AffectedView = Rows(grid), Location = new Point(150, 5), Distanse = -50 });
+			Assert.Equal(x - 50, priceX());
+			// No further than the columns reach: 500 wide in 360.
+			gestures.GestureRecognized(Gesture.HorisontalDrag, new DragGestureData { State = GestureState.SingleStepIteration, Distanse = -500 });
+			gestures.GestureRecognized(Gesture.HorisontalDrag, new DragGestureData { State = GestureState.Ended });
+			Assert.Equal(x - 140, priceX());
+
+			gestures.GestureRecognized(Gesture.Scale, new ScaleGestureData { State = GestureState.Began, AffectedView = grid.Headers, Location = new Point(150, 5), Scale = 1.5 });
+			gestures.GestureRecognized(Gesture.Scale, new ScaleGestureData { State = GestureState.Ended, AffectedView = grid.Headers, Location = new Point(150, 5), Scale = 1 });
+			Assert.Equal(600, grid.Columns[1].Width);
+			Assert.Equal(100, grid.Columns[0].Width);
+		}
+
+		[Fact]
+		public void DoubleTapEditsTheRowAndApplyWritesTheValues()
+		{
+			List<Quote> quotes = Quotes();
+			GridControl grid = TextGrid(quotes);
+			IGestureRecognizerDelegate gestures = grid;
+			gestures.GestureRecognized(Gesture.DoubleTap, At(Rows(grid), 50, grid.RowHeight * 1.5));
+			Assert.True(grid.IsEditingRowOpened);
+			TextEditor name = Descendants<TextEditor>(grid).First(e => e.Text == "C");
+			name.Text = "Z";
+			Assert.Equal("C", quotes[1].Name);
+			SaveCancelEditingRowControl panel = grid.Children.OfType<SaveCancelEditingRowControl>().Single();
+			Pump();
+			Label apply = Descendants<Label>(panel).Single(l => l.Text == "Apply");
+			gestures.GestureRecognized(Gesture.SingleTap, At(panel, apply.Bounds.Center.X, apply.Bounds.Center.Y));
+			Pump();
+			Assert.False(grid.IsEditingRowOpened);
+			Assert.Equal("Z", quotes[1].Name);
+			Assert.Equal("Z|3", RowTexts(grid)[1]);
+		}
+
+		class RecordingGestureService : IGestureRecognizerService
+		{
+			public readonly Dictionary<View, IGestureRecognizerDelegate> Delegates = new Dictionary<View, IGestureRecognizerDelegate>();
+			public void Register(View view, IGestureRecognizerDelegate recognizerDelegate, Gesture gestures) { Delegates[view] = recognizerDelegate; }
+			public void RegisterTop(View view, IGestureRecognizerDelegate recognizerDelegate, Gesture gestures) { Delegates[view] = recognizerDelegate; }
+			public void Unregister(View view) { Delegates.Remove(view); }
+		}
+
+		[Fact]
+		public void SwipeShowsTheSwipeButtonsAndATapOnOneRaisesSwipeButtonClick()
+		{
+			RecordingGestureService service = new RecordingGestureService();
+			GlobalServices.Instance.AddService<IGestureRecognizerService>(service);
+			try
+			{
+				GridControl grid = TextGrid(Quotes());
+				grid.LeftSwipeButtons.Add(new SwipeButtonInfo { ButtonName = "Delete" });
+				SwipeButtonEventArgs clicked = null;
+				grid.SwipeButtonClick += (s, e) => clicked = e;
+				service.Delegates[Rows(grid)].GestureRecognized(Gesture.SwipeLeft, At(Rows(grid), 150, grid.RowHeight * 1.5));
+				SwipeButton button = Descendants<SwipeButton>(grid).Single();
+				Assert.True(service.Delegates[button].GestureRecognized(Gesture.SingleTap, At(button, 5, 5)));
+				Assert.Equal(1, clicked.RowHandle);
+				// A tap on a row puts the buttons away.
+				service.Delegates[Rows(grid)].GestureRecognized(Gesture.SingleTap, At(Rows(grid), 150, 5));
+				Assert.Empty(Descendants<SwipeButton>(grid));
+			}
+			finally
+			{
+				GlobalServices.Instance.AddService<IGestureRecognizerService>(null);
+			}
 		}
 
 		public class QuoteCell : ContentView
