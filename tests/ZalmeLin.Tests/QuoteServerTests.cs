@@ -1,0 +1,105 @@
+using System;
+using System.Linq;
+using System.Threading;
+using Base.Context;
+using Base.DataSet;
+using Base.Services.Socket;
+using Base.Services.Socket.Historic;
+using QuoteServer;
+using ZalmeLin.Chart.Main;
+using ZalmeLin.Chart.Pages.Models;
+using Xunit;
+
+namespace ZalmeLin.Tests
+{
+	/// <summary>
+	/// The app's own client against the stand-in market-data server, started on a free port.
+	/// </summary>
+	[Collection("Statics")]
+	public class QuoteServerTests : IDisposable
+	{
+		readonly MarketData data = MarketData.Load(MarketData.DefaultDirectory);
+		readonly Server server;
+
+		public QuoteServerTests()
+		{
+			server = new Server(data, Bars.ChinaNow);
+			server.Start(0, 100);
+			SocketRig.Init(server.Port);
+		}
+
+		public void Dispose()
+		{
+			SocketHub.Stop();
+			server.Stop();
+		}
+
+		[Fact]
+		public void LoginFillsGlobalsWithTheServersStocksExchangesAndBlocks()
+		{
+			var info = SocketRig.Login("demo", "demo123");
+
+			Assert.NotNull(info);
+			Assert.True(StockItem.LoginOK);
+			Assert.Equal(12, Globals.VarIDDict.Count);
+			Assert.Equal("贵州茅台", Globals.VarIDDict[4].Name);
+			Assert.Equal("SZ", Globals.VarIDDict[8].Exchange.MarketString);
+			Assert.Equal(new[] { "SH", "SZ" }, Globals.ExchDict.Values.Select(e => e.MarketString));
+			Assert.Equal(new[] { "上证A股", "深证A股", "指数" }, Globals.BlockList.Skip(1).Select(b => b.Code));
+			Assert.Equal("名称", Globals.FieldList[152].Name);
+			Assert.Contains(Globals.CommandList[0], c => c.Name == "行情报价");
+			Assert.Equal("http://127.0.0.1:8810/home", Globals.HomePage.URL);
+			Assert.Equal("示例证券有限公司", Settings.Company);
+			Assert.Equal("行情演示", Settings.Title);
+		}
+
+		[Fact]
+		public void WrongPasswordFailsTheLogin()
+		{
+			Assert.Null(SocketRig.Login("demo", "demo12"));
+			Assert.False(StockItem.LoginOK);
+		}
+
+		[Fact]
+		public void SubscribedStockGetsMovingPricesUntilDropped()
+		{
+			SocketRig.Login("demo", "demo123");
+			StockItem stock = Globals.VarIDDict[3];
+			var days = server.Bars.Daily(data.Stocks.First(s => s.Id == 3));
+
+			stock.use();
+			SocketHub.UpdateStock();
+			SocketRig.WaitFor(() => stock.Value[4] != 0, "first price");
+			Assert.Equal((float)days[days.Count - 2].Close, stock.Value[22]);
+			Assert.InRange(stock.DateTime, Bars.ChinaNow.AddMinutes(-1), Bars.ChinaNow.AddMinutes(1));
+			float volume = stock.Value[17];
+			SocketRig.WaitFor(() => stock.Value[17] > volume, "moving volume");
+
+			stock.unuse();
+			SocketHub.UpdateStock();
+			Thread.Sleep(300);
+			volume = stock.Value[17];
+			Thread.Sleep(400);
+			Assert.Equal(volume, stock.Value[17]);
+		}
+
+		[Fact]
+		public void ChartLoadsTheDaysMinutesFromTheServer()
+		{
+			SocketRig.Login("demo", "demo123");
+			var chart = SocketRig.Chart();
+			StockItem stock = Globals.VarIDDict[4];
+			var days = server.Bars.Daily(data.Stocks.First(s => s.Id == 4));
+			var minutes = server.Bars.Minutes(data.Stocks.First(s => s.Id == 4), days[days.Count - 1]);
+
+			SocketRig.Query(new SocketHistoricProductor(), stock, HistoricDataSetType.Minute, -1);
+
+			SocketRig.WaitFor(() => chart.FrameCtx.Proxy.RecordCount == 242, "the day's minutes");
+			Assert.Equal(Bars.ToChina(minutes[0].Time), chart.FrameCtx.Proxy.GetDateTime(0));
+			Assert.Equal(new TimeSpan(15, 0, 0), chart.FrameCtx.Proxy.GetDateTime(241).TimeOfDay);
+			Assert.Equal(minutes[241].Close, chart.FrameCtx.Proxy[241, 4], 4);
+			Assert.Equal(days[days.Count - 1].High, Enumerable.Range(0, 242).Max(i => chart.FrameCtx.Proxy[i, 2]), 4);
+			Assert.Equal((float)days[days.Count - 1].Volume, stock.LastV);
+		}
+	}
+}
