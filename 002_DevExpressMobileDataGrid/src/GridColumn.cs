@@ -116,7 +116,7 @@ namespace DevExpress.Mobile.DataGrid {
 			get {
 				return new SortDescriptor<IRowData> {
 					FieldName = FieldName,
-					FieldType = GetComparerPropertyType(),
+					FieldType = GetPreferredDataType(),
 					SortMode = SortMode,
 					SortOrder = SortOrder == ColumnSortOrder.Descending ? ColumnSortOrder.Descending : ColumnSortOrder.Ascending,
 					AscendingComparer = new ColumnComparer(FieldName)

@@ -14,6 +14,7 @@ namespace DevExpress.Mobile.DataGrid {
         Predicate<IRowData> Predicate { get ; }
         int RowCount { get ; }
         int GroupCount { get; }
+        int SelectedRow { get; }
 		IGridDataSource DataSource {get;}
 		/// <summary>
 		/// Takes the same rowHandle and reuseRow arguments as IGridDataSource.GetRow.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -97,7 +98,7 @@ namespace ZalmeLin.Tests
 			};
 		}
 
-		static GridControl TextGrid(List<Quote> quotes)
+		static GridControl TextGrid(IList<Quote> quotes)
 		{
 			GridControl grid = new GridControl();
 			grid.Columns.Add(new TextColumn { FieldName = "Name", Width = 100 });
@@ -147,7 +148,8 @@ namespace ZalmeLin.Tests
 		[Fact]
 		public void TapOnRowSelectsItAndRaisesRowTap()
 		{
-			GridControl grid = TextGrid(Quotes());
+			ObservableCollection<Quote> quotes = new ObservableCollection<Quote>(Quotes());
+			GridControl grid = TextGrid(quotes);
 			int tapped = int.MinValue;
 			grid.RowTap += (s, e) => tapped = e.RowHandle;
 			IGestureRecognizerDelegate gestures = grid;
@@ -156,17 +158,25 @@ namespace ZalmeLin.Tests
 			Assert.Equal(1, grid.SelectedRowHandle);
 			// Below the last row nothing is hit.
 			Assert.False(gestures.GestureRecognized(Gesture.SingleTap, At(Rows(grid), 150, grid.RowHeight * 3.5)));
+			// A row put in above the selected one moves the selection down with its row.
+			quotes.Insert(0, new Quote { Name = "D", Price = 4 });
+			Pump();
+			Assert.Equal(2, grid.SelectedRowHandle);
 		}
 
 		[Fact]
 		public void TapOnHeaderSortsAscendingThenDescending()
 		{
 			GridControl grid = TextGrid(Quotes());
+			grid.SelectedRowHandle = 2;
 			IGestureRecognizerDelegate gestures = grid;
 			gestures.GestureRecognized(Gesture.SingleTap, At(grid.Headers, 150, 5));
 			Pump();
 			Assert.Equal(ColumnSortOrder.Ascending, grid.Columns[1].SortOrder);
 			Assert.Equal(new[] { "A|1", "B|2", "C|3" }, RowTexts(grid));
+			// The selected row's cells are marked selected in the sorted order too.
+			Assert.Equal(new[] { "A" }, Descendants<RowContainer>(grid).Where(r => r.IsVisible).SelectMany(r => Descendants<CellView>(r))
+				.Select(c => (CellData)c.BindingContext).Where(d => d.IsSelected).Select(d => ((Quote)d.Source).Name).Distinct());
 			gestures.GestureRecognized(Gesture.SingleTap, At(grid.Headers, 150, 5));
 			Pump();
 			Assert.Equal(new[] { "C|3", "B|2", "A|1" }, RowTexts(grid));

@@ -91,6 +91,11 @@ namespace ZalmeLin.Tests {
 			Assert.Equal("EDCBA", grid.Names());
 			grid["Name"].SortOrder = ColumnSortOrder.None;
 			Assert.Equal("ABCDE", grid.Names());
+			// A text column over a number field sorts by the numbers.
+			var price = new TextColumn { FieldName = "Price" };
+			grid.Columns.Add(price);
+			price.SortOrder = ColumnSortOrder.Ascending;
+			Assert.Equal("BEADC", grid.Names());
 		}
 		[Fact]
 		public void SortsByTypedValuesOfSeveralColumnsInTurn() {
@@ -139,12 +144,18 @@ namespace ZalmeLin.Tests {
 			Assert.Equal("FBEADC", grid.Names());
 		}
 		[Fact]
-		public void GroupsDatesByYear() {
-			var grid = new Grid(Quotes(), GridSortMode.Single);
+		public void GroupsDatesByYearAndByRange() {
+			var quotes = Quotes();
+			var grid = new Grid(quotes, GridSortMode.Single);
 			grid["Listed"].GroupInterval = ColumnGroupInterval.DateYear;
 			grid["Listed"].IsGrouped = true;
 			Assert.Equal(new object[] { "2023", "2024" }, new[] { grid.Controller.GetGroupInfo(~0).Value, grid.Controller.GetGroupInfo(~1).Value });
 			Assert.Equal("BDACE", grid.Names());
+			// A range is named by its place in the localized list of ranges.
+			quotes.Add(new Quote { Name = "F", Listed = DateTime.Today });
+			quotes.Add(new Quote { Name = "G", Listed = DateTime.Today.AddYears(1) });
+			grid["Listed"].GroupInterval = ColumnGroupInterval.DateRange;
+			Assert.Equal(new object[] { "Older", "Today", "Beyond Next Month" }, new[] { ~0, ~1, ~2 }.Select(h => grid.Controller.GetGroupInfo(h).Value));
 		}
 		static readonly SummaryType[] Kinds = { SummaryType.Sum, SummaryType.Min, SummaryType.Max, SummaryType.Average, SummaryType.Count };
 		[Fact]

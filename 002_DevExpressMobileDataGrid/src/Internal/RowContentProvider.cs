@@ -51,9 +51,9 @@ namespace DevExpress.Mobile.DataGrid.Internal {
                     cellData.Value = value;
                 }
                 cellData.Source = cachedRowData.DataObject;
-                // A row counts as selected only when a data source exists and its SelectedRow
-                // equals this row handle.
-                cellData.IsSelected = DataController.DataSource != null && DataController.DataSource.SelectedRow == rowHandle;
+                // A row counts as selected only when a data source exists and the controller's
+                // SelectedRow (a handle in the sorted or grouped view) equals this row handle.
+                cellData.IsSelected = DataController.DataSource != null && DataController.SelectedRow == rowHandle;
                 return cellData;
             }
             return null;

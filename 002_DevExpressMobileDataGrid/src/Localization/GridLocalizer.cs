@@ -47,6 +47,7 @@ namespace DevExpress.Mobile.DataGrid.Localization {
 			AddString(GridStringId.GroupIntervalQuarterDisplayFormat, "Quarter {0}");
 			AddString(GridStringId.GroupNameNull, "(Null)");
 			AddString(GridStringId.NewItemRowCaption, "Tap here to add a new row");
+			AddString(GridStringId.GridOutlookIntervals, "Older;Last Month;Earlier this Month;Last Week;Earlier this Week;Yesterday;Today;Tomorrow;Later this Week;Next Week;Later this Month;Next Month;Beyond Next Month");
 			AddString(GridStringId.Caption_On, "On");
 			AddString(GridStringId.Caption_Off, "Off");
 			AddString(GridStringId.Caption_Undefined, "Undefined");
