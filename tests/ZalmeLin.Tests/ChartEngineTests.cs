@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Base.Context;
 using Base.Context.Storage;
 using Base.DataSet;
+using Base.DataSet.Formula;
 using Base.DataSet.Historic;
 using Base.Drawing.Calculus;
 using Base.Drawing.Calculus.Scale;
@@ -16,6 +17,7 @@ using Base.Xml;
 using ZalmeLin.Chart.Bridge;
 using ZalmeLin.Chart.Main;
 using ZalmeLin.Chart.Pages.Models;
+using ZalmeLin.Common;
 using ZalmeLin.Controls;
 using Xunit;
 using AppContext = Base.Context.AppContext;
@@ -190,6 +192,32 @@ namespace ZalmeLin.Tests
 			Assert.Contains(step, new[] { 1, 2, 5 });
 			for (int i = 1; i < months.Count; i++)
 				Assert.Equal(step, months[i] - months[i - 1]);
+		}
+
+		[Fact]
+		public void FormulaInItsOwnPaneGetsItsRangeWhenFirstCalculated()
+		{
+			var path = Path.Combine(Path.GetTempPath(), "formula-" + Guid.NewGuid() + ".dat");
+			using (var s = typeof(CompilerInput).Assembly.GetManifestResourceStream("ZalmeLin.Files.formula.dat"))
+			using (var f = File.Create(path))
+				s.CopyTo(f);
+			var engine = new FormulaEngine();
+			var file = new FormulaFile();
+			Assert.True(engine.LoadFormula(path, ref file));
+			File.Delete(path);
+			FileUtils.formula = engine;
+			var model = new FormulaModelInfo(false, new FormulaDefinition { Formula = file.Indicator[0].First(f => f.Code == "MACD") });
+
+			chart.CreateAutoFormulaDataSet(model);
+			var board = chart.FrameCtx.GetFormula(model);
+			board.Height = 200;
+			chart.FrameCtx.StartUpdatingFormulaDataSet(model);
+
+			Assert.Equal(FormulaAdjustMode.Full, model.AdjustMode);
+			Assert.True(board.Bottom < 0 && board.Top > 0 && !double.IsInfinity(board.Top - board.Bottom));
+			int lines = 0;
+			board.ForEachPrice(p => lines++);
+			Assert.True(lines > 0);
 		}
 
 		[Fact]

@@ -137,7 +137,7 @@ namespace ZalmeLin.Chart.Main {
 
             // A non-FormulaEventArgs argument makes fe null and throws here.
             FormulaEventArgs fe = e as FormulaEventArgs;
-            if(fe.Mode == CalculateMode.Partial) {
+            if(fe.Mode == CalculateMode.Complete) {
                 // Only Screen formulas own a board whose amplitude must be recomputed on each
                 // step.
                 if(fc.AdjustMode == Base.DataSet.Formula.FormulaAdjustMode.Screen) {
