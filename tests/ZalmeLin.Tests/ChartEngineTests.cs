@@ -101,7 +101,7 @@ namespace ZalmeLin.Tests
 		/// connection.
 		/// </summary>
 		static readonly HistoryTransport transport = new HistoryTransport();
-		ChartControlModel chart;
+		internal ChartControlModel chart;
 		bool created;
 
 		/// <summary>
