@@ -35,6 +35,12 @@ namespace OxyPlot
 		/// </summary>
 		public bool handleTouchdown;
 
+		/// <summary>
+		/// Set by a model that takes no touch at all (a quote-grid cell), so its view leaves every
+		/// touch to the grid under it.
+		/// </summary>
+		public bool noAction;
+
 		public event EventHandler<OxyTouchEventArgs> TouchStarted;
 		public event EventHandler<OxyTouchEventArgs> TouchDelta;
 		public event EventHandler<OxyTouchEventArgs> TouchCompleted;

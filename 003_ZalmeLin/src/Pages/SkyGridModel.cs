@@ -7,8 +7,6 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using OxyPlot.Xamarin.Forms;
-using ZalmeLin.Pages.Models;
-using DevExpress.Mobile.DataGrid.Editors;
 
 namespace ZalmeLin.Pages
 {
