@@ -25,7 +25,7 @@ namespace ZalmeLin.Pages
       Master = list;
       if (isMicrosoft)
       {
-        list.BackgroundColor = OxyTheme.BackColor.ToXamarinForms();
+        list.BackgroundColor = OxyPlot.OxyTheme.BackColor.ToXamarinForms();
       }
     }
     void CommandItemTapped(object sender, ItemTappedEventArgs e)
