@@ -35,6 +35,12 @@ namespace OxyPlot
 		/// </summary>
 		public bool handleTouchdown;
 
+		/// <summary>
+		/// Set by a model that takes no touches of its own (a grid cell's): they stay with the
+		/// grid it sits in.
+		/// </summary>
+		public bool noAction;
+
 		public event EventHandler<OxyTouchEventArgs> TouchStarted;
 		public event EventHandler<OxyTouchEventArgs> TouchDelta;
 		public event EventHandler<OxyTouchEventArgs> TouchCompleted;
