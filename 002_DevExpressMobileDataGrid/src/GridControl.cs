@@ -112,6 +112,8 @@ namespace DevExpress.Mobile.DataGrid {
 			RowDefinitions.Add(new RowDefinition { Height = new GridLength(0) });
 			RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
 			RowDefinitions.Add(new RowDefinition { Height = new GridLength(0) });
+			// One column, so a view laid over the whole grid (a page's popup overlay) spans 1.
+			ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 			Children.Add(headers, 0, 0);
 			Children.Add(newItemRow, 0, 1);
 			Children.Add(scrollView, 0, 2);

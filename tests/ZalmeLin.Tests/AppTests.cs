@@ -8,6 +8,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Base.Context;
 using DevExpress.Mobile.Core;
+using DevExpress.Mobile.DataGrid;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using ZalmeLin.Chart.Main;
@@ -27,14 +28,18 @@ namespace ZalmeLin.Tests
 	/// temporary folder, the thread's culture as the system's.
 	/// </summary>
 	[Collection("Statics")]
-	public class AppTests
+	public class AppTests : IDisposable
 	{
+		/// <summary>
+		/// The platform: work for the main thread waits until Pump runs it.
+		/// </summary>
 		class TestPlatform : IPlatformServices
 		{
+			public readonly Queue<Action> MainThread = new Queue<Action>();
 			public bool IsInvokeRequired { get { return false; } }
 			public string RuntimePlatform { get { return Device.Android; } }
 			public OSAppTheme RequestedTheme { get { return OSAppTheme.Unspecified; } }
-			public void BeginInvokeOnMainThread(Action action) { action(); }
+			public void BeginInvokeOnMainThread(Action action) { MainThread.Enqueue(action); }
 			public Ticker CreateTicker() { return null; }
 			public Assembly[] GetAssemblies() { return AppDomain.CurrentDomain.GetAssemblies(); }
 			public string GetHash(string input) { return input; }
@@ -47,6 +52,11 @@ namespace ZalmeLin.Tests
 			public void StartTimer(TimeSpan interval, Func<bool> callback) { }
 			public void QuitApplication() { }
 			public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) { return new SizeRequest(new Size(10, 10)); }
+			public void Pump()
+			{
+				while (MainThread.Count > 0)
+					MainThread.Dequeue()();
+			}
 		}
 
 		public class SystemResources : ISystemResourcesProvider
@@ -70,29 +80,41 @@ namespace ZalmeLin.Tests
 			public byte[] LoadFromFile(string name) { return FileExists(name) ? File.ReadAllBytes(GetAbsolutePath(name)) : null; }
 		}
 
+		static readonly TestPlatform platform = new TestPlatform();
 		static App app;
+		readonly IPlatformServices others;
 
 		/// <summary>
-		/// One app for the process (its login page is static), made under a Chinese system; then
-		/// the other tests' platform and the English texts come back.
+		/// The grid's tests have a platform of their own: each test here puts this one in its
+		/// place, then gives theirs back with the English texts.
+		/// </summary>
+		public AppTests()
+		{
+			try { others = Device.PlatformServices; } catch (InvalidOperationException) { }
+			Device.PlatformServices = platform;
+		}
+
+		public void Dispose()
+		{
+			if (others != null)
+				Device.PlatformServices = others;
+			DevExpress.Mobile.DataGrid.Localization.GridLocalizer.SetResource(null, null);
+			InCulture("en-US", () => { ZalmeLinLocalizer.ResetCache(); ZalmeLinLocalizer.UpdateString(); });
+		}
+
+		/// <summary>
+		/// One app for the process (its login page is static), made under a Chinese system.
 		/// </summary>
 		static App StartApp()
 		{
 			if (app == null)
 			{
-				IPlatformServices platform = null;
-				try { platform = Device.PlatformServices; } catch (InvalidOperationException) { }
-				Device.PlatformServices = new TestPlatform();
 				Device.SetIdiom(TargetIdiom.Phone);
 				DependencyService.Register<ISystemResourcesProvider, SystemResources>();
 				GlobalServices.Instance.AddService<IGlobalizationService>(new ThreadGlobalization());
 				FileUtils.file = new TempFiles();
 				InterfaceInitorBase.InitInterface();
 				InCulture("zh-CN", () => app = new App());
-				if (platform != null)
-					Device.PlatformServices = platform;
-				DevExpress.Mobile.DataGrid.Localization.GridLocalizer.SetResource(null, null);
-				InCulture("en-US", () => { ZalmeLinLocalizer.ResetCache(); ZalmeLinLocalizer.UpdateString(); });
 			}
 			return app;
 		}
@@ -164,6 +186,50 @@ namespace ZalmeLin.Tests
 
 			Assert.Contains(Views<Label>(page), l => l.Text == StockItemBase.UserPassEmpty);
 			Assert.True(login.IsEnabled);
+		}
+
+		static readonly PropertyInfo IsPlatformEnabled = typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+
+		/// <summary>
+		/// As Android's renderers do: every view of the element is enabled for layout.
+		/// </summary>
+		static void Enable(Element element)
+		{
+			if (element is VisualElement)
+				IsPlatformEnabled.SetValue(element, true);
+			foreach (Element child in ((IElementController)element).LogicalChildren)
+				Enable(child);
+		}
+
+		[Fact]
+		public void APriceChangeFormatsTheCellsOfItsShownRowAgain()
+		{
+			StartApp();
+			foreach (byte id in SkyGridPage.FieldIDs)
+				Globals.FieldList[id] = new ZalmeLin.Chart.Pages.Models.FieldInfo { ID = id, Name = "F" + id, Type = FieldType.PriceField };
+			var stock = new StockItem { ID = 9, Code = "600000", Name = "浦发银行", Dec = 2 };
+			stock.Init();
+			Globals.VarIDDict[9] = stock;
+			Globals.BlockList.Add(new CBlock { Code = "SH", vStock = new List<int> { 9 } });
+			var page = new SkyGridPageEx();
+			QuoteGridControl grid = page.quoteGrid;
+			grid.DescendantAdded += (s, e) => Enable(e.Element);
+			Enable(grid);
+			page.InitGrid();
+			for (int i = 0; i < 3; i++)
+			{
+				grid.Layout(new Rectangle(0, 0, 360, 600));
+				platform.Pump();
+			}
+
+			stock.Value[4] = 10.5f;
+			stock.hasData = true;
+			StockItemBase.g_UpdatedList.Add(new StockItemChangeInfo { Item = stock, ChangeFlag = 1UL << 4 });
+			StockItemBase.CanUpdatePrice = true;
+			StockItemBase.UpdateList(DateTime.Now);
+
+			CellData price = Views<CellView>(grid.GetVisibleRow(0)).Select(c => (CellData)c.BindingContext).Single(c => c.Index.FieldID == 4);
+			Assert.Equal("10.50", price.Value);
 		}
 	}
 }
