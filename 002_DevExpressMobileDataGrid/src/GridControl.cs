@@ -43,6 +43,7 @@ namespace DevExpress.Mobile.DataGrid {
 		readonly HeadersContainer headers;
 		readonly NewItemRowContainer newItemRow;
 		readonly TotalSummaryContainer totalSummary;
+		readonly SaveCancelEditingRowControl saveCancelPanel;
 		readonly AdornerView adorner;
 		readonly GridPopupMenuView popupMenu;
 		readonly GridGestureHandler gestureHandler;
@@ -104,6 +105,10 @@ namespace DevExpress.Mobile.DataGrid {
 			totalSummary = new TotalSummaryContainer(totalSummaryContentProvider) { IsVisible = false };
 			totalSummaryContentProvider.SetTotalSummariesCollection(dataController.TotalSummaries);
 			dataController.TotalSummaries.CollectionChanged += OnTotalSummariesChanged;
+			dataController.SelectionChanged += (sender, e) => SelectedRowHandle = dataController.SelectedRow;
+			saveCancelPanel = new SaveCancelEditingRowControl { IsVisible = false };
+			saveCancelPanel.SaveClicked += (sender, e) => CloseEditor(true);
+			saveCancelPanel.CancelClicked += (sender, e) => CloseEditor(false);
 			adorner = new AdornerView { InputTransparent = true };
 			popupMenu = new GridPopupMenuView();
 
@@ -112,14 +117,16 @@ namespace DevExpress.Mobile.DataGrid {
 			RowDefinitions.Add(new RowDefinition { Height = new GridLength(0) });
 			RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
 			RowDefinitions.Add(new RowDefinition { Height = new GridLength(0) });
+			RowDefinitions.Add(new RowDefinition { Height = new GridLength(0) });
 			// One column, so a view laid over the whole grid (a page's popup overlay) spans 1.
 			ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 			Children.Add(headers, 0, 0);
 			Children.Add(newItemRow, 0, 1);
 			Children.Add(scrollView, 0, 2);
 			Children.Add(totalSummary, 0, 3);
+			Children.Add(saveCancelPanel, 0, 4);
 			Children.Add(adorner, 0, 0);
-			Grid.SetRowSpan(adorner, 4);
+			Grid.SetRowSpan(adorner, 5);
 
 			AddService<IGridCommandFactoryService>(new GridCommandFactoryService(this));
 			AddService<IGestureHandlerService>(new GridGestureHandlerService(this));
@@ -152,6 +159,7 @@ namespace DevExpress.Mobile.DataGrid {
 			service.Register(headers, this, all);
 			service.Register(scrollView, this, all);
 			service.Register(totalSummary, this, Gesture.Tap);
+			service.Register(saveCancelPanel, this, Gesture.Tap);
 		}
 		bool IGestureRecognizerDelegate.GestureRecognized(Gesture gesture, GestureData data) {
 			return GestureHandler.HandleGesture(gesture, data);
@@ -463,6 +471,8 @@ namespace DevExpress.Mobile.DataGrid {
 				return totalSummary;
 			if(view == newItemRow)
 				return newItemRow;
+			if(view == saveCancelPanel)
+				return saveCancelPanel;
 			if(view == scrollView)
 				return new ScrollHitTestAccessor(new ScrolledRowsHitTestAccessor(rowVirtualizer, scrollView), headers);
 			if(view == scrollContentLayout || view == rowsLayout)
@@ -520,6 +530,14 @@ namespace DevExpress.Mobile.DataGrid {
 			VirtualRowContainer container = rowVirtualizer.GetVisibleRow(cellIndex.RowHandle);
 			editRowLayout.SetEditRowBounds(container != null ? container.Bounds : new Rectangle(0, 0, VisibleRowWidth, rowHeight));
 			editRowLayout.OpenEditRow(cellIndex.RowHandle, columnIndex, editValues);
+			ShowSaveCancelPanel(true);
+		}
+		/// <summary>
+		/// The Apply/Cancel panel under the rows is shown while a row is edited.
+		/// </summary>
+		void ShowSaveCancelPanel(bool show) {
+			saveCancelPanel.IsVisible = show;
+			RowDefinitions[4].Height = new GridLength(show ? rowHeight : 0);
 		}
 		/// <summary>
 		/// Closes the edit row; with apply the edited values are written to the row first.
@@ -534,6 +552,7 @@ namespace DevExpress.Mobile.DataGrid {
 			editRowLayout.CloseEditRow();
 			editingRow = null;
 			editValues = null;
+			ShowSaveCancelPanel(false);
 		}
 		public void DeleteRow(int rowHandle) {
 			CloseEditor(false);

@@ -206,11 +206,12 @@ namespace ZalmeLin.Tests
 		{
 			StartApp();
 			foreach (byte id in SkyGridPage.FieldIDs)
-				Globals.FieldList[id] = new ZalmeLin.Chart.Pages.Models.FieldInfo { ID = id, Name = "F" + id, Type = FieldType.PriceField };
-			var stock = new StockItem { ID = 9, Code = "600000", Name = "浦发银行", Dec = 2 };
+				Globals.FieldList.TryAdd(id, new ZalmeLin.Chart.Pages.Models.FieldInfo { ID = id, Name = "F" + id, Type = FieldType.PriceField });
+			var stock = new StockItem { ID = 9001, Code = "600000", Name = "浦发银行", Dec = 2 };
 			stock.Init();
-			Globals.VarIDDict[9] = stock;
-			Globals.BlockList.Add(new CBlock { Code = "SH", vStock = new List<int> { 9 } });
+			Globals.VarIDDict[stock.ID] = stock;
+			var block = new CBlock { Code = "SH", vStock = new List<int> { stock.ID } };
+			Globals.BlockList.Insert(0, block);
 			var page = new SkyGridPageEx();
 			QuoteGridControl grid = page.quoteGrid;
 			grid.DescendantAdded += (s, e) => Enable(e.Element);
@@ -227,6 +228,11 @@ namespace ZalmeLin.Tests
 			StockItemBase.g_UpdatedList.Add(new StockItemChangeInfo { Item = stock, ChangeFlag = 1UL << 4 });
 			StockItemBase.CanUpdatePrice = true;
 			StockItemBase.UpdateList(DateTime.Now);
+			Globals.BlockList.Remove(block);
+			Globals.VarIDDict.Remove(stock.ID);
+			// The grid's delayed scroll to its first row lands here, not on the next test's platform.
+			Thread.Sleep(300);
+			platform.Pump();
 
 			CellData price = Views<CellView>(grid.GetVisibleRow(0)).Select(c => (CellData)c.BindingContext).Single(c => c.Index.FieldID == 4);
 			Assert.Equal("10.50", price.Value);
