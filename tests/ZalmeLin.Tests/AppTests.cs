@@ -202,7 +202,7 @@ namespace ZalmeLin.Tests
 		}
 
 		[Fact]
-		public void APriceChangeFormatsTheCellsOfItsShownRowAgain()
+		public void APriceChangeFormatsTheCellsOfItsShownRowAgainAndHighlightsAllButTheName()
 		{
 			StartApp();
 			foreach (byte id in SkyGridPage.FieldIDs)
@@ -234,8 +234,15 @@ namespace ZalmeLin.Tests
 			Thread.Sleep(300);
 			platform.Pump();
 
-			CellData price = Views<CellView>(grid.GetVisibleRow(0)).Select(c => (CellData)c.BindingContext).Single(c => c.Index.FieldID == 4);
-			Assert.Equal("10.50", price.Value);
+			Func<int, CellView> cell = id => Views<CellView>(grid.GetVisibleRow(0)).Single(c => ((CellData)c.BindingContext).Index.FieldID == id);
+			Assert.Equal("10.50", ((CellData)cell(4).BindingContext).Value);
+
+			// While a change is still queued its cells show inverted, but never the name.
+			StockItemBase.g_UpdatedList.Add(new StockItemChangeInfo { Item = stock, ChangeFlag = ulong.MaxValue });
+			grid.Update(0);
+			StockItemBase.g_UpdatedList.Clear();
+			Assert.NotEqual(Color.Transparent, cell(4).Editor.Editor.BackgroundColor);
+			Assert.Equal(Color.Transparent, cell(SID.名称).Editor.Editor.BackgroundColor);
 		}
 	}
 }
