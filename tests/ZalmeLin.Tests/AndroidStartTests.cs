@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.App;
+using Android.OS;
+using DevExpress.Mobile.DataGrid;
+using DevExpress.Mobile.DataGrid.Internal;
+using PhoneHost;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+
+namespace ZalmeLin.Tests
+{
+	/// <summary>The phone's platform is process-wide: these tests run alone.</summary>
+	[CollectionDefinition("Phone", DisableParallelization = true)]
+	public class PhoneCollection
+	{
+	}
+
+	/// <summary>An activity that starts the grid's platform as MainActivity does and shows a grid.</summary>
+	[Activity(MainLauncher = true)]
+	class GridActivity : FormsApplicationActivity
+	{
+		internal static GridControl Grid;
+
+		public class Quote
+		{
+			public string Name { get; set; }
+		}
+
+		protected override void OnCreate(Bundle bundle)
+		{
+			base.OnCreate(bundle);
+			DevExpress.Mobile.Forms.Init();
+			global::Xamarin.Forms.Forms.Init(this, bundle);
+			Grid = new GridControl();
+			Grid.Columns.Add(new TextColumn { FieldName = "Name", Width = 100 });
+			Grid.ItemsSource = new List<Quote> { new Quote { Name = "A" }, new Quote { Name = "B" }, new Quote { Name = "C" } };
+			LoadApplication(new Xamarin.Forms.Application { MainPage = new ContentPage { Content = Grid } });
+		}
+	}
+
+	[Collection("Phone")]
+	public class AndroidStartTests
+	{
+		/// <summary>The grid on the phone's screen, and the Y (points) of the middle of row N.</summary>
+		static GridControl ShowGrid(out Func<int, float> rowY)
+		{
+			Phone.Reset();
+			GridActivity.Grid = null;
+			Phone.Launch(typeof(GridActivity).Assembly);
+			Assert.True(Phone.MainLooper.RunUntil(() => GridActivity.Grid != null && Platform.GetRenderer(GridActivity.Grid) != null && GridActivity.Grid.RowHeight > 0, TimeSpan.FromSeconds(10)));
+			GridControl grid = GridActivity.Grid;
+			ExtendedScrollView rows = grid.Children.OfType<ExtendedScrollView>().Single();
+			rowY = n => (float)(rows.Y + grid.RowHeight * (n + 0.5));
+			return grid;
+		}
+
+		[Fact]
+		public void TouchOnTheGridsNativeViewReachesTheGridAsATap()
+		{
+			Func<int, float> rowY;
+			GridControl grid = ShowGrid(out rowY);
+			int tapped = -1;
+			grid.RowTap += (s, e) => tapped = e.RowHandle;
+
+			Phone.Touch(Platform.GetRenderer(grid).View, 50, rowY(1), 50, rowY(1), 30);
+
+			Assert.Equal(1, tapped);
+			Assert.Equal(1, grid.SelectedRowHandle);
+		}
+
+		[Fact]
+		public void HeldTouchOpensTheRowMenuAndItsPickRunsOnTheGrid()
+		{
+			Func<int, float> rowY;
+			GridControl grid = ShowGrid(out rowY);
+
+			Phone.Touch(Platform.GetRenderer(grid).View, 50, rowY(0), 50, rowY(0), 700);
+			Assert.StartsWith("menu:", Phone.ShowDialog());
+			Assert.True(Phone.Answer(DevExpress.Mobile.DataGrid.Localization.GridLocalizer.GetString(DevExpress.Mobile.DataGrid.Localization.GridStringId.MenuCmd_ColumnSortDescending)));
+			Phone.MainLooper.RunFor(TimeSpan.FromMilliseconds(50));
+
+			Assert.Equal(DevExpress.Data.ColumnSortOrder.Descending, grid.Columns[0].SortOrder);
+		}
+	}
+}
