@@ -34,7 +34,7 @@ namespace Android.App
 			WindowManager = new WindowManager();
 		}
 
-		public ScreenOrientation RequestedOrientation { get; set; }
+		public ScreenOrientation RequestedOrientation { get; set; } = ScreenOrientation.Unspecified;
 		public IWindowManager WindowManager { get; private set; }
 		public Window Window { get; private set; }
 		internal bool IsFinishing { get; private set; }
@@ -330,7 +330,6 @@ namespace Android.OS
 
 	public enum BuildVersionCodes
 	{
-		JellyBean = 16,
 		P = 28,
 	}
 

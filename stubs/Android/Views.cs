@@ -57,7 +57,6 @@ namespace Android.Views
 	public enum Keycode
 	{
 		Back = 4,
-		Menu = 82,
 	}
 
 	public class KeyEvent : Java.Lang.Object
@@ -83,8 +82,6 @@ namespace Android.Views
 		public MotionEventActions Action { get; private set; }
 		public long DownTime { get; private set; }
 		public long EventTime { get; private set; }
-		public float RawX { get; private set; }
-		public float RawY { get; private set; }
 
 		public float GetX()
 		{
@@ -98,18 +95,18 @@ namespace Android.Views
 
 		public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState)
 		{
-			return new MotionEvent { DownTime = downTime, EventTime = eventTime, Action = action, x = x, y = y, RawX = x, RawY = y };
+			return new MotionEvent { DownTime = downTime, EventTime = eventTime, Action = action, x = x, y = y };
 		}
 
 		/// <summary>A copy moved into a child's coordinates, as ViewGroup dispatch hands it on.</summary>
 		internal MotionEvent Offset(float dx, float dy)
 		{
-			return new MotionEvent { DownTime = DownTime, EventTime = EventTime, Action = Action, x = x + dx, y = y + dy, RawX = RawX, RawY = RawY };
+			return new MotionEvent { DownTime = DownTime, EventTime = EventTime, Action = Action, x = x + dx, y = y + dy };
 		}
 
 		internal MotionEvent WithAction(MotionEventActions action)
 		{
-			return new MotionEvent { DownTime = DownTime, EventTime = EventTime, Action = action, x = x, y = y, RawX = RawX, RawY = RawY };
+			return new MotionEvent { DownTime = DownTime, EventTime = EventTime, Action = action, x = x, y = y };
 		}
 	}
 
@@ -689,7 +686,6 @@ namespace Android.Views
 		public float ScaleFactor { get; private set; }
 		public float FocusX { get; private set; }
 		public float FocusY { get; private set; }
-		public bool IsInProgress { get; private set; }
 
 		public bool OnTouchEvent(MotionEvent e)
 		{
