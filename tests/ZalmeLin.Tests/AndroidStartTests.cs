@@ -3,19 +3,58 @@ using System.Collections.Generic;
 using System.Linq;
 using Android.App;
 using Android.OS;
+using DevExpress.Mobile.Core;
 using DevExpress.Mobile.DataGrid;
 using DevExpress.Mobile.DataGrid.Internal;
 using PhoneHost;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace ZalmeLin.Tests
 {
-	/// <summary>The phone's platform is process-wide: these tests run alone.</summary>
+	/// <summary>
+	/// The phone's platform is process-wide: these tests run alone, and afterwards the other tests
+	/// get back the platform and grid services they had.
+	/// </summary>
 	[CollectionDefinition("Phone", DisableParallelization = true)]
-	public class PhoneCollection
+	public class PhoneCollection : ICollectionFixture<PhoneCollection.Restore>
 	{
+		public sealed class Restore : IDisposable
+		{
+			readonly IPlatformServices platform = Device.PlatformServices;
+			readonly List<Action> services = new List<Action>();
+
+			public Restore()
+			{
+				Keep<IParallelService>();
+				Keep<IThreadFactoryService>();
+				Keep<IConsoleService>();
+				Keep<IEnvironmentService>();
+				Keep<IGestureRecognizerService>();
+				Keep<IVisualTreeService>();
+				Keep<DevExpress.Mobile.DataGrid.Services.IGridDataSourceFactoryService>();
+				Keep<IGlobalizationService>();
+				Keep<IDisplayService>();
+				Keep<IFileStorageService>();
+				Keep<IShellService>();
+				Keep<IPathService>();
+			}
+
+			void Keep<T>() where T : class
+			{
+				T service = GlobalServices.Instance.GetService<T>();
+				services.Add(() => GlobalServices.Instance.AddService(service));
+			}
+
+			public void Dispose()
+			{
+				Phone.Reset();
+				Device.PlatformServices = platform;
+				services.ForEach(restore => restore());
+			}
+		}
 	}
 
 	/// <summary>An activity that starts the grid's platform as MainActivity does and shows a grid.</summary>
