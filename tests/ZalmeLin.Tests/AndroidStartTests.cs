@@ -23,11 +23,19 @@ namespace ZalmeLin.Tests
 	{
 		public sealed class Restore : IDisposable
 		{
-			readonly IPlatformServices platform = Device.PlatformServices;
+			readonly IPlatformServices platform;
 			readonly List<Action> services = new List<Action>();
 
 			public Restore()
 			{
+				try
+				{
+					platform = Device.PlatformServices;
+				}
+				catch (InvalidOperationException)
+				{
+					// No platform yet.
+				}
 				Keep<IParallelService>();
 				Keep<IThreadFactoryService>();
 				Keep<IConsoleService>();
