@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Android.App;
 using Android.OS;
@@ -11,9 +12,21 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
+using Xunit.Abstractions;
+
+// The phone starts the app, and the app is one per process: the phone's tests run last.
+[assembly: TestCollectionOrderer("ZalmeLin.Tests.PhoneCollectionLast", "ZalmeLin.Tests")]
 
 namespace ZalmeLin.Tests
 {
+	public class PhoneCollectionLast : ITestCollectionOrderer
+	{
+		public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
+		{
+			return testCollections.OrderBy(c => c.DisplayName == "Phone" ? 1 : 0).ToList();
+		}
+	}
+
 	/// <summary>
 	/// The phone's platform is process-wide: these tests run alone, and afterwards the other tests
 	/// get back the platform and grid services they had.
@@ -24,6 +37,8 @@ namespace ZalmeLin.Tests
 		public sealed class Restore : IDisposable
 		{
 			readonly IPlatformServices platform;
+			readonly System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture, uiCulture = System.Globalization.CultureInfo.CurrentUICulture;
+			readonly System.Globalization.CultureInfo threadCulture = System.Globalization.CultureInfo.DefaultThreadCurrentCulture, threadUICulture = System.Globalization.CultureInfo.DefaultThreadCurrentUICulture;
 			readonly List<Action> services = new List<Action>();
 
 			public Restore()
@@ -60,6 +75,10 @@ namespace ZalmeLin.Tests
 			{
 				Phone.Reset();
 				Device.PlatformServices = platform;
+				System.Globalization.CultureInfo.CurrentCulture = culture;
+				System.Globalization.CultureInfo.CurrentUICulture = uiCulture;
+				System.Globalization.CultureInfo.DefaultThreadCurrentCulture = threadCulture;
+				System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = threadUICulture;
 				services.ForEach(restore => restore());
 			}
 		}
