@@ -11,15 +11,24 @@ using Xunit;
 
 namespace ZalmeLin.Tests {
 	/// <summary>
+	/// Forms' platform and the grid's dispatcher are static: these tests run alone, not beside
+	/// tests that set or pump them.
+	/// </summary>
+	[CollectionDefinition("GridData", DisableParallelization = true)]
+	public class GridDataCollection {
+	}
+	/// <summary>
 	/// The grid's data layer as GridControl drives it: columns handed to the sorting manager,
 	/// which sets the controller's sort and group descriptors.
 	/// </summary>
+	[Collection("GridData")]
 	public class GridDataTests {
 		public class Quote {
 			public string Name { get; set; }
 			public string Market { get; set; }
 			public double Price { get; set; }
 			public int? Volume { get; set; }
+			public DateTime Listed { get; set; }
 		}
 		/// <summary>
 		/// Sorting and selection ask Forms for the platform; where no test has set one, this one
@@ -43,11 +52,11 @@ namespace ZalmeLin.Tests {
 		}
 		static ObservableCollection<Quote> Quotes() {
 			return new ObservableCollection<Quote> {
-				new Quote { Name = "A", Market = "SH", Price = 3, Volume = 10 },
-				new Quote { Name = "B", Market = "SZ", Price = 1, Volume = 20 },
-				new Quote { Name = "C", Market = "SH", Price = 5, Volume = null },
-				new Quote { Name = "D", Market = "SZ", Price = 4, Volume = 40 },
-				new Quote { Name = "E", Market = "SH", Price = 2, Volume = 50 },
+				new Quote { Name = "A", Market = "SH", Price = 3, Volume = 10, Listed = new DateTime(2024, 5, 1) },
+				new Quote { Name = "B", Market = "SZ", Price = 1, Volume = 20, Listed = new DateTime(2023, 1, 9) },
+				new Quote { Name = "C", Market = "SH", Price = 5, Volume = null, Listed = new DateTime(2024, 2, 3) },
+				new Quote { Name = "D", Market = "SZ", Price = 4, Volume = 40, Listed = new DateTime(2023, 12, 31) },
+				new Quote { Name = "E", Market = "SH", Price = 2, Volume = 50, Listed = new DateTime(2024, 1, 1) },
 			};
 		}
 		class Grid {
@@ -59,6 +68,7 @@ namespace ZalmeLin.Tests {
 					Columns.Add(new TextColumn { FieldName = field });
 				foreach(string field in new[] { "Price", "Volume" })
 					Columns.Add(new NumberColumn { FieldName = field });
+				Columns.Add(new DateColumn { FieldName = "Listed" });
 				SortingColumnManager.Create(Columns, Controller, sortMode, true);
 			}
 			public GridColumn this[string field] { get { return Columns.First(c => c.FieldName == field); } }
@@ -81,6 +91,11 @@ namespace ZalmeLin.Tests {
 			Assert.Equal("EDCBA", grid.Names());
 			grid["Name"].SortOrder = ColumnSortOrder.None;
 			Assert.Equal("ABCDE", grid.Names());
+			// A text column over a number field sorts by the numbers.
+			var price = new TextColumn { FieldName = "Price" };
+			grid.Columns.Add(price);
+			price.SortOrder = ColumnSortOrder.Ascending;
+			Assert.Equal("BEADC", grid.Names());
 		}
 		[Fact]
 		public void SortsByTypedValuesOfSeveralColumnsInTurn() {
@@ -128,6 +143,20 @@ namespace ZalmeLin.Tests {
 			Assert.Equal(0, controller.GroupCount);
 			Assert.Equal("FBEADC", grid.Names());
 		}
+		[Fact]
+		public void GroupsDatesByYearAndByRange() {
+			var quotes = Quotes();
+			var grid = new Grid(quotes, GridSortMode.Single);
+			grid["Listed"].GroupInterval = ColumnGroupInterval.DateYear;
+			grid["Listed"].IsGrouped = true;
+			Assert.Equal(new object[] { "2023", "2024" }, new[] { grid.Controller.GetGroupInfo(~0).Value, grid.Controller.GetGroupInfo(~1).Value });
+			Assert.Equal("BDACE", grid.Names());
+			// A range is named by its place in the localized list of ranges.
+			quotes.Add(new Quote { Name = "F", Listed = DateTime.Today });
+			quotes.Add(new Quote { Name = "G", Listed = DateTime.Today.AddYears(1) });
+			grid["Listed"].GroupInterval = ColumnGroupInterval.DateRange;
+			Assert.Equal(new object[] { "Older", "Today", "Beyond Next Month" }, new[] { ~0, ~1, ~2 }.Select(h => grid.Controller.GetGroupInfo(h).Value));
+		}
 		static readonly SummaryType[] Kinds = { SummaryType.Sum, SummaryType.Min, SummaryType.Max, SummaryType.Average, SummaryType.Count };
 		[Fact]
 		public void ComputesTotalSummariesOfEachKind() {
@@ -144,6 +173,9 @@ namespace ZalmeLin.Tests {
 			Assert.Equal(new object[] { 110m, 20, 50, 27.5m, 4, 3 }, controller.TotalSummaries.Select(s => s.SummaryValue).ToArray());
 			controller.TotalSummaries[0].Type = SummaryType.Max;
 			Assert.Equal("Max: 50.0", cell.SummaryText);
+			controller.CalculateCustomSummary += (s, e) => e.Value = e.Summary.FieldName + controller.RowCount;
+			controller.TotalSummaries[0].Type = SummaryType.Custom;
+			Assert.Equal("Volume4", controller.TotalSummaries[0].SummaryValue);
 		}
 		[Fact]
 		public void ComputesGroupSummariesOfEachKind() {
@@ -163,18 +195,20 @@ namespace ZalmeLin.Tests {
 			Assert.Equal("C", grid.Selected());
 			quotes.RemoveAt(0);
 			Assert.Equal("C", grid.Selected());
-			grid["Price"].SortOrder = ColumnSortOrder.Ascending;
+			// Descending order is the ascending map read back to front; new rows go into it.
+			grid["Price"].SortOrder = ColumnSortOrder.Descending;
 			Assert.Equal("C", grid.Selected());
 			grid.Controller.SelectedRow = 2;
 			Assert.Equal("A", grid.Selected());
 			quotes.Insert(0, new Quote { Name = "F", Price = 0.5 });
-			Assert.Equal("FBEADC", grid.Names());
+			quotes.Insert(0, new Quote { Name = "H", Price = 3.5 });
+			Assert.Equal("CDHAEBF", grid.Names());
 			Assert.Equal("A", grid.Selected());
-			quotes.RemoveAt(2);
-			Assert.Equal("FEADC", grid.Names());
+			quotes.RemoveAt(3);
+			Assert.Equal("CDHAEF", grid.Names());
 			Assert.Equal("A", grid.Selected());
 			grid.Controller.DeleteRow(0);
-			Assert.Equal("EADC", grid.Names());
+			Assert.Equal("DHAEF", grid.Names());
 			Assert.Equal("A", grid.Selected());
 		}
 	}
