@@ -19,7 +19,8 @@ namespace PhoneHost
 			foreach (ToolbarItem item in page.ToolbarItems)
 				text.Append("\n  [").Append(item.Text).Append(']');
 			foreach (string line in Views(page))
-				text.Append("\n  ").Append(line);
+				if (!string.IsNullOrEmpty(line))
+					text.Append("\n  ").Append(line.Replace("\r", "").Replace("\n", "\n  "));
 			return text.ToString();
 		}
 
