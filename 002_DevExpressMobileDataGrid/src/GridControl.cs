@@ -62,6 +62,7 @@ namespace DevExpress.Mobile.DataGrid {
 		GridPopupMenuView pendingMenu;
 		PopupMenuView openedMenu;
 		IEditableRowData editingRow;
+		bool isNewItemEditing;
 		EditValuesContainer editValues;
 		SwipeButtonsStategy swipeStrategy;
 		VirtualRowContainer swipeRow;
@@ -156,6 +157,7 @@ namespace DevExpress.Mobile.DataGrid {
 			service.Register(headers, this, all);
 			service.Register(scrollView, this, all);
 			service.Register(totalSummary, this, Gesture.Tap);
+			service.Register(newItemRow, this, Gesture.Tap);
 			service.Register(saveCancelPanel, this, Gesture.Tap);
 		}
 		bool IGestureRecognizerDelegate.GestureRecognized(Gesture gesture, GestureData data) {
@@ -258,6 +260,10 @@ namespace DevExpress.Mobile.DataGrid {
 		/// </summary>
 		internal void TapIntoRowToSelect(int rowHandle, string fieldName) {
 			HideSwipeButtons();
+			if(rowHandle == NewItemRowContentProvider.NewItemRowHandle) {
+				OpenNewItemRow();
+				return;
+			}
 			SelectedRowHandle = rowHandle;
 			if(RowTap != null)
 				RowTap(this, new RowTapEventArgs(rowHandle, fieldName));
@@ -455,6 +461,16 @@ namespace DevExpress.Mobile.DataGrid {
 				RowDefinitions[3].Height = new GridLength(value ? rowHeight : 0);
 			}
 		}
+		/// <summary>
+		/// The row above the data rows that a tap turns into editors for a new row.
+		/// </summary>
+		public bool IsNewItemRowVisible {
+			get { return newItemRow.IsVisible; }
+			set {
+				newItemRow.IsVisible = value;
+				RowDefinitions[1].Height = new GridLength(value ? rowHeight : 0);
+			}
+		}
 		public HeadersContainer Headers { get { return headers; } }
 		public View Adorner { get { return adorner; } }
 		/// <summary>
@@ -530,6 +546,23 @@ namespace DevExpress.Mobile.DataGrid {
 			ShowSaveCancelPanel(true);
 		}
 		/// <summary>
+		/// Turns the new-item row into editors for a new row of the source's item type; Apply adds it.
+		/// </summary>
+		void OpenNewItemRow() {
+			if(IsReadOnly || !AllowEditRows)
+				return;
+			CloseEditor(false);
+			IEditableRowData row = dataController.AddNewRow();
+			if(row == null)
+				return;
+			editingRow = row;
+			isNewItemEditing = true;
+			editValues = new EditValuesContainer(row);
+			newItemRowContentProvider.ValuesContainer = editValues;
+			newItemRowContentProvider.ActivateRow();
+			ShowSaveCancelPanel(true);
+		}
+		/// <summary>
 		/// The Apply/Cancel panel under the rows is shown while a row is edited.
 		/// </summary>
 		void ShowSaveCancelPanel(bool show) {
@@ -544,9 +577,16 @@ namespace DevExpress.Mobile.DataGrid {
 				return;
 			if(apply) {
 				editValues.ApplyValues();
-				dataController.EndEditRow(editingRow);
+				if(isNewItemEditing)
+					dataController.EndEditNewRow(editingRow);
+				else
+					dataController.EndEditRow(editingRow);
 			}
-			editRowLayout.CloseEditRow();
+			if(isNewItemEditing)
+				newItemRowContentProvider.CloseRow();
+			else
+				editRowLayout.CloseEditRow();
+			isNewItemEditing = false;
 			editingRow = null;
 			editValues = null;
 			ShowSaveCancelPanel(false);
@@ -631,7 +671,7 @@ namespace DevExpress.Mobile.DataGrid {
 		void OnMenuItemClick(object sender, PopupMenuItemClickEventArgs e) {
 			ClosePopupMenu();
 			GridPopupMenuItem item = e.Item as GridPopupMenuItem;
-			if(item != null && !item.CommandId.Equals(GridCommandId.None))
+			if(item != null)
 				CreateCommand(item.CommandId).Execute();
 		}
 		void OnMenuUpdateUI(object sender, MenuItemUpdateUIEventArgs e) {

@@ -67,7 +67,14 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 			bool sameRows = args.ChangeType == GridDataControllerDataChangedType.SortingChanged || args.ChangeType == GridDataControllerDataChangedType.DataSourceRowChanged;
 			DelegateInvalidateContent(!sameRows, sameRows);
 		}
+		/// <summary>
+		/// A hard drop also forgets the recycled views, so the cells are made anew.
+		/// </summary>
 		protected internal void DelegateInvalidateContent(bool hardDropCaches, bool softDropCaches) {
+			if(hardDropCaches) {
+				recycledViews.Clear();
+				viewIdentifiers.Clear();
+			}
 			if(ProviderDelegate != null)
 				ProviderDelegate.ContentInvalidated(hardDropCaches, softDropCaches);
 		}
