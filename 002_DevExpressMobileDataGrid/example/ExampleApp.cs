@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using DevExpress.Mobile.DataGrid;
+using DevExpress.Mobile.DataGrid.Theme;
 using Xamarin.Forms;
 
 namespace GridExample
@@ -41,7 +42,7 @@ namespace GridExample
 			grid.LeftSwipeButtons.Add(new SwipeButtonInfo { ButtonName = "Delete", AutoCloseOnTap = true });
 			grid.SwipeButtonClick += (s, e) => grid.DeleteRow(e.RowHandle);
 			grid.ItemsSource = stocks;
-			MainPage = new ContentPage { Title = "Grid example", Content = grid };
+			MainPage = new ContentPage { Title = "Grid example (" + ThemeManager.ThemeName + " theme)", Content = grid };
 		}
 	}
 }
