@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Base.Drawing.Enumerations;
 
 namespace OxyPlot
 {
@@ -17,10 +18,7 @@ namespace OxyPlot
 		/// </summary>
 		public static double FontScale = 1;
 
-		/// <summary>
-		/// Both layers: the model (1) and the view port (2).
-		/// </summary>
-		const int AllLayers = 1 | 2;
+		const int AllLayers = DrawFlags.DRAW_MODEL_UPDATED | DrawFlags.DRAW_VIEW_PORT_UPDATED;
 
 		readonly List<IPlotView> views = new List<IPlotView>();
 
