@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
@@ -28,6 +29,7 @@ namespace PhoneHost
 		static Activity activity;
 		static Application application;
 		static bool syncing;
+		static Page shownPage;
 
 		/// <summary>Forms.Init: the phone becomes Xamarin.Forms' platform.</summary>
 		internal static void Install()
@@ -36,6 +38,7 @@ namespace PhoneHost
 			Device.Info = new PhoneDeviceInfo();
 			Device.SetIdiom(Phone.IsTablet ? TargetIdiom.Tablet : TargetIdiom.Phone);
 			DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
+			DependencyService.Register<IDeserializer, PropertyStore>();
 			Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
 			Phone.MainLooper.AfterEach = Sync;
 			MessagingCenter.Unsubscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName);
@@ -116,6 +119,7 @@ namespace PhoneHost
 			}
 			activity = null;
 			application = null;
+			shownPage = null;
 		}
 
 		/// <summary>The page on top: the last modal page, else the main page.</summary>
@@ -200,6 +204,35 @@ namespace PhoneHost
 			finally
 			{
 				syncing = false;
+			}
+			UpdateAppearing();
+		}
+
+		/// <summary>
+		/// As Android's platform: the page that comes on screen (and the pages that hold it) gets
+		/// Appearing, the one that leaves it Disappearing.
+		/// </summary>
+		static void UpdateAppearing()
+		{
+			Page visible = VisiblePage;
+			if (visible == shownPage)
+				return;
+			Page old = shownPage;
+			shownPage = visible;
+			if (old != null)
+				old.SendDisappearing();
+			Page page = CurrentPage;
+			while (page != null)
+			{
+				page.SendAppearing();
+				if (page == visible)
+					break;
+				if (page is IPageContainer<Page>)
+					page = ((IPageContainer<Page>)page).CurrentPage;
+				else if (page is MasterDetailPage)
+					page = ((MasterDetailPage)page).Detail;
+				else
+					break;
 			}
 		}
 
@@ -303,6 +336,42 @@ namespace PhoneHost
 			public IResourceDictionary GetSystemResources()
 			{
 				return new ResourceDictionary();
+			}
+		}
+
+		/// <summary>
+		/// Application.Properties, kept as Android keeps them: a file in the app's private storage
+		/// (a folder under the phone's storage folder).
+		/// </summary>
+		sealed class PropertyStore : IDeserializer
+		{
+			static string FilePath
+			{
+				get { return Path.Combine(Phone.StorageFolder ?? Path.GetTempPath(), "data", "data", Phone.PackageName ?? "app", "files", "PropertyStore.forms"); }
+			}
+
+			public Task<IDictionary<string, object>> DeserializePropertiesAsync()
+			{
+				IDictionary<string, object> properties = null;
+				try
+				{
+					if (File.Exists(FilePath))
+						using (FileStream stream = File.OpenRead(FilePath))
+							properties = (IDictionary<string, object>)new DataContractSerializer(typeof(Dictionary<string, object>)).ReadObject(stream);
+				}
+				catch (Exception e)
+				{
+					Phone.Print("could not read the app's properties: " + e.Message);
+				}
+				return Task.FromResult(properties);
+			}
+
+			public Task SerializePropertiesAsync(IDictionary<string, object> properties)
+			{
+				Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+				using (FileStream stream = File.Create(FilePath))
+					new DataContractSerializer(typeof(Dictionary<string, object>)).WriteObject(stream, new Dictionary<string, object>(properties));
+				return Task.CompletedTask;
 			}
 		}
 
