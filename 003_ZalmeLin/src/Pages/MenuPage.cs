@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System;
 using Xamarin;
 using Xamarin.Forms;
+using OxyPlot;
 using OxyPlot.Xamarin.Forms;
 using DevExpress.Mobile.DataGrid;
 using DevExpress.Mobile.DataGrid.Theme;
@@ -23,7 +24,7 @@ namespace ZalmeLin.Pages
       Master = list;
       if (isMicrosoft)
       {
-        list.BackgroundColor = OxyTheme.BackColor.ToXamarinForms();
+        list.BackgroundColor = OxyPlot.OxyTheme.BackColor.ToXamarinForms();
       }
     }
     void CommandItemTapped(object sender, ItemTappedEventArgs e)
