@@ -110,6 +110,19 @@ namespace ZalmeLin.Tests
 	[Collection("Phone")]
 	public class AndroidStartTests
 	{
+		[Fact]
+		public void StartUpReachesTheLoginPage()
+		{
+			Phone.Reset();
+			Phone.StorageFolder = Path.Combine(Path.GetTempPath(), "ZalmeLin.Phone." + Guid.NewGuid().ToString("N"));
+
+			Phone.Launch(typeof(ZalmeLin.Droid.Resource).Assembly);
+
+			Assert.True(Phone.MainLooper.RunUntil(() => Platform.VisiblePage is ZalmeLin.Pages.LoginPage, TimeSpan.FromSeconds(30)));
+			Assert.IsType<ZalmeLin.Droid.MainActivity>(Phone.CurrentActivity);
+			Assert.StartsWith(Base.Context.Settings.Title, Platform.VisiblePage.Title);
+		}
+
 		/// <summary>The grid on the phone's screen, and the Y (points) of the middle of row N.</summary>
 		static GridControl ShowGrid(out Func<int, float> rowY)
 		{
