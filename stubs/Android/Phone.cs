@@ -392,6 +392,16 @@ namespace PhoneHost
 		/// </summary>
 		public static void Touch(View view, float x, float y, float toX, float toY, int holdMs)
 		{
+			// A dialog on top is modal: a touch outside a popup menu closes the menu, and no touch
+			// reaches the views under it.
+			if (dialogs.Count > 0)
+			{
+				var menu = dialogs[dialogs.Count - 1] as Android.Widget.PopupMenu;
+				if (menu != null)
+					MainLooper.Post(menu.Dismiss);
+				MainLooper.RunFor(TimeSpan.FromMilliseconds(50));
+				return;
+			}
 			float d = Density;
 			long down = MainLooper.UptimeMillis;
 			Deliver(view, MotionEvent.Obtain(down, down, MotionEventActions.Down, x * d, y * d, 0));
