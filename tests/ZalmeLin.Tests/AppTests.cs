@@ -17,10 +17,6 @@ using ZalmeLin.Common;
 using ZalmeLin.Pages;
 using Xunit;
 
-// The app sets process-wide state (the platform, the grid's and the app's texts) that the grid's
-// tests read too: the test classes run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace ZalmeLin.Tests
 {
 	/// <summary>
@@ -113,7 +109,11 @@ namespace ZalmeLin.Tests
 				DependencyService.Register<ISystemResourcesProvider, SystemResources>();
 				GlobalServices.Instance.AddService<IGlobalizationService>(new ThreadGlobalization());
 				FileUtils.file = new TempFiles();
+				// The app's relayer posts to the main thread; the socket tests' connections keep
+				// theirs, which runs at once.
+				var relayer = GlobalRelayer.Relayer;
 				InterfaceInitorBase.InitInterface();
+				GlobalRelayer.Relayer = relayer;
 				InCulture("zh-CN", () => app = new App());
 			}
 			return app;
@@ -230,9 +230,6 @@ namespace ZalmeLin.Tests
 			StockItemBase.UpdateList(DateTime.Now);
 			Globals.BlockList.Remove(block);
 			Globals.VarIDDict.Remove(stock.ID);
-			// The grid's delayed scroll to its first row lands here, not on the next test's platform.
-			Thread.Sleep(300);
-			platform.Pump();
 
 			Func<int, CellView> cell = id => Views<CellView>(grid.GetVisibleRow(0)).Single(c => ((CellData)c.BindingContext).Index.FieldID == id);
 			Assert.Equal("10.50", ((CellData)cell(4).BindingContext).Value);
