@@ -36,8 +36,8 @@ namespace OxyPlot
 		public bool handleTouchdown;
 
 		/// <summary>
-		/// Set by a model that takes no touches of its own (a grid cell's): they stay with the
-		/// grid it sits in.
+		/// Set by a model that takes no touch at all (a quote-grid cell), so its view leaves every
+		/// touch to the grid under it.
 		/// </summary>
 		public bool noAction;
 
