@@ -7,8 +7,11 @@ using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Base.Context;
+using Base.Services.Socket;
 using DevExpress.Mobile.Core;
 using DevExpress.Mobile.DataGrid;
+using OxyPlot.Xamarin.Forms;
+using QuoteServer;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using ZalmeLin.Chart.Main;
@@ -99,7 +102,8 @@ namespace ZalmeLin.Tests
 		}
 
 		/// <summary>
-		/// One app for the process (its login page is static), made under a Chinese system.
+		/// One app for the process (its login page is static), made under a Chinese system after
+		/// what MainActivity sets up first.
 		/// </summary>
 		static App StartApp()
 		{
@@ -108,7 +112,9 @@ namespace ZalmeLin.Tests
 				Device.SetIdiom(TargetIdiom.Phone);
 				DependencyService.Register<ISystemResourcesProvider, SystemResources>();
 				GlobalServices.Instance.AddService<IGlobalizationService>(new ThreadGlobalization());
+				PlotView.IsRendererInitialized = true;
 				FileUtils.file = new TempFiles();
+				FileUtils.formula = new FormulaEngine();
 				// The app's relayer posts to the main thread; the socket tests' connections keep
 				// theirs, which runs at once.
 				var relayer = GlobalRelayer.Relayer;
@@ -146,9 +152,10 @@ namespace ZalmeLin.Tests
 		}
 
 		[Fact]
-		public void NewAppShowsTheLoginPageOfThePhoneSettingsInChinese()
+		public void NewAppShowsTheLoginPageOfThePhoneSettingsInChineseAndLogsInToQuotesAndChart()
 		{
-			var page = Assert.IsType<LoginPage>(((NavigationPage)StartApp().MainPage).CurrentPage);
+			var nav = (NavigationPage)StartApp().MainPage;
+			var page = Assert.IsType<LoginPage>(nav.CurrentPage);
 
 			Assert.Equal("掌上行情", page.Title);
 			Assert.Equal("127.0.0.1", Settings.IPS);
@@ -156,7 +163,42 @@ namespace ZalmeLin.Tests
 			Assert.Equal("公告", Globals.CommandList[0].Single().Name);
 			Assert.Equal("http://127.0.0.1/f10.html", Globals.CommandList[1].Single().URL);
 			Assert.Contains(Views<Label>(page), l => l.Text == "行情示例公司\r\n400-000-0000");
-			Assert.Contains(Views<Button>(page), b => b.Text == "登录");
+			Button login = Views<Button>(page).Single(b => b.Text == "登录");
+
+			// Login against the stand-in server opens the quotes of its first block; a row tap
+			// opens that stock's chart.
+			var server = new Server(MarketData.Load(MarketData.DefaultDirectory), Bars.ChinaNow);
+			server.Start(0, 100);
+			ICoreDispatcher relayer = GlobalRelayer.Relayer;
+			try
+			{
+				SocketRig.Init(server.Port);
+				GlobalRelayer.Relayer = new SkyCoreDispatcher();
+				((IPageController)page).SendAppearing();
+				Entry[] entries = Views<Entry>(page).ToArray();
+				entries[0].Text = "demo";
+				entries[1].Text = "demo123";
+				((IButtonController)login).SendClicked();
+				for (int i = 0; i < 200 && nav.CurrentPage == page; i++)
+				{
+					Thread.Sleep(50);
+					platform.Pump();
+				}
+				var quotes = Assert.IsAssignableFrom<SkyGridPage>(nav.CurrentPage);
+				Assert.Equal("行情演示", quotes.Title);
+				Assert.Equal("上证A股", quotes.CurrentBlock.Code);
+				Assert.Equal(quotes.CurrentBlock.vStock.Count, quotes.quoteGrid.RowCount);
+
+				quotes.quoteGrid.TapIntoRowToSelect(0, null);
+				platform.Pump();
+				Assert.Equal(Globals.VarIDDict[quotes.CurrentBlock.vStock[0]].Name, Assert.IsType<ChartPage>(nav.CurrentPage).Title);
+			}
+			finally
+			{
+				SocketHub.Stop();
+				server.Stop();
+				GlobalRelayer.Relayer = relayer;
+			}
 		}
 
 		[Fact]
