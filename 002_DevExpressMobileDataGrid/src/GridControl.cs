@@ -106,6 +106,7 @@ namespace DevExpress.Mobile.DataGrid {
 			totalSummary = new TotalSummaryContainer(totalSummaryContentProvider) { IsVisible = false };
 			totalSummaryContentProvider.SetTotalSummariesCollection(dataController.TotalSummaries);
 			dataController.TotalSummaries.CollectionChanged += OnTotalSummariesChanged;
+			dataController.GroupSummaries.CollectionChanged += (sender, e) => rowVirtualizer.Invalidate(false, true);
 			dataController.SelectionChanged += (sender, e) => SelectedRowHandle = dataController.SelectedRow;
 			saveCancelPanel = new SaveCancelEditingRowControl { IsVisible = false };
 			saveCancelPanel.SaveClicked += (sender, e) => CloseEditor(true);

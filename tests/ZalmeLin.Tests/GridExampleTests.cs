@@ -15,7 +15,7 @@ namespace ZalmeLin.Tests
 {
 	/// <summary>
 	/// The grid's jobs its example drives that the other grid tests leave out: the column menu's
-	/// first item and the new-item row. On GridControlTests' platform and helpers.
+	/// first item, the column chooser, the group row menu's summaries and the new-item row. On GridControlTests' platform and helpers.
 	/// </summary>
 	[Collection("Grid commands")]
 	public class GridExampleTests
@@ -53,6 +53,32 @@ namespace ZalmeLin.Tests
 			Call("Pump");
 			Assert.Equal(ColumnSortOrder.Ascending, grid.Columns[0].SortOrder);
 			Assert.Equal(new[] { "A|1", "B|2" }, Call("RowTexts", grid));
+		}
+
+		[Fact]
+		public void ColumnChooserHidesThePickedColumn()
+		{
+			GridControl grid = (GridControl)Call("TextGrid", new List<Quote> { new Quote { Name = "B", Price = 2 } });
+			grid.ShowColumnChooser();
+			PopupMenuView chooser = Descendants<PopupMenuView>(grid).Single();
+			chooser.OnMenuItemClick(chooser.Items.Single(i => i.Caption == "Name"));
+			Call("Pump");
+			Assert.Equal(new[] { "Price" }, Descendants<Label>(grid.Headers).Select(l => l.Text));
+			Assert.Equal(new[] { "2" }, Call("RowTexts", grid));
+		}
+
+		[Fact]
+		public void GroupRowMenuSumShowsTheSumOnTheGroupRows()
+		{
+			GridControl grid = (GridControl)Call("TextGrid", new List<Quote> { new Quote { Name = "B", Price = 2 }, new Quote { Name = "B", Price = 3 } });
+			grid.Columns[0].IsGrouped = true;
+			Call("Pump");
+			PopupMenuView menu = null;
+			grid.PopupMenuCustomization += (s, e) => menu = e.Menu;
+			((IGestureRecognizerDelegate)grid).GestureRecognized(Gesture.LongTap, At(grid.Children.OfType<ExtendedScrollView>().Single(), new Point(150, 5)));
+			menu.OnMenuItemClick(menu.Items.Single(i => i.Caption == "Sum"));
+			Call("Pump");
+			Assert.Equal(new[] { "Name: B", "Sum: 5" }, Descendants<Label>(Descendants<GroupRowContainer>(grid).Single()).Select(l => l.Text).Where(t => !string.IsNullOrEmpty(t)));
 		}
 
 		[Fact]

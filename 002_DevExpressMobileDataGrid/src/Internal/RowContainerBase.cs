@@ -126,6 +126,9 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 			ArrangeChildren();
 		}
 		protected void ArrangeChildren() {
+			// Cells made for other columns wait for their rebuild (a column was shown or hidden).
+			if(cells.Count != ViewsCount)
+				return;
 			double x = GetStartPosition();
 			double leftX = 0;
 			double rightX = RowContentProvider.VisibleRowWidth - GetWidth(rightFixedCells);
