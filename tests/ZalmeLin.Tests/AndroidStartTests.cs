@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Android.App;
+using Android.OS;
+using DevExpress.Mobile.Core;
+using DevExpress.Mobile.DataGrid;
+using DevExpress.Mobile.DataGrid.Internal;
+using PhoneHost;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+using Xunit.Abstractions;
+
+// The phone starts the app, and the app is one per process: the phone's tests run last.
+[assembly: TestCollectionOrderer("ZalmeLin.Tests.PhoneCollectionLast", "ZalmeLin.Tests")]
+
+namespace ZalmeLin.Tests
+{
+	public class PhoneCollectionLast : ITestCollectionOrderer
+	{
+		public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
+		{
+			return testCollections.OrderBy(c => c.DisplayName == "Phone" ? 1 : 0).ToList();
+		}
+	}
+
+	/// <summary>
+	/// The phone's platform is process-wide: these tests run alone, and afterwards the other tests
+	/// get back the platform and grid services they had.
+	/// </summary>
+	[CollectionDefinition("Phone", DisableParallelization = true)]
+	public class PhoneCollection : ICollectionFixture<PhoneCollection.Restore>
+	{
+		public sealed class Restore : IDisposable
+		{
+			readonly IPlatformServices platform;
+			readonly System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture, uiCulture = System.Globalization.CultureInfo.CurrentUICulture;
+			readonly System.Globalization.CultureInfo threadCulture = System.Globalization.CultureInfo.DefaultThreadCurrentCulture, threadUICulture = System.Globalization.CultureInfo.DefaultThreadCurrentUICulture;
+			readonly List<Action> services = new List<Action>();
+
+			public Restore()
+			{
+				try
+				{
+					platform = Device.PlatformServices;
+				}
+				catch (InvalidOperationException)
+				{
+					// No platform yet.
+				}
+				Keep<IParallelService>();
+				Keep<IThreadFactoryService>();
+				Keep<IConsoleService>();
+				Keep<IEnvironmentService>();
+				Keep<IGestureRecognizerService>();
+				Keep<IVisualTreeService>();
+				Keep<DevExpress.Mobile.DataGrid.Services.IGridDataSourceFactoryService>();
+				Keep<IGlobalizationService>();
+				Keep<IDisplayService>();
+				Keep<IFileStorageService>();
+				Keep<IShellService>();
+				Keep<IPathService>();
+			}
+
+			void Keep<T>() where T : class
+			{
+				T service = GlobalServices.Instance.GetService<T>();
+				services.Add(() => GlobalServices.Instance.AddService(service));
+			}
+
+			public void Dispose()
+			{
+				Phone.Reset();
+				Device.PlatformServices = platform;
+				System.Globalization.CultureInfo.CurrentCulture = culture;
+				System.Globalization.CultureInfo.CurrentUICulture = uiCulture;
+				System.Globalization.CultureInfo.DefaultThreadCurrentCulture = threadCulture;
+				System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = threadUICulture;
+				services.ForEach(restore => restore());
+			}
+		}
+	}
+
+	/// <summary>An activity that starts the grid's platform as MainActivity does and shows a grid.</summary>
+	[Activity(MainLauncher = true)]
+	class GridActivity : FormsApplicationActivity
+	{
+		internal static GridControl Grid;
+
+		public class Quote
+		{
+			public string Name { get; set; }
+		}
+
+		protected override void OnCreate(Bundle bundle)
+		{
+			base.OnCreate(bundle);
+			DevExpress.Mobile.Forms.Init();
+			global::Xamarin.Forms.Forms.Init(this, bundle);
+			Grid = new GridControl();
+			Grid.Columns.Add(new TextColumn { FieldName = "Name", Width = 100 });
+			Grid.ItemsSource = new List<Quote> { new Quote { Name = "A" }, new Quote { Name = "B" }, new Quote { Name = "C" } };
+			LoadApplication(new Xamarin.Forms.Application { MainPage = new ContentPage { Content = Grid } });
+		}
+	}
+
+	[Collection("Phone")]
+	public class AndroidStartTests
+	{
+		/// <summary>The grid on the phone's screen, and the Y (points) of the middle of row N.</summary>
+		static GridControl ShowGrid(out Func<int, float> rowY)
+		{
+			Phone.Reset();
+			GridActivity.Grid = null;
+			Phone.Launch(typeof(GridActivity).Assembly);
+			Assert.True(Phone.MainLooper.RunUntil(() => GridActivity.Grid != null && Platform.GetRenderer(GridActivity.Grid) != null && GridActivity.Grid.RowHeight > 0, TimeSpan.FromSeconds(10)));
+			GridControl grid = GridActivity.Grid;
+			ExtendedScrollView rows = grid.Children.OfType<ExtendedScrollView>().Single();
+			rowY = n => (float)(rows.Y + grid.RowHeight * (n + 0.5));
+			return grid;
+		}
+
+		[Fact]
+		public void TouchOnTheGridsNativeViewReachesTheGridAsATap()
+		{
+			Func<int, float> rowY;
+			GridControl grid = ShowGrid(out rowY);
+			int tapped = -1;
+			grid.RowTap += (s, e) => tapped = e.RowHandle;
+
+			Phone.Touch(Platform.GetRenderer(grid).View, 50, rowY(1), 50, rowY(1), 30);
+
+			Assert.Equal(1, tapped);
+			Assert.Equal(1, grid.SelectedRowHandle);
+		}
+
+		[Fact]
+		public void HeldTouchOpensTheRowMenuAndItsPickRunsOnTheGrid()
+		{
+			Func<int, float> rowY;
+			GridControl grid = ShowGrid(out rowY);
+
+			Phone.Touch(Platform.GetRenderer(grid).View, 50, rowY(0), 50, rowY(0), 700);
+			Assert.StartsWith("menu:", Phone.ShowDialog());
+			Assert.True(Phone.Answer(DevExpress.Mobile.DataGrid.Localization.GridLocalizer.GetString(DevExpress.Mobile.DataGrid.Localization.GridStringId.MenuCmd_ColumnSortDescending)));
+			Phone.MainLooper.RunFor(TimeSpan.FromMilliseconds(50));
+
+			Assert.Equal(DevExpress.Data.ColumnSortOrder.Descending, grid.Columns[0].SortOrder);
+		}
+	}
+}

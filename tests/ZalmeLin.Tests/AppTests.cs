@@ -1,0 +1,248 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using Base.Context;
+using DevExpress.Mobile.Core;
+using DevExpress.Mobile.DataGrid;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using ZalmeLin.Chart.Main;
+using ZalmeLin.Chart.Pages.Models;
+using ZalmeLin.Common;
+using ZalmeLin.Pages;
+using Xunit;
+
+// The app sets process-wide state (the platform, the grid's and the app's texts) that the grid's
+// tests read too: the test classes run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ZalmeLin.Tests
+{
+	/// <summary>
+	/// The app (003) started as MainActivity starts it, on a stand-in platform: a phone, files in a
+	/// temporary folder, the thread's culture as the system's.
+	/// </summary>
+	[Collection("Statics")]
+	public class AppTests : IDisposable
+	{
+		/// <summary>
+		/// The platform: work for the main thread waits until Pump runs it.
+		/// </summary>
+		class TestPlatform : IPlatformServices
+		{
+			public readonly Queue<Action> MainThread = new Queue<Action>();
+			public bool IsInvokeRequired { get { return false; } }
+			public string RuntimePlatform { get { return Device.Android; } }
+			public OSAppTheme RequestedTheme { get { return OSAppTheme.Unspecified; } }
+			public void BeginInvokeOnMainThread(Action action) { MainThread.Enqueue(action); }
+			public Ticker CreateTicker() { return null; }
+			public Assembly[] GetAssemblies() { return AppDomain.CurrentDomain.GetAssemblies(); }
+			public string GetHash(string input) { return input; }
+			public string GetMD5Hash(string input) { return input; }
+			public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) { return 14; }
+			public Color GetNamedColor(string name) { return Color.Default; }
+			public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) { return Task.FromResult<Stream>(null); }
+			public IIsolatedStorageFile GetUserStoreForApplication() { return null; }
+			public void OpenUriAction(Uri uri) { }
+			public void StartTimer(TimeSpan interval, Func<bool> callback) { }
+			public void QuitApplication() { }
+			public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) { return new SizeRequest(new Size(10, 10)); }
+			public void Pump()
+			{
+				while (MainThread.Count > 0)
+					MainThread.Dequeue()();
+			}
+		}
+
+		public class SystemResources : ISystemResourcesProvider
+		{
+			public IResourceDictionary GetSystemResources() { return new ResourceDictionary(); }
+		}
+
+		class ThreadGlobalization : IGlobalizationService
+		{
+			public CultureInfo CurrentCulture { get { return CultureInfo.CurrentCulture; } set { CultureInfo.CurrentCulture = value; } }
+			public CultureInfo CurrentUICulture { get { return CultureInfo.CurrentUICulture; } set { CultureInfo.CurrentUICulture = value; } }
+			public CultureInfo CurrentOSCulture { get { return CultureInfo.InstalledUICulture; } }
+		}
+
+		class TempFiles : IFileUtil
+		{
+			readonly string dir = Directory.CreateTempSubdirectory("zalmelin").FullName;
+			public string GetAbsolutePath(string name) { return Path.Combine(dir, name); }
+			public bool FileExists(string name) { return File.Exists(GetAbsolutePath(name)); }
+			public bool SaveToFile(string name, byte[] dat) { File.WriteAllBytes(GetAbsolutePath(name), dat); return true; }
+			public byte[] LoadFromFile(string name) { return FileExists(name) ? File.ReadAllBytes(GetAbsolutePath(name)) : null; }
+		}
+
+		static readonly TestPlatform platform = new TestPlatform();
+		static App app;
+		readonly IPlatformServices others;
+
+		/// <summary>
+		/// The grid's tests have a platform of their own: each test here puts this one in its
+		/// place, then gives theirs back with the English texts.
+		/// </summary>
+		public AppTests()
+		{
+			try { others = Device.PlatformServices; } catch (InvalidOperationException) { }
+			Device.PlatformServices = platform;
+		}
+
+		public void Dispose()
+		{
+			if (others != null)
+				Device.PlatformServices = others;
+			DevExpress.Mobile.DataGrid.Localization.GridLocalizer.SetResource(null, null);
+			InCulture("en-US", () => { ZalmeLinLocalizer.ResetCache(); ZalmeLinLocalizer.UpdateString(); });
+		}
+
+		/// <summary>
+		/// One app for the process (its login page is static), made under a Chinese system.
+		/// </summary>
+		static App StartApp()
+		{
+			if (app == null)
+			{
+				Device.SetIdiom(TargetIdiom.Phone);
+				DependencyService.Register<ISystemResourcesProvider, SystemResources>();
+				GlobalServices.Instance.AddService<IGlobalizationService>(new ThreadGlobalization());
+				FileUtils.file = new TempFiles();
+				InterfaceInitorBase.InitInterface();
+				InCulture("zh-CN", () => app = new App());
+			}
+			return app;
+		}
+
+		static void InCulture(string name, Action action)
+		{
+			CultureInfo culture = CultureInfo.CurrentCulture, ui = CultureInfo.CurrentUICulture;
+			CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo(name);
+			try
+			{
+				action();
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+				CultureInfo.CurrentUICulture = ui;
+			}
+		}
+
+		static IEnumerable<T> Views<T>(Element element) where T : Element
+		{
+			foreach (Element child in ((IElementController)element).LogicalChildren)
+			{
+				if (child is T)
+					yield return (T)child;
+				foreach (T view in Views<T>(child))
+					yield return view;
+			}
+		}
+
+		[Fact]
+		public void NewAppShowsTheLoginPageOfThePhoneSettingsInChinese()
+		{
+			var page = Assert.IsType<LoginPage>(((NavigationPage)StartApp().MainPage).CurrentPage);
+
+			Assert.Equal("掌上行情", page.Title);
+			Assert.Equal("127.0.0.1", Settings.IPS);
+			Assert.Equal("8810", Settings.PORTS);
+			Assert.Equal("公告", Globals.CommandList[0].Single().Name);
+			Assert.Equal("http://127.0.0.1/f10.html", Globals.CommandList[1].Single().URL);
+			Assert.Contains(Views<Label>(page), l => l.Text == "行情示例公司\r\n400-000-0000");
+			Assert.Contains(Views<Button>(page), b => b.Text == "登录");
+		}
+
+		[Fact]
+		public void LocalizerGivesChineseTextsUnderZhAndEnglishOtherwise()
+		{
+			InCulture("zh-CN", () => { ZalmeLinLocalizer.ResetCache(); ZalmeLinLocalizer.UpdateString(); });
+			Assert.Equal("登录", StockItemBase.loginString);
+			Assert.Equal("行情", StockItemBase.Quote);
+
+			InCulture("fr-FR", () => { ZalmeLinLocalizer.ResetCache(); ZalmeLinLocalizer.UpdateString(); });
+			Assert.Equal("Login", StockItemBase.loginString);
+			Assert.Equal("Quote", StockItemBase.Quote);
+		}
+
+		[Fact]
+		public void LoginWithAnEmptyPasswordShowsTheMessageAndDoesNotConnect()
+		{
+			StartApp();
+			LoginPage page = LoginPage.current;
+			((IPageController)page).SendAppearing();
+			Entry[] entries = Views<Entry>(page).ToArray();
+			entries[0].Text = "user";
+			entries[1].Text = " ";
+			Button login = Views<Button>(page).Single(b => b.Text == "登录");
+
+			((IButtonController)login).SendClicked();
+
+			Assert.Contains(Views<Label>(page), l => l.Text == StockItemBase.UserPassEmpty);
+			Assert.True(login.IsEnabled);
+		}
+
+		static readonly PropertyInfo IsPlatformEnabled = typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+
+		/// <summary>
+		/// As Android's renderers do: every view of the element is enabled for layout.
+		/// </summary>
+		static void Enable(Element element)
+		{
+			if (element is VisualElement)
+				IsPlatformEnabled.SetValue(element, true);
+			foreach (Element child in ((IElementController)element).LogicalChildren)
+				Enable(child);
+		}
+
+		[Fact]
+		public void APriceChangeFormatsTheCellsOfItsShownRowAgainAndHighlightsAllButTheName()
+		{
+			StartApp();
+			foreach (byte id in SkyGridPage.FieldIDs)
+				Globals.FieldList.TryAdd(id, new ZalmeLin.Chart.Pages.Models.FieldInfo { ID = id, Name = "F" + id, Type = FieldType.PriceField });
+			var stock = new StockItem { ID = 9001, Code = "600000", Name = "浦发银行", Dec = 2 };
+			stock.Init();
+			Globals.VarIDDict[stock.ID] = stock;
+			var block = new CBlock { Code = "SH", vStock = new List<int> { stock.ID } };
+			Globals.BlockList.Insert(0, block);
+			var page = new SkyGridPageEx();
+			QuoteGridControl grid = page.quoteGrid;
+			grid.DescendantAdded += (s, e) => Enable(e.Element);
+			Enable(grid);
+			page.InitGrid();
+			for (int i = 0; i < 3; i++)
+			{
+				grid.Layout(new Rectangle(0, 0, 360, 600));
+				platform.Pump();
+			}
+
+			stock.Value[4] = 10.5f;
+			stock.hasData = true;
+			StockItemBase.g_UpdatedList.Add(new StockItemChangeInfo { Item = stock, ChangeFlag = 1UL << 4 });
+			StockItemBase.CanUpdatePrice = true;
+			StockItemBase.UpdateList(DateTime.Now);
+			Globals.BlockList.Remove(block);
+			Globals.VarIDDict.Remove(stock.ID);
+			// The grid's delayed scroll to its first row lands here, not on the next test's platform.
+			Thread.Sleep(300);
+			platform.Pump();
+
+			Func<int, CellView> cell = id => Views<CellView>(grid.GetVisibleRow(0)).Single(c => ((CellData)c.BindingContext).Index.FieldID == id);
+			Assert.Equal("10.50", ((CellData)cell(4).BindingContext).Value);
+
+			// While a change is still queued its cells show inverted, but never the name.
+			StockItemBase.g_UpdatedList.Add(new StockItemChangeInfo { Item = stock, ChangeFlag = ulong.MaxValue });
+			grid.Update(0);
+			StockItemBase.g_UpdatedList.Clear();
+			Assert.NotEqual(Color.Transparent, cell(4).Editor.Editor.BackgroundColor);
+			Assert.Equal(Color.Transparent, cell(SID.名称).Editor.Editor.BackgroundColor);
+		}
+	}
+}
