@@ -1,6 +1,7 @@
 // Stand-in for the phone (DESIGN.md "The start"): starts the app's MainLauncher activity on the
 // Android stand-in, prints each page it comes to, and reads typed lines from standard input.
-//   dotnet run --project stubs/Android/Host [-- --tablet] [--locale en-US] [--assets DIR] [--storage DIR]
+//   dotnet run --project stubs/Android/Host [-- --tablet] [--locale en-US] [--assets DIR] [--storage DIR] [--app TYPE]
+// --app loads that Xamarin.Forms.Application (e.g. GridExample.ExampleApp, the grid's example) in place of the app's.
 using System;
 using System.IO;
 using System.Linq;
@@ -27,16 +28,18 @@ namespace PhoneHost
 					assets = args[++i];
 				else if (args[i] == "--storage" && i + 1 < args.Length)
 					storage = args[++i];
+				else if (args[i] == "--app" && i + 1 < args.Length)
+					AppActivity.AppType = Assembly.Load(args[++i].Split('.')[0]).GetType(args[i], true);
 				else
 				{
-					Console.Error.WriteLine("usage: Host [--tablet] [--locale zh-CN|en-US] [--assets DIR] [--storage DIR]");
+					Console.Error.WriteLine("usage: Host [--tablet] [--locale zh-CN|en-US] [--assets DIR] [--storage DIR] [--app TYPE]");
 					return 2;
 				}
 			}
 			Directory.CreateDirectory(storage);
 			Phone.AssetsFolder = assets;
 			Phone.StorageFolder = storage;
-			Assembly app = Assembly.Load("ZalmeLin.Droid");
+			Assembly app = AppActivity.AppType != null ? typeof(AppActivity).Assembly : Assembly.Load("ZalmeLin.Droid");
 			try
 			{
 				Phone.Launch(app);
