@@ -13,6 +13,9 @@ namespace PhoneHost
 {
 	static class Program
 	{
+		/// <summary>The page last printed.</summary>
+		static Page shown;
+
 		static int Main(string[] args)
 		{
 			string root = FindRoot();
@@ -43,7 +46,6 @@ namespace PhoneHost
 			try
 			{
 				Phone.Launch(app);
-				Page shown = null;
 				bool reading = false;
 				var started = DateTime.UtcNow;
 				while (!Phone.MainLooper.HasQuit)
@@ -72,52 +74,105 @@ namespace PhoneHost
 			return 0;
 		}
 
-		/// <summary>Typed lines, each run on the phone's main thread.</summary>
+		/// <summary>Typed lines, each run on the phone's main thread and answered with the screen.</summary>
 		static void ReadCommands()
 		{
 			string line;
 			while ((line = Console.ReadLine()) != null)
 			{
 				string command = line.Trim();
-				if (command.Length == 0)
+				if (command.Length == 0 || command.StartsWith("#"))
 					continue;
+				Console.WriteLine("> " + command);
 				var done = new ManualResetEventSlim();
-				Phone.MainLooper.Post(() => { try { Run(command); } finally { done.Set(); } });
+				Phone.MainLooper.Post(() =>
+				{
+					try
+					{
+						if (Run(command) && !Phone.MainLooper.HasQuit)
+						{
+							// What the touch started (pushed pages, replies already here) comes on screen.
+							Phone.MainLooper.RunFor(TimeSpan.FromMilliseconds(300));
+							shown = Platform.VisiblePage;
+							Console.WriteLine(Screen.Show());
+						}
+					}
+					catch (Exception e)
+					{
+						Console.WriteLine("crash: " + e);
+					}
+					finally
+					{
+						done.Set();
+					}
+				});
 				done.Wait();
+				if (Phone.MainLooper.HasQuit)
+					return;
 			}
 			Phone.MainLooper.Post(Phone.MainLooper.Quit);
 		}
 
-		static void Run(string command)
+		/// <summary>Runs a typed line; false when the screen need not be shown after it.</summary>
+		static bool Run(string command)
 		{
 			string verb = command.Split(' ')[0];
 			string rest = command.Substring(verb.Length).Trim();
+			int n;
 			switch (verb)
 			{
 				case "show":
-					Console.WriteLine(Screen.Show());
-					break;
+					return true;
+				case "type":
+				{
+					string[] parts = rest.Split(new[] { ' ' }, 2);
+					if (parts.Length < 1 || !int.TryParse(parts[0], out n))
+						break;
+					return Touch.Type(n, parts.Length > 1 ? parts[1] : "");
+				}
+				case "tap":
+					return Touch.Tap(rest);
+				case "toggle":
+					if (!int.TryParse(rest, out n))
+						break;
+					return Touch.Toggle(n);
+				case "row":
+				case "hold":
+				case "swipe":
+					if (!int.TryParse(rest, out n))
+						break;
+					return Touch.Row(verb, n);
+				case "menu":
+					if (Phone.Answer(rest))
+						return true;
+					Console.WriteLine("? no dialog item \"" + rest + "\"");
+					return false;
 				case "back":
 					Phone.Back();
-					break;
+					return true;
 				case "sleep":
 					Phone.Sleep();
-					break;
+					return true;
 				case "resume":
 					Phone.Resume();
-					break;
+					return true;
 				case "wait":
 					double seconds;
-					if (double.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
-						Phone.MainLooper.RunFor(TimeSpan.FromSeconds(seconds));
-					break;
+					if (!double.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
+						break;
+					Phone.MainLooper.RunFor(TimeSpan.FromSeconds(seconds));
+					return true;
+				case "svg":
+					if (rest.Length == 0)
+						break;
+					Console.WriteLine(Screen.Svg(rest) + " plots drawn to " + Path.GetFullPath(rest));
+					return false;
 				case "quit":
 					Phone.MainLooper.Quit();
-					break;
-				default:
-					Console.WriteLine("? " + command);
-					break;
+					return false;
 			}
+			Console.WriteLine("? " + command + "   (show | type N TEXT | tap TEXT | toggle N | row N | hold N | swipe N | menu TEXT | back | sleep | resume | wait S | svg FILE | quit)");
+			return false;
 		}
 
 		static string FindRoot()

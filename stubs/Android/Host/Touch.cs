@@ -1,0 +1,159 @@
+// Stand-in for the phone's touch screen and keyboard: a typed line becomes what Android's views
+// would deliver. Views without a native renderer of the app get what Xamarin.Forms' own Android
+// renderers send their elements (text typed, a click, a row tapped, a switch flipped); the grid
+// gets MotionEvents on its native view, so 004's gesture service turns them into grid gestures.
+using System;
+using System.Linq;
+using Xamarin.Forms;
+using DevExpress.Mobile.DataGrid;
+using DevExpress.Mobile.DataGrid.Internal;
+
+namespace PhoneHost
+{
+	static class Touch
+	{
+		static Page Page
+		{
+			get { return Platform.VisiblePage; }
+		}
+
+		/// <summary>Types the text into the Nth entry on screen (from 1), as the keyboard does.</summary>
+		public static bool Type(int n, string text)
+		{
+			if (Blocked())
+				return false;
+			Entry entry = Page == null ? null : Screen.Visible(Page).OfType<Entry>().Skip(n - 1).FirstOrDefault();
+			if (entry == null)
+				return Fail("no entry " + n);
+			if (!entry.IsEnabled)
+				return Fail("entry " + n + " is disabled");
+			entry.Focus();
+			((IElementController)entry).SetValueFromRenderer(Entry.TextProperty, text);
+			((IEntryController)entry).SendCompleted();
+			return true;
+		}
+
+		/// <summary>Flips the Nth switch on screen (from 1).</summary>
+		public static bool Toggle(int n)
+		{
+			if (Blocked())
+				return false;
+			Switch view = Page == null ? null : Screen.Visible(Page).OfType<Switch>().Skip(n - 1).FirstOrDefault();
+			if (view == null)
+				return Fail("no switch " + n);
+			if (!view.IsEnabled)
+				return Fail("switch " + n + " is disabled");
+			((IElementController)view).SetValueFromRenderer(Switch.IsToggledProperty, !view.IsToggled);
+			return true;
+		}
+
+		/// <summary>
+		/// A dialog's button or item; else a button, toolbar item, tappable label or list item
+		/// showing the text.
+		/// </summary>
+		public static bool Tap(string text)
+		{
+			if (Phone.Dialogs.Count > 0)
+			{
+				if (Phone.Answer(text))
+					return true;
+				return Fail("the dialog on top has no \"" + text + "\"");
+			}
+			Page page = Page;
+			if (page == null)
+				return Fail("no page");
+			ToolbarItem item = page.ToolbarItems.FirstOrDefault(t => t.Text == text);
+			if (item != null)
+			{
+				if (!item.IsEnabled)
+					return Fail(text + " is disabled");
+				((IMenuItemController)item).Activate();
+				return true;
+			}
+			var views = Screen.Visible(page).ToList();
+			foreach (VisualElement view in views)
+			{
+				var button = view as Button;
+				if (button != null && button.Text == text)
+				{
+					if (!button.IsEnabled)
+						return Fail(text + " is disabled");
+					((IButtonController)button).SendClicked();
+					return true;
+				}
+			}
+			foreach (VisualElement view in views)
+			{
+				var label = view as Label;
+				if (label == null || (label.Text ?? (label.FormattedText == null ? null : label.FormattedText.ToString())) != text)
+					continue;
+				for (View v = label; v != null; v = v.Parent as View)
+				{
+					TapGestureRecognizer tap = v.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
+					if (tap != null)
+					{
+						tap.SendTapped(v);
+						return true;
+					}
+				}
+			}
+			foreach (ListView list in views.OfType<ListView>())
+			{
+				foreach (Tuple<int, Cell> cell in Screen.ListCells(list))
+				{
+					var textCell = cell.Item2 as TextCell;
+					if (Screen.CellText(cell.Item2) == text || (textCell != null && (textCell.Text == text || textCell.Detail == text)))
+					{
+						list.NotifyRowTapped(cell.Item1, cell.Item2);
+						return true;
+					}
+				}
+			}
+			return Fail("nothing to tap shows \"" + text + "\"");
+		}
+
+		/// <summary>
+		/// A finger on row N (from 1, as the screen numbers them) of the grid on screen: a tap, a
+		/// long press, or a swipe to the left, delivered to the grid's native view.
+		/// </summary>
+		public static bool Row(string gesture, int n)
+		{
+			GridControl grid = Page == null ? null : Screen.Visible(Page).OfType<GridControl>().FirstOrDefault();
+			if (grid == null)
+				return Fail("no grid on screen");
+			var renderer = Platform.GetRenderer(grid);
+			if (renderer == null)
+				return Fail("the grid has no native view");
+			VirtualRowContainer row = Screen.Visible(grid).OfType<VirtualRowContainer>().FirstOrDefault(r => r.RowHandle == n - 1);
+			if (row == null)
+				return Fail("row " + n + " is not on screen");
+			Rectangle gridBounds = Screen.Bounds(grid), bounds = Screen.Bounds(row);
+			float y = (float)(bounds.Y - gridBounds.Y + bounds.Height / 2);
+			float x = (float)Math.Min(grid.Width / 2, 60);
+			if (gesture == "row")
+				Phone.Touch(renderer.View, x, y, x, y, 30);
+			else if (gesture == "hold")
+				Phone.Touch(renderer.View, x, y, x, y, 700);
+			else
+			{
+				float from = (float)(grid.Width * 0.8);
+				Phone.Touch(renderer.View, from, y, (float)(grid.Width * 0.2), y, 0);
+			}
+			return true;
+		}
+
+		/// <summary>A dialog on top takes every touch.</summary>
+		static bool Blocked()
+		{
+			if (Phone.Dialogs.Count == 0)
+				return false;
+			return Fail("a dialog is open: " + Phone.ShowDialog());
+		}
+
+		static bool Fail(string why)
+		{
+			Console.WriteLine("? " + why);
+			return false;
+		}
+	}
+}
