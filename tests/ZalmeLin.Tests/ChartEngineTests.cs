@@ -36,7 +36,7 @@ namespace ZalmeLin.Tests
 		/// The history connection: keeps what the chart sends and hands it the server's reply when
 		/// the test says so.
 		/// </summary>
-		class HistoryTransport : ITransportResource, ITransPortFactory
+		internal class HistoryTransport : ITransportResource, ITransPortFactory
 		{
 			public readonly List<byte[]> Sent = new List<byte[]>();
 			public event Action<ITransportResource> ConnectionError;
@@ -54,7 +54,7 @@ namespace ZalmeLin.Tests
 		/// <summary>
 		/// The main thread: runs relayed work at once.
 		/// </summary>
-		class InlineDispatcher : ICoreDispatcher
+		internal class InlineDispatcher : ICoreDispatcher
 		{
 			public void RunAsync(int v, Action p) { p(); }
 		}
@@ -65,7 +65,7 @@ namespace ZalmeLin.Tests
 		/// <summary>
 		/// A HistoryEx reply of daily bars from FirstDay, prices with 2 decimals rising 0.10 a day.
 		/// </summary>
-		static byte[] HistoryReply(int days)
+		internal static byte[] HistoryReply(int days)
 		{
 			var body = new MemoryStream();
 			var w = new BinaryWriter(body);
@@ -100,7 +100,7 @@ namespace ZalmeLin.Tests
 		/// One for all tests: the app keeps its history productor, and the productor its
 		/// connection.
 		/// </summary>
-		static readonly HistoryTransport transport = new HistoryTransport();
+		internal static readonly HistoryTransport transport = new HistoryTransport();
 		internal ChartControlModel chart;
 		bool created;
 

@@ -44,6 +44,13 @@ namespace PhoneHost
 					buttons = (buttons == null ? "" : buttons + " ") + "(" + button.Text + (button.IsEnabled ? "" : ": disabled") + ")";
 					continue;
 				}
+				string tappable = view is Label ? LabelText((Label)view) : null;
+				if (!string.IsNullOrEmpty(tappable) && tappable.IndexOf('\n') < 0 && IsTappable(view))
+				{
+					// A tappable one-line label shows as a button does.
+					buttons = (buttons == null ? "" : buttons + " ") + "(" + tappable + ")";
+					continue;
+				}
 				if (buttons != null)
 				{
 					text.Append("\n  ").Append(buttons);
@@ -86,7 +93,25 @@ namespace PhoneHost
 			return text.ToString();
 		}
 
-		static string LabelText(Label label)
+		/// <summary>A view that takes a tap: a tap gesture on it or on a view that holds it.</summary>
+		public static TapGestureRecognizer TapOf(VisualElement view, out View tapped)
+		{
+			for (tapped = view as View; tapped != null; tapped = tapped.Parent as View)
+			{
+				TapGestureRecognizer tap = tapped.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
+				if (tap != null)
+					return tap;
+			}
+			return null;
+		}
+
+		static bool IsTappable(VisualElement view)
+		{
+			View tapped;
+			return TapOf(view, out tapped) != null;
+		}
+
+		public static string LabelText(Label label)
 		{
 			return label.FormattedText != null ? label.FormattedText.ToString() : label.Text;
 		}
@@ -174,7 +199,7 @@ namespace PhoneHost
 			var text = cell as TextCell;
 			if (text == null)
 				return cell.ToString();
-			return string.IsNullOrEmpty(text.Detail) ? text.Text : text.Text + "  " + text.Detail;
+			return string.Join("  ", new[] { text.Text, text.Detail }.Where(t => !string.IsNullOrEmpty(t)));
 		}
 
 		/// <summary>The texts the plot's model draws for the view's draw mask, a line for each row of text.</summary>

@@ -85,16 +85,15 @@ namespace PhoneHost
 			foreach (VisualElement view in views)
 			{
 				var label = view as Label;
-				if (label == null || (label.Text ?? (label.FormattedText == null ? null : label.FormattedText.ToString())) != text)
+				string shown = label == null ? null : Screen.LabelText(label);
+				if (shown == null || (shown != text && !shown.Replace("\r", "").Split('\n').Contains(text)))
 					continue;
-				for (View v = label; v != null; v = v.Parent as View)
+				View tapped;
+				TapGestureRecognizer tap = Screen.TapOf(label, out tapped);
+				if (tap != null)
 				{
-					TapGestureRecognizer tap = v.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
-					if (tap != null)
-					{
-						tap.SendTapped(v);
-						return true;
-					}
+					tap.SendTapped(tapped);
+					return true;
 				}
 			}
 			foreach (ListView list in views.OfType<ListView>())

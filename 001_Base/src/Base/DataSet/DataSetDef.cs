@@ -43,7 +43,8 @@ namespace Base.DataSet
             RealtimeUpdate,
             None,
             EOS,
-            RESET,
+            // An initial load ends with every row new: for formulas that is a reset.
+            RESET = EOS,
         }
         /// <summary>
         /// The data set that sends out this info
