@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using Xamarin;
 using Xamarin.Forms;
-using OxyPlot;
 using OxyPlot.Xamarin.Forms;
 using DevExpress.Mobile.DataGrid;
 using DevExpress.Mobile.DataGrid.Theme;
