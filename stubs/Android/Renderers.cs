@@ -349,14 +349,21 @@ namespace Xamarin.Forms.Platform.Android
 			controller.SendScrollFinished();
 		}
 
+		/// <summary>As Android's: the position stays within the content (none when it fits).</summary>
 		public void ScrollTo(int x, int y)
 		{
+			var scrollView = Element as ScrollView;
+			if (scrollView != null)
+			{
+				x = Math.Max(0, Math.Min(x, (int)(scrollView.ContentSize.Width * Phone.Density) - Width));
+				y = Math.Max(0, Math.Min(y, (int)(scrollView.ContentSize.Height * Phone.Density) - Height));
+			}
 			ScrollToPixels(x, y);
 		}
 
 		public void SmoothScrollTo(int x, int y)
 		{
-			ScrollToPixels(x, y);
+			ScrollTo(x, y);
 		}
 
 		public override bool OnTouchEvent(MotionEvent e)
