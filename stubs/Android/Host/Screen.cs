@@ -34,7 +34,7 @@ namespace PhoneHost
 			int entries = 0, switches = 0;
 			string buttons = null;
 			List<VisualElement> views = Visible(page).ToList();
-			var rows = new HashSet<int>();
+			var rows = new HashSet<RowContainerBase>();
 			foreach (VisualElement view in views)
 			{
 				string line = null;
@@ -72,14 +72,14 @@ namespace PhoneHost
 					line = string.Join("\n", ListItems((ListView)view).Select(item => "- " + item));
 				else if (view is PlotView)
 				{
-					int row = RowOf(view);
-					if (row < 0)
+					RowContainerBase row = RowOf(view);
+					if (row == null)
 						line = string.Join("  ", PlotLines((PlotView)view));
 					else if (rows.Add(row))
 					{
-						// A grid row: its cells' plots from left to right.
+						// A grid row or the grid's headers: the cells' plots from left to right.
 						var cells = views.OfType<PlotView>().Where(cell => RowOf(cell) == row).OrderBy(cell => Bounds(cell).X);
-						line = "row " + (row + 1) + ": " + string.Join(" | ", cells.Select(cell => string.Join("  ", PlotLines(cell))).Where(t => t.Length > 0));
+						line = (row is VirtualRowContainer ? "row " + (((VirtualRowContainer)row).RowHandle + 1) : "header") + ": " + string.Join(" | ", cells.Select(cell => string.Join("  ", PlotLines(cell))).Where(t => t.Length > 0));
 					}
 				}
 				if (!string.IsNullOrEmpty(line))
@@ -170,13 +170,13 @@ namespace PhoneHost
 			return new Rectangle(x, y, view.Width, view.Height);
 		}
 
-		/// <summary>The grid row handle of a view inside a grid row, else -1.</summary>
-		static int RowOf(Element view)
+		/// <summary>The grid row (or the grid's headers) a view is in, else null.</summary>
+		static RowContainerBase RowOf(Element view)
 		{
 			for (Element e = view; e != null; e = e.Parent)
-				if (e is VirtualRowContainer)
-					return ((VirtualRowContainer)e).RowHandle;
-			return -1;
+				if (e is VirtualRowContainer || e is HeadersContainer)
+					return (RowContainerBase)e;
+			return null;
 		}
 
 		/// <summary>The list's cells that fit in its height, as their texts.</summary>
