@@ -367,6 +367,22 @@ namespace PhoneHost
 		{
 			MainLooper.Post(() =>
 			{
+				// As on Android, Back first cancels the dialog on top.
+				if (dialogs.Count > 0)
+				{
+					object dialog = dialogs[dialogs.Count - 1];
+					if (dialog is Android.Widget.PopupMenu)
+						((Android.Widget.PopupMenu)dialog).Dismiss();
+					else
+					{
+						dialogs.Remove(dialog);
+						if (dialog is Xamarin.Forms.Internals.AlertArguments)
+							((Xamarin.Forms.Internals.AlertArguments)dialog).SetResult(false);
+						else if (dialog is Xamarin.Forms.Internals.ActionSheetArguments)
+							((Xamarin.Forms.Internals.ActionSheetArguments)dialog).SetResult(null);
+					}
+					return;
+				}
 				Activity activity = CurrentActivity;
 				if (activity == null)
 					return;

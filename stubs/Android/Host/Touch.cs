@@ -57,6 +57,10 @@ namespace PhoneHost
 			{
 				if (Phone.Answer(text))
 					return true;
+				// An alert's buttons in any language: OK is its positive button, Cancel its negative one.
+				var alert = Phone.Dialogs[Phone.Dialogs.Count - 1] as Xamarin.Forms.Internals.AlertArguments;
+				if (alert != null && (text == "OK" || text == "Cancel"))
+					return Phone.Answer(text == "OK" ? alert.Accept ?? alert.Cancel : alert.Cancel ?? alert.Accept);
 				return Fail("the dialog on top has no \"" + text + "\"");
 			}
 			Page page = Page;
