@@ -33,31 +33,20 @@ namespace PhoneHost
 				text.Append("\n  toolbar: ").Append(string.Join(" ", page.ToolbarItems.Select(item => "[" + item.Text + "]")));
 			int entries = 0, switches = 0;
 			string buttons = null;
-			List<VisualElement> views = Visible(page).ToList();
-			var rows = new HashSet<RowContainerBase>();
-			foreach (VisualElement view in views)
+			// Each view's text; the views in a grid row (or the grid's headers) make one line.
+			var texts = new List<Tuple<VisualElement, string, RowContainerBase>>();
+			foreach (VisualElement view in Visible(page))
 			{
 				string line = null;
 				if (view is Button)
+					line = "(" + ((Button)view).Text + (view.IsEnabled ? "" : ": disabled") + ")";
+				else if (view is Label)
 				{
-					var button = (Button)view;
-					buttons = (buttons == null ? "" : buttons + " ") + "(" + button.Text + (button.IsEnabled ? "" : ": disabled") + ")";
-					continue;
-				}
-				string tappable = view is Label ? LabelText((Label)view) : null;
-				if (!string.IsNullOrEmpty(tappable) && tappable.IndexOf('\n') < 0 && IsTappable(view))
-				{
-					// A tappable one-line label shows as a button does.
-					buttons = (buttons == null ? "" : buttons + " ") + "(" + tappable + ")";
-					continue;
-				}
-				if (buttons != null)
-				{
-					text.Append("\n  ").Append(buttons);
-					buttons = null;
-				}
-				if (view is Label)
 					line = LabelText((Label)view);
+					// A tappable one-line label shows as a button does.
+					if (!string.IsNullOrEmpty(line) && line.IndexOf('\n') < 0 && IsTappable(view))
+						line = "(" + line + ")";
+				}
 				else if (view is Entry)
 				{
 					var entry = (Entry)view;
@@ -71,19 +60,34 @@ namespace PhoneHost
 				else if (view is ListView)
 					line = string.Join("\n", ListItems((ListView)view).Select(item => "- " + item));
 				else if (view is PlotView)
-				{
-					RowContainerBase row = RowOf(view);
-					if (row == null)
-						line = string.Join("  ", PlotLines((PlotView)view));
-					else if (rows.Add(row))
-					{
-						// A grid row or the grid's headers: the cells' plots from left to right.
-						var cells = views.OfType<PlotView>().Where(cell => RowOf(cell) == row).OrderBy(cell => Bounds(cell).X);
-						line = (row is VirtualRowContainer ? "row " + (((VirtualRowContainer)row).RowHandle + 1) : "header") + ": " + string.Join(" | ", cells.Select(cell => string.Join("  ", PlotLines(cell))).Where(t => t.Length > 0));
-					}
-				}
+					line = string.Join("  ", PlotLines((PlotView)view));
 				if (!string.IsNullOrEmpty(line))
-					text.Append("\n  ").Append(line.Replace("\r", "").Replace("\n", "\n  "));
+					texts.Add(Tuple.Create(view, line.Replace("\r", ""), RowOf(view)));
+			}
+			var rows = new HashSet<RowContainerBase>();
+			foreach (Tuple<VisualElement, string, RowContainerBase> item in texts)
+			{
+				string line = item.Item2;
+				RowContainerBase row = item.Item3;
+				if (row != null)
+				{
+					if (!rows.Add(row))
+						continue;
+					var cells = texts.Where(t => t.Item3 == row).OrderBy(t => Bounds(t.Item1).X).Select(t => t.Item2.Replace("\n", " "));
+					line = (row is VirtualRowContainer ? "row " + (((VirtualRowContainer)row).RowHandle + 1) : "header") + ": " + string.Join(" | ", cells);
+				}
+				else if (line.StartsWith("(") && line.EndsWith(")"))
+				{
+					// Buttons side by side make one line.
+					buttons = (buttons == null ? "" : buttons + " ") + line;
+					continue;
+				}
+				if (buttons != null)
+				{
+					text.Append("\n  ").Append(buttons);
+					buttons = null;
+				}
+				text.Append("\n  ").Append(line.Replace("\n", "\n  "));
 			}
 			if (buttons != null)
 				text.Append("\n  ").Append(buttons);
@@ -137,13 +141,14 @@ namespace PhoneHost
 			{
 				if (!visual.IsVisible)
 					yield break;
-				if (!(visual is Page))
-				{
-					Rectangle bounds = Bounds(visual);
-					if (bounds.Width <= 0 || bounds.Height <= 0 || !bounds.IntersectsWith(new Rectangle(0, 0, Phone.WidthDp, Phone.HeightDp)))
-						yield break;
-				}
-				yield return visual;
+				// A layout's children may lie outside it (nothing clips them), so only the view itself
+				// is left out when it has no size or lies off the screen.
+				Rectangle bounds = Bounds(visual);
+				bool onScreen = visual is Page || (bounds.Width > 0 && bounds.Height > 0 && bounds.IntersectsWith(new Rectangle(0, 0, Phone.WidthDp, Phone.HeightDp)));
+				if (!onScreen && (visual is ListView || visual is PlotView))
+					yield break;
+				if (onScreen)
+					yield return visual;
 				if (visual is ListView || visual is PlotView)
 					yield break;
 			}

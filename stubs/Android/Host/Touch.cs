@@ -99,6 +99,18 @@ namespace PhoneHost
 					tap.SendTapped(tapped);
 					return true;
 				}
+				// A text in a grid (a header, a swipe button, the new-item row): a finger on the grid's
+				// native view there.
+				for (Element e = label; e != null; e = e.Parent)
+				{
+					var renderer = e is GridControl ? Platform.GetRenderer((GridControl)e) : null;
+					if (renderer == null)
+						continue;
+					Rectangle grid = Screen.Bounds((GridControl)e), at = Screen.Bounds(label);
+					float x = (float)(at.X + at.Width / 2 - grid.X), y = (float)(at.Y + at.Height / 2 - grid.Y);
+					Phone.Touch(renderer.View, x, y, x, y, 30);
+					return true;
+				}
 			}
 			foreach (ListView list in views.OfType<ListView>())
 			{
