@@ -70,7 +70,7 @@ namespace ZalmeLin.Tests
 			public CultureInfo CurrentOSCulture { get { return CultureInfo.InstalledUICulture; } }
 		}
 
-		class TempFiles : IFileUtil
+		internal class TempFiles : IFileUtil
 		{
 			readonly string dir = Directory.CreateTempSubdirectory("zalmelin").FullName;
 			public string GetAbsolutePath(string name) { return Path.Combine(dir, name); }
