@@ -18,9 +18,10 @@ namespace GridExample
 
 	/// <summary>
 	/// One page holding a grid over a few stocks, with a total summary of the prices, a new-item
-	/// row and a Delete swipe button. The grid's own gestures and menus do the rest: tap a header
-	/// to sort, hold a header for the column menu (sort, group, column chooser), hold a row for the
-	/// row menu (edit, delete), hold a group row or tap the total summary for their summary menus.
+	/// row, a Delete swipe button and a Columns toolbar item for the column chooser. The grid's own
+	/// gestures and menus do the rest: tap a header to sort, hold a header for the column menu, hold
+	/// a row for the row menu (edit, delete, sort, group), hold a group row or tap the total summary
+	/// for their summary menus.
 	/// </summary>
 	public class ExampleApp : Application
 	{
@@ -33,8 +34,8 @@ namespace GridExample
 				new Stock { Symbol = "DEF", Market = "SZ", Price = 4.75, Listed = new DateTime(2015, 1, 9), Watched = true },
 			};
 			var grid = new GridControl { ColumnsAutoWidth = true, IsNewItemRowVisible = true };
-			grid.Columns.Add(new TextColumn { FieldName = "Symbol" });
 			grid.Columns.Add(new TextColumn { FieldName = "Market" });
+			grid.Columns.Add(new TextColumn { FieldName = "Symbol" });
 			grid.Columns.Add(new NumberColumn { FieldName = "Price" });
 			grid.Columns.Add(new DateColumn { FieldName = "Listed", DisplayFormat = "{0:yyyy-MM-dd}" });
 			grid.Columns.Add(new SwitchColumn { FieldName = "Watched" });
@@ -42,7 +43,9 @@ namespace GridExample
 			grid.LeftSwipeButtons.Add(new SwipeButtonInfo { ButtonName = "Delete", AutoCloseOnTap = true });
 			grid.SwipeButtonClick += (s, e) => grid.DeleteRow(e.RowHandle);
 			grid.ItemsSource = stocks;
-			MainPage = new ContentPage { Title = "Grid example (" + ThemeManager.ThemeName + " theme)", Content = grid };
+			var page = new ContentPage { Title = "Grid example (" + ThemeManager.ThemeName + " theme)", Content = grid };
+			page.ToolbarItems.Add(new ToolbarItem { Text = "Columns", Command = new Command(grid.ShowColumnChooser) });
+			MainPage = page;
 		}
 	}
 }

@@ -53,6 +53,8 @@ namespace PhoneHost
 					entries++;
 					line = "entry " + entries + ": " + (string.IsNullOrEmpty(entry.Text) ? "<" + entry.Placeholder + ">" : entry.IsPassword ? new string('*', entry.Text.Length) : entry.Text);
 				}
+				else if (view is Editor)
+					line = "entry " + (++entries) + ": " + ((Editor)view).Text;
 				else if (view is Switch)
 					line = "switch " + (++switches) + ": " + (((Switch)view).IsToggled ? "on" : "off");
 				else if (view is WebView)

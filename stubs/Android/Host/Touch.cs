@@ -17,19 +17,22 @@ namespace PhoneHost
 			get { return Platform.VisiblePage; }
 		}
 
-		/// <summary>Types the text into the Nth entry on screen (from 1), as the keyboard does.</summary>
+		/// <summary>Types the text into the Nth entry (or editor, as the grid's cells have) on screen (from 1), as the keyboard does.</summary>
 		public static bool Type(int n, string text)
 		{
 			if (Blocked())
 				return false;
-			Entry entry = Page == null ? null : Screen.Visible(Page).OfType<Entry>().Skip(n - 1).FirstOrDefault();
+			InputView entry = Page == null ? null : Screen.Visible(Page).Where(v => v is Entry || v is Editor).Cast<InputView>().Skip(n - 1).FirstOrDefault();
 			if (entry == null)
 				return Fail("no entry " + n);
 			if (!entry.IsEnabled)
 				return Fail("entry " + n + " is disabled");
 			entry.Focus();
-			((IElementController)entry).SetValueFromRenderer(Entry.TextProperty, text);
-			((IEntryController)entry).SendCompleted();
+			((IElementController)entry).SetValueFromRenderer(entry is Entry ? Entry.TextProperty : Editor.TextProperty, text);
+			if (entry is Entry)
+				((IEntryController)entry).SendCompleted();
+			else
+				((IEditorController)entry).SendCompleted();
 			return true;
 		}
 
