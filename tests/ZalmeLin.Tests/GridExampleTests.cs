@@ -15,7 +15,8 @@ namespace ZalmeLin.Tests
 {
 	/// <summary>
 	/// The grid's jobs its example drives that the other grid tests leave out: the column menu's
-	/// first item, the column chooser, the group row menu's summaries and the new-item row. On GridControlTests' platform and helpers.
+	/// first item, the column chooser, the group row menu's summaries and the new-item row. On
+	/// GridControlTests' platform and helpers.
 	/// </summary>
 	[Collection("Grid commands")]
 	public class GridExampleTests
