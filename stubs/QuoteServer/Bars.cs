@@ -155,26 +155,39 @@ namespace QuoteServer
         }
 
         /// <summary>
-        /// The bars of a period: dataType 1 Tick / 2 Minute (compUnits minutes; 0xFFFF the last
-        /// day's one-minute bars), 3 Day (compUnits days), 4 Week, 5 Month, 6 Year.
+        /// The one-minute bars of a day that have begun by the current China time (a bar is
+        /// stamped with the minute it ends, so the one in progress is the last), at least the first.
         /// </summary>
-        public List<Bar> Period(Stock s, ushort dataType, ushort compUnits)
+        public List<Bar> MinutesToNow(Stock s, Bar day)
+        {
+            uint now = ToTime(ChinaNow);
+            return Minutes(s, day).Where((b, i) => i == 0 || b.Time < now + 60).ToList();
+        }
+
+        /// <summary>
+        /// The bars of a period: dataType 1 Tick / 2 Minute (compUnits minutes; 0xFFFF the last
+        /// day's one-minute bars), 3 Day (compUnits days), 4 Week, 5 Month, 6 Year. For the longer
+        /// periods, today (when given) stands in place of the last day's bar.
+        /// </summary>
+        public List<Bar> Period(Stock s, ushort dataType, ushort compUnits, Bar today = null)
         {
             List<Bar> daily = Daily(s);
             if (dataType <= 2)
             {
                 if (compUnits == 0xFFFF)
-                    return Minutes(s, daily[daily.Count - 1]);
+                    return MinutesToNow(s, daily[daily.Count - 1]);
                 int units = Math.Max(1, (int)compUnits);
                 var result = new List<Bar>();
                 foreach (Bar day in daily.Skip(Math.Max(0, daily.Count - MinuteDays)))
                 {
-                    List<Bar> m = Minutes(s, day);
+                    List<Bar> m = MinutesToNow(s, day);
                     for (int i = 0; i < m.Count; i += units)
                         result.Add(Merge(m.Skip(i).Take(units)));
                 }
                 return result;
             }
+            if (today != null)
+                daily = daily.Take(daily.Count - 1).Append(today).ToList();
             Func<Bar, int, int> key;
             switch (dataType)
             {
@@ -184,20 +197,6 @@ namespace QuoteServer
                 default: key = (b, i) => i / Math.Max(1, (int)compUnits); break;
             }
             return daily.Select((b, i) => (b, k: key(b, i))).GroupBy(x => x.k).Select(g => Merge(g.Select(x => x.b))).ToList();
-        }
-
-        /// <summary>
-        /// Volume and amount of a trading day up to a bar of a period: the sum of the day's
-        /// minutes to its time for minute periods, the whole day for longer ones.
-        /// </summary>
-        public (double Volume, double Amount) DayTotals(Stock s, ushort dataType, Bar last)
-        {
-            uint dayTime = ToTime(ToChina(last.Time).Date);
-            Bar day = Daily(s).Last(b => b.Time <= dayTime);
-            if (dataType > 2)
-                return (day.Volume, day.Amount);
-            List<Bar> upTo = Minutes(s, day).Where(b => b.Time <= last.Time).ToList();
-            return (upTo.Sum(b => b.Volume), upTo.Sum(b => b.Amount));
         }
 
         /// <summary>One bar of several: first open, last close and time, extremes, sums.</summary>

@@ -82,7 +82,14 @@ namespace QuoteServer
         {
             public Stock Stock;
             public Rng Rng;
+            public uint Day;
             public double PrevClose, Open, High, Low, Last, Volume, Amount;
+
+            /// <summary>Today's daily bar as the prices stand now.</summary>
+            public Bar DayBar()
+            {
+                return new Bar { Time = Day, Open = Open, High = High, Low = Low, Close = Last, Volume = Volume, Amount = Amount };
+            }
         }
 
         private Walk WalkOf(Stock s)
@@ -94,10 +101,12 @@ namespace QuoteServer
                 {
                     List<Bar> daily = _bars.Daily(s);
                     Bar day = daily[daily.Count - 1];
+                    List<Bar> minutes = _bars.MinutesToNow(s, day);
                     w = new Walk
                     {
-                        Stock = s, Rng = new Rng(day.Time ^ s.Id), PrevClose = daily.Count > 1 ? daily[daily.Count - 2].Close : day.Open,
-                        Open = day.Open, High = day.High, Low = day.Low, Last = day.Close, Volume = day.Volume, Amount = day.Amount
+                        Stock = s, Rng = new Rng(day.Time ^ s.Id), Day = day.Time, PrevClose = daily.Count > 1 ? daily[daily.Count - 2].Close : day.Open,
+                        Open = day.Open, High = minutes.Max(b => b.High), Low = minutes.Min(b => b.Low), Last = minutes[minutes.Count - 1].Close,
+                        Volume = minutes.Sum(b => b.Volume), Amount = minutes.Sum(b => b.Amount)
                     };
                     _walks[s.Id] = w;
                 }
@@ -222,26 +231,35 @@ namespace QuoteServer
 
         /// <summary>
         /// A HistoryEx reply: int32 id, ushort dataType, ushort compUnits (echoed), int32 time
-        /// scale, float amount and float volume of the last bar's day up to it, then per bar uint time delta, int32
-        /// open-low, high-low, low, close-low (scaled by 10^decimals), float volume, float amount,
-        /// uint oi. Bars newer than lastBarTime, or older than firstBarTime, else the last ones;
-        /// one reply a request, empty when there are none, so the download always ends.
+        /// scale, float amount and float volume of today as the price pushes give them (fields 18,
+        /// 17), then per bar uint time delta, int32 open-low, high-low, low, close-low (scaled by
+        /// 10^decimals), float volume, float amount, uint oi. Bars newer than lastBarTime, or older
+        /// than firstBarTime, else the last ones; one reply a request, empty when there are none,
+        /// so the download always ends. Day and longer periods of the SH and SZ markets count
+        /// volume and amount in hundreds (the client divides the pushed ones by 100 for them).
         /// </summary>
         public byte[] HistoryReply(int id, ushort dataType, ushort compUnits, uint lastBarTime, uint firstBarTime)
         {
             var w = new PacketWriter(HistoryEx).I32(id).U16(dataType).U16(compUnits).I32(TimeScale);
             Stock s;
             List<Bar> bars = new List<Bar>();
+            Bar today = null;
+            double unit = 1;
             if (_stocks.TryGetValue((ushort)id, out s))
             {
-                List<Bar> all = _bars.Period(s, dataType, compUnits);
+                Walk live = WalkOf(s);
+                lock (_walks)
+                    today = live.DayBar();
+                string market = _data.ExchangeOf(s).Market;
+                if (dataType > 2 && (market == "SH" || market == "SZ"))
+                    unit = 100;
+                List<Bar> all = _bars.Period(s, dataType, compUnits, today);
                 IEnumerable<Bar> sel = firstBarTime != 0 ? all.Where(b => b.Time < firstBarTime)
                     : lastBarTime != 0 ? all.Where(b => b.Time > lastBarTime) : all;
                 bars = sel.ToList();
                 bars = bars.Skip(Math.Max(0, bars.Count - MaxBars)).ToList();
             }
-            var totals = bars.Count > 0 ? _bars.DayTotals(s, dataType, bars[bars.Count - 1]) : (0, 0);
-            w.F32((float)totals.Amount).F32((float)totals.Volume);
+            w.F32(today == null ? 0 : (float)(today.Amount / unit)).F32(today == null ? 0 : (float)(today.Volume / unit));
             double scale = s == null ? 1 : Math.Pow(10, s.Decimals);
             uint t = 0;
             foreach (Bar b in bars)
@@ -250,7 +268,7 @@ namespace QuoteServer
                 w.U32((b.Time - t) / TimeScale);
                 t = b.Time - b.Time % TimeScale;
                 w.I32((int)Math.Round(b.Open * scale) - low).I32((int)Math.Round(b.High * scale) - low).I32(low)
-                    .I32((int)Math.Round(b.Close * scale) - low).F32((float)b.Volume).F32((float)b.Amount).U32(0);
+                    .I32((int)Math.Round(b.Close * scale) - low).F32((float)(b.Volume / unit)).F32((float)(b.Amount / unit)).U32(0);
             }
             return w.ToPacket();
         }

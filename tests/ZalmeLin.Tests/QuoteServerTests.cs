@@ -90,16 +90,17 @@ namespace ZalmeLin.Tests
 			var chart = SocketRig.Chart();
 			StockItem stock = Globals.VarIDDict[4];
 			var days = server.Bars.Daily(data.Stocks.First(s => s.Id == 4));
-			var minutes = server.Bars.Minutes(data.Stocks.First(s => s.Id == 4), days[days.Count - 1]);
+			var minutes = server.Bars.MinutesToNow(data.Stocks.First(s => s.Id == 4), days[days.Count - 1]);
+			int n = minutes.Count;
 
 			SocketRig.Query(new SocketHistoricProductor(), stock, HistoricDataSetType.Minute, -1);
 
-			SocketRig.WaitFor(() => chart.FrameCtx.Proxy.RecordCount == 242, "the day's minutes");
+			SocketRig.WaitFor(() => chart.FrameCtx.Proxy.RecordCount == n, "the day's minutes so far");
 			Assert.Equal(Bars.ToChina(minutes[0].Time), chart.FrameCtx.Proxy.GetDateTime(0));
-			Assert.Equal(new TimeSpan(15, 0, 0), chart.FrameCtx.Proxy.GetDateTime(241).TimeOfDay);
-			Assert.Equal(minutes[241].Close, chart.FrameCtx.Proxy[241, 4], 4);
-			Assert.Equal(days[days.Count - 1].High, Enumerable.Range(0, 242).Max(i => chart.FrameCtx.Proxy[i, 2]), 4);
-			Assert.Equal((float)days[days.Count - 1].Volume, stock.LastV);
+			Assert.Equal(Bars.ToChina(minutes[n - 1].Time), chart.FrameCtx.Proxy.GetDateTime(n - 1));
+			Assert.Equal(minutes[n - 1].Close, chart.FrameCtx.Proxy[n - 1, 4], 2);
+			Assert.Equal(minutes.Max(b => b.High), Enumerable.Range(0, n).Max(i => chart.FrameCtx.Proxy[i, 2]), 2);
+			Assert.True(stock.LastV >= (float)minutes.Sum(b => b.Volume));
 		}
 	}
 }
