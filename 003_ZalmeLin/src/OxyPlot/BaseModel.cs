@@ -94,26 +94,6 @@ namespace OxyPlot
 			}
 		}
 
-		public void HandleTouchStarted(OxyTouchEventArgs e)
-		{
-			TouchStarted?.Invoke(this, e);
-		}
-
-		public void HandleTouchDelta(OxyTouchEventArgs e)
-		{
-			TouchDelta?.Invoke(this, e);
-		}
-
-		public void HandleTouchCompleted(OxyTouchEventArgs e)
-		{
-			TouchCompleted?.Invoke(this, e);
-		}
-
-		public void HandleLongPress(OxyTouchEventArgs e)
-		{
-			LongPress?.Invoke(this, e);
-		}
-
 		OxyColor IPlotModel.Background
 		{
 			// The views are transparent and stacked over the page's background.
