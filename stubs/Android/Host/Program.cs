@@ -140,7 +140,11 @@ namespace PhoneHost
 				case "hold":
 				case "swipe":
 					if (!int.TryParse(rest, out n))
+					{
+						if (verb == "hold")
+							return Touch.Hold(rest);
 						break;
+					}
 					return Touch.Row(verb, n);
 				case "menu":
 					if (Phone.Answer(rest))

@@ -102,18 +102,8 @@ namespace PhoneHost
 					tap.SendTapped(tapped);
 					return true;
 				}
-				// A text in a grid (a header, a swipe button, the new-item row): a finger on the grid's
-				// native view there.
-				for (Element e = label; e != null; e = e.Parent)
-				{
-					var renderer = e is GridControl ? Platform.GetRenderer((GridControl)e) : null;
-					if (renderer == null)
-						continue;
-					Rectangle grid = Screen.Bounds((GridControl)e), at = Screen.Bounds(label);
-					float x = (float)(at.X + at.Width / 2 - grid.X), y = (float)(at.Y + at.Height / 2 - grid.Y);
-					Phone.Touch(renderer.View, x, y, x, y, 30);
+				if (TouchInGrid(label, 30))
 					return true;
-				}
 			}
 			foreach (ListView list in views.OfType<ListView>())
 			{
@@ -128,6 +118,38 @@ namespace PhoneHost
 				}
 			}
 			return Fail("nothing to tap shows \"" + text + "\"");
+		}
+
+		/// <summary>A long press on a text in a grid (a header: the column menu).</summary>
+		public static bool Hold(string text)
+		{
+			if (Blocked() || Page == null)
+				return false;
+			foreach (Label label in Screen.Visible(Page).OfType<Label>())
+			{
+				if (Screen.LabelText(label) == text && TouchInGrid(label, 700))
+					return true;
+			}
+			return Fail("no text \"" + text + "\" in a grid");
+		}
+
+		/// <summary>
+		/// A text in a grid (a header, a swipe button, the new-item row): a finger on the grid's
+		/// native view there, held for ms.
+		/// </summary>
+		static bool TouchInGrid(Label label, int ms)
+		{
+			for (Element e = label; e != null; e = e.Parent)
+			{
+				var renderer = e is GridControl ? Platform.GetRenderer((GridControl)e) : null;
+				if (renderer == null)
+					continue;
+				Rectangle grid = Screen.Bounds((GridControl)e), at = Screen.Bounds(label);
+				float x = (float)(at.X + at.Width / 2 - grid.X), y = (float)(at.Y + at.Height / 2 - grid.Y);
+				Phone.Touch(renderer.View, x, y, x, y, ms);
+				return true;
+			}
+			return false;
 		}
 
 		/// <summary>
