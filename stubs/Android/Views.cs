@@ -113,7 +113,6 @@ namespace Android.Views
 	public class View : Java.Lang.Object
 	{
 		IOnTouchListener touchListener;
-		bool hasFocus;
 
 		public View(Context context)
 		{
@@ -184,17 +183,6 @@ namespace Android.Views
 		public virtual bool OnTouchEvent(MotionEvent e)
 		{
 			return Clickable;
-		}
-
-		/// <summary>Focus moves here (the host's typing or tapping an editor).</summary>
-		internal void SetFocus(bool focus)
-		{
-			if (hasFocus == focus)
-				return;
-			hasFocus = focus;
-			var handler = FocusChange;
-			if (handler != null)
-				handler(this, new FocusChangeEventArgs(focus));
 		}
 
 		protected virtual void OnAttachedToWindow()
@@ -390,7 +378,6 @@ namespace Android.Views
 
 		public class LayoutParams : Java.Lang.Object
 		{
-			public const int MatchParent = -1;
 			public const int WrapContent = -2;
 
 			public LayoutParams(int width, int height)

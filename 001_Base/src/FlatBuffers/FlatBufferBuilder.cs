@@ -56,7 +56,6 @@ namespace FlatBuffers
         public void PutUint(uint x) { BinaryPrimitives.WriteUInt32LittleEndian(Prep(4), x); }
 
         public void AddByte(byte x) { PutByte(x); }
-        public void AddBool(bool x) { PutBool(x); }
         public void AddUshort(ushort x) { PutUshort(x); }
         public void AddInt(int x) { PutInt(x); }
         public void AddUint(uint x) { PutUint(x); }
