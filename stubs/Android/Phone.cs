@@ -271,9 +271,13 @@ namespace PhoneHost
 			get { return applicationContext ?? (applicationContext = new Context()); }
 		}
 
-		/// <summary>A fresh phone: no activity, no dialog, a new main thread queue.</summary>
+		/// <summary>
+		/// A fresh phone: no activity, no dialog, a new main thread queue. The work already posted
+		/// runs first: Xamarin.Forms' statics (its layout pass) wait for it.
+		/// </summary>
 		public static void Reset()
 		{
+			MainLooper.RunFor(TimeSpan.Zero);
 			foreach (Activity activity in activities.ToList())
 				Platform.Clear(activity);
 			activities.Clear();
@@ -408,6 +412,21 @@ namespace PhoneHost
 		/// </summary>
 		public static void Touch(View view, float x, float y, float toX, float toY, int holdMs)
 		{
+			if (!Press(view, x, y))
+				return;
+			if (toX != x || toY != y)
+				MoveTo(toX, toY);
+			MainLooper.RunFor(TimeSpan.FromMilliseconds(holdMs));
+			Lift();
+		}
+
+		static View held;
+		static long heldDown;
+		static float heldX, heldY;
+
+		/// <summary>A finger goes down at (x, y) in dp of the view and stays there; false when a dialog takes it.</summary>
+		public static bool Press(View view, float x, float y)
+		{
 			// A dialog on top is modal: a touch outside a popup menu closes the menu, and no touch
 			// reaches the views under it.
 			if (dialogs.Count > 0)
@@ -416,22 +435,76 @@ namespace PhoneHost
 				if (menu != null)
 					MainLooper.Post(menu.Dismiss);
 				MainLooper.RunFor(TimeSpan.FromMilliseconds(50));
-				return;
+				return false;
 			}
-			float d = Density;
-			long down = MainLooper.UptimeMillis;
-			Deliver(view, MotionEvent.Obtain(down, down, MotionEventActions.Down, x * d, y * d, 0));
-			const int steps = 10;
-			bool moves = toX != x || toY != y;
-			for (int i = 1; moves && i <= steps; i++)
+			// One finger at a time: the one held lifts first.
+			if (held != null)
+				Lift();
+			held = view;
+			heldX = x * Density;
+			heldY = y * Density;
+			heldDown = MainLooper.UptimeMillis;
+			Deliver(view, MotionEvent.Obtain(heldDown, heldDown, MotionEventActions.Down, heldX, heldY, 0));
+			return true;
+		}
+
+		public static bool IsPressed
+		{
+			get { return held != null; }
+		}
+
+		/// <summary>The finger that is down moves to (toX, toY) in dp of its view, in ten steps of 10 ms.</summary>
+		public static void MoveTo(float toX, float toY)
+		{
+			float x = heldX, y = heldY;
+			for (int i = 1; i <= 10; i++)
 			{
 				MainLooper.RunFor(TimeSpan.FromMilliseconds(10));
-				float px = (x + (toX - x) * i / steps) * d, py = (y + (toY - y) * i / steps) * d;
-				Deliver(view, MotionEvent.Obtain(down, MainLooper.UptimeMillis, MotionEventActions.Move, px, py, 0));
+				heldX = x + (toX * Density - x) * i / 10;
+				heldY = y + (toY * Density - y) * i / 10;
+				Deliver(held, MotionEvent.Obtain(heldDown, MainLooper.UptimeMillis, MotionEventActions.Move, heldX, heldY, 0));
 			}
-			MainLooper.RunFor(TimeSpan.FromMilliseconds(holdMs));
-			Deliver(view, MotionEvent.Obtain(down, MainLooper.UptimeMillis, MotionEventActions.Up, toX * d, toY * d, 0));
+		}
+
+		/// <summary>The finger that is down lifts.</summary>
+		public static void Lift()
+		{
+			Deliver(held, MotionEvent.Obtain(heldDown, MainLooper.UptimeMillis, MotionEventActions.Up, heldX, heldY, 0));
+			held = null;
 			MainLooper.RunFor(TimeSpan.FromMilliseconds(50));
+		}
+
+		/// <summary>
+		/// Two fingers on a view, side by side around (x, y) in dp of the view: from dp apart, they
+		/// move to dp apart in ten steps of 10 ms and lift.
+		/// </summary>
+		public static void Pinch(View view, float x, float y, float from, float to)
+		{
+			if (!Press(view, x - from / 2, y))
+				return;
+			Func<float, float[]> xs = apart => new[] { (x - apart / 2) * Density, (x + apart / 2) * Density };
+			float[] ys = { y * Density, y * Density };
+			Deliver(view, MotionEvent.Obtain(heldDown, MainLooper.UptimeMillis, MotionEventActions.PointerDown | (MotionEventActions)(1 << 8), xs(from), ys));
+			for (int i = 1; i <= 10; i++)
+			{
+				MainLooper.RunFor(TimeSpan.FromMilliseconds(10));
+				Deliver(view, MotionEvent.Obtain(heldDown, MainLooper.UptimeMillis, MotionEventActions.Move, xs(from + (to - from) * i / 10), ys));
+			}
+			Deliver(view, MotionEvent.Obtain(heldDown, MainLooper.UptimeMillis, MotionEventActions.PointerUp | (MotionEventActions)(1 << 8), xs(to), ys));
+			heldX = xs(to)[0];
+			Lift();
+		}
+
+		/// <summary>
+		/// The phone turns: width and height swap, unless the activity on top asked for a fixed
+		/// orientation. The platform lays the page out again at the new size.
+		/// </summary>
+		public static bool Rotate()
+		{
+			if (CurrentActivity != null && CurrentActivity.RequestedOrientation != Android.Content.PM.ScreenOrientation.Unspecified)
+				return false;
+			SetScreen(HeightDp, WidthDp, Density);
+			return true;
 		}
 
 		static void Deliver(View view, MotionEvent e)

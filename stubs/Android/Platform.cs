@@ -198,8 +198,15 @@ namespace PhoneHost
 					Detach(renderers[gone]);
 					renderers.Remove(gone);
 				}
+				Page visible = VisiblePage;
 				foreach (KeyValuePair<VisualElement, IVisualElementRenderer> pair in renderers)
+				{
 					Place(pair.Key, pair.Value.View);
+					// As on Android, only the views of the page on screen are in the window: the
+					// others take no touch.
+					if (pair.Value.View.Parent == root)
+						pair.Value.View.Visibility = pair.Key.IsVisible && PageOf(pair.Key) == visible ? ViewStates.Visible : ViewStates.Invisible;
+				}
 			}
 			finally
 			{
@@ -292,6 +299,13 @@ namespace PhoneHost
 			int width = (int)Math.Round(element.Width * d), height = (int)Math.Round(element.Height * d);
 			if (view.Left != left || view.Top != top || view.Width != width || view.Height != height)
 				view.Layout(left, top, left + width, top + height);
+		}
+
+		static Page PageOf(Element element)
+		{
+			while (element != null && !(element is Page))
+				element = element.Parent;
+			return (Page)element;
 		}
 
 		/// <summary>As Android's tracker: the native view shows or hides when the element's IsVisible changes.</summary>

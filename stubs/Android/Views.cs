@@ -46,6 +46,8 @@ namespace Android.Views
 		Up = 1,
 		Move = 2,
 		Cancel = 3,
+		PointerDown = 5,
+		PointerUp = 6,
 	}
 
 	public enum KeyEventActions
@@ -71,9 +73,13 @@ namespace Android.Views
 		public Keycode KeyCode { get; private set; }
 	}
 
+	/// <summary>
+	/// A touch event with one or more fingers (pointers). As on Android, a second finger's down
+	/// and up are PointerDown and PointerUp with the finger's index in bits 8 and up of Action.
+	/// </summary>
 	public sealed class MotionEvent : Java.Lang.Object
 	{
-		float x, y;
+		float[] xs, ys;
 
 		MotionEvent()
 		{
@@ -83,30 +89,61 @@ namespace Android.Views
 		public long DownTime { get; private set; }
 		public long EventTime { get; private set; }
 
+		public MotionEventActions ActionMasked
+		{
+			get { return (MotionEventActions)((int)Action & 0xff); }
+		}
+
+		public int ActionIndex
+		{
+			get { return (int)Action >> 8; }
+		}
+
+		public int PointerCount
+		{
+			get { return xs.Length; }
+		}
+
 		public float GetX()
 		{
-			return x;
+			return xs[0];
 		}
 
 		public float GetY()
 		{
-			return y;
+			return ys[0];
+		}
+
+		public float GetX(int pointerIndex)
+		{
+			return xs[pointerIndex];
+		}
+
+		public float GetY(int pointerIndex)
+		{
+			return ys[pointerIndex];
 		}
 
 		public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState)
 		{
-			return new MotionEvent { DownTime = downTime, EventTime = eventTime, Action = action, x = x, y = y };
+			return Obtain(downTime, eventTime, action, new[] { x }, new[] { y });
+		}
+
+		/// <summary>An event of several fingers, at (xs[i], ys[i]).</summary>
+		internal static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float[] xs, float[] ys)
+		{
+			return new MotionEvent { DownTime = downTime, EventTime = eventTime, Action = action, xs = xs, ys = ys };
 		}
 
 		/// <summary>A copy moved into a child's coordinates, as ViewGroup dispatch hands it on.</summary>
 		internal MotionEvent Offset(float dx, float dy)
 		{
-			return new MotionEvent { DownTime = DownTime, EventTime = EventTime, Action = Action, x = x + dx, y = y + dy };
+			return Obtain(DownTime, EventTime, Action, xs.Select(x => x + dx).ToArray(), ys.Select(y => y + dy).ToArray());
 		}
 
 		internal MotionEvent WithAction(MotionEventActions action)
 		{
-			return new MotionEvent { DownTime = DownTime, EventTime = EventTime, Action = action, x = x, y = y };
+			return Obtain(DownTime, EventTime, action, xs, ys);
 		}
 	}
 
@@ -252,6 +289,7 @@ namespace Android.Views
 		readonly List<View> children = new List<View>();
 		IOnHierarchyChangeListener hierarchyListener;
 		View touchTarget;
+		bool disallowIntercept;
 
 		public ViewGroup(Context context) : base(context)
 		{
@@ -304,6 +342,14 @@ namespace Android.Views
 			return false;
 		}
 
+		/// <summary>Android's: a child keeps the rest of the gesture from this group and the groups above it.</summary>
+		public void RequestDisallowInterceptTouchEvent(bool disallow)
+		{
+			disallowIntercept = disallow;
+			if (Parent != null)
+				Parent.RequestDisallowInterceptTouchEvent(disallow);
+		}
+
 		/// <summary>
 		/// Android's ViewGroup dispatch: a down goes to the topmost visible child under it that takes
 		/// it, unless this group intercepts; the rest of the gesture follows the down.
@@ -313,6 +359,7 @@ namespace Android.Views
 			if (e.Action == MotionEventActions.Down)
 			{
 				touchTarget = null;
+				disallowIntercept = false;
 				if (!OnInterceptTouchEvent(e))
 				{
 					for (int i = children.Count - 1; i >= 0; i--)
@@ -331,7 +378,7 @@ namespace Android.Views
 			}
 			if (touchTarget != null)
 			{
-				if (OnInterceptTouchEvent(e))
+				if (!disallowIntercept && OnInterceptTouchEvent(e))
 				{
 					touchTarget.DispatchTouchEvent(ToChild(touchTarget, e.WithAction(MotionEventActions.Cancel)));
 					touchTarget = null;
@@ -657,8 +704,8 @@ namespace Android.Views
 	}
 
 	/// <summary>
-	/// Android's ScaleGestureDetector: it scales only with two pointers down; the stand-in phone's
-	/// touches have one, so it only keeps its listener.
+	/// Android's ScaleGestureDetector: the stand-in only keeps its listener and reports no scale
+	/// (a pinch reaches the grid as moves of its first finger).
 	/// </summary>
 	public class ScaleGestureDetector : Java.Lang.Object
 	{

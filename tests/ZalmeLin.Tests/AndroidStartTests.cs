@@ -63,6 +63,12 @@ namespace ZalmeLin.Tests
 				Keep<IFileStorageService>();
 				Keep<IShellService>();
 				Keep<IPathService>();
+				// The app's pages are statics: the app that other tests started lets them go, so the
+				// phone's app can push them.
+				var nav = Xamarin.Forms.Application.Current == null ? null : Xamarin.Forms.Application.Current.MainPage as NavigationPage;
+				if (nav != null)
+					foreach (Page page in nav.Navigation.NavigationStack)
+						page.Parent = null;
 			}
 
 			void Keep<T>() where T : class
@@ -162,6 +168,54 @@ namespace ZalmeLin.Tests
 			Phone.MainLooper.RunFor(TimeSpan.FromMilliseconds(50));
 
 			Assert.Equal(DevExpress.Data.ColumnSortOrder.Descending, grid.Columns[0].SortOrder);
+		}
+
+		static IEnumerable<T> Views<T>(Element element) where T : Element
+		{
+			foreach (Element child in ((IElementController)element).LogicalChildren)
+			{
+				if (child is T)
+					yield return (T)child;
+				foreach (T view in Views<T>(child))
+					yield return view;
+			}
+		}
+
+		[Fact]
+		public void TapOnTheChartsPlusAddsTheStockToTheFavourites()
+		{
+			var server = new QuoteServer.Server(QuoteServer.MarketData.Load(QuoteServer.MarketData.DefaultDirectory), QuoteServer.Bars.ChinaNow);
+			server.Start(0, 100);
+			try
+			{
+				StartUpReachesTheLoginPage();
+				Base.Context.Settings.IPS = Base.Context.Settings.IPReal = "127.0.0.1";
+				Base.Context.Settings.Port = server.Port;
+				Entry[] entries = Views<Entry>(Platform.VisiblePage).ToArray();
+				entries[0].Text = "demo";
+				entries[1].Text = "demo123";
+				((IButtonController)Views<Button>(Platform.VisiblePage).Single(b => b.Text == "登录")).SendClicked();
+				// The login notice opens a second after the quotes; Back leaves it.
+				Assert.True(Phone.MainLooper.RunUntil(() => Platform.VisiblePage is ZalmeLin.Pages.HtmlPage, TimeSpan.FromSeconds(20)));
+				Phone.Back();
+				Assert.True(Phone.MainLooper.RunUntil(() => Platform.VisiblePage is ZalmeLin.Pages.SkyGridPage, TimeSpan.FromSeconds(5)));
+				((ZalmeLin.Pages.SkyGridPage)Platform.VisiblePage).quoteGrid.TapIntoRowToSelect(0, null);
+				ZalmeLin.Pages.ChartCtrl chart = null;
+				Assert.True(Phone.MainLooper.RunUntil(() => (chart = Views<ZalmeLin.Pages.ChartCtrl>(Platform.VisiblePage).FirstOrDefault()) != null, TimeSpan.FromSeconds(5)));
+				ZalmeLin.Pages.SkyPlotView master = Views<ZalmeLin.Pages.SkyPlotView>(chart).Last(v => v.Model == chart.modelChartControl.MasterModel);
+				Assert.True(Phone.MainLooper.RunUntil(() => Platform.GetRenderer(master) != null && master.Width > 0, TimeSpan.FromSeconds(5)));
+				Assert.False(ZalmeLin.Chart.Main.Globals.isSelfStock(chart.currentItem));
+
+				// The "+" is drawn in a circle of 20 dp at the right top of the price pane.
+				Phone.Touch(Platform.GetRenderer(master).View, (float)master.Width - 20, 20, (float)master.Width - 20, 20, 30);
+
+				Assert.True(ZalmeLin.Chart.Main.Globals.isSelfStock(chart.currentItem));
+			}
+			finally
+			{
+				Base.Services.Socket.SocketHub.Stop();
+				server.Stop();
+			}
 		}
 	}
 }

@@ -94,6 +94,29 @@ namespace OxyPlot
 			}
 		}
 
+		/// <summary>
+		/// The raisers the native view calls with its touches (OxyPlot.Xamarin.Android.PlotView).
+		/// </summary>
+		public void HandleTouchStarted(OxyTouchEventArgs e)
+		{
+			TouchStarted?.Invoke(this, e);
+		}
+
+		public void HandleTouchDelta(OxyTouchEventArgs e)
+		{
+			TouchDelta?.Invoke(this, e);
+		}
+
+		public void HandleTouchCompleted(OxyTouchEventArgs e)
+		{
+			TouchCompleted?.Invoke(this, e);
+		}
+
+		public void HandleLongPress(OxyTouchEventArgs e)
+		{
+			LongPress?.Invoke(this, e);
+		}
+
 		OxyColor IPlotModel.Background
 		{
 			// The views are transparent and stacked over the page's background.

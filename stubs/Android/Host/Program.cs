@@ -146,6 +146,27 @@ namespace PhoneHost
 						break;
 					}
 					return Touch.Row(verb, n);
+				case "touch":
+				case "pinch":
+				case "press":
+				case "move":
+				{
+					double[] at = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(Number).ToArray();
+					if (at.Contains(double.NaN) || at.Length != (verb == "pinch" ? 4 : 2) && !(verb == "touch" && at.Length == 4))
+						break;
+					if (verb == "touch")
+						return Touch.Finger(at[0], at[1], at[at.Length - 2], at[at.Length - 1]);
+					if (verb == "pinch")
+						return Touch.Pinch(at[0], at[1], at[2], at[3]);
+					return verb == "press" ? Touch.Press(at[0], at[1]) : Touch.Move(at[0], at[1]);
+				}
+				case "lift":
+					return Touch.Lift();
+				case "rotate":
+					if (Phone.Rotate())
+						return true;
+					Console.WriteLine("? the app keeps its orientation");
+					return false;
 				case "menu":
 					if (Phone.Answer(rest))
 						return true;
@@ -161,8 +182,8 @@ namespace PhoneHost
 					Phone.Resume();
 					return true;
 				case "wait":
-					double seconds;
-					if (!double.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
+					double seconds = Number(rest);
+					if (double.IsNaN(seconds))
 						break;
 					Phone.MainLooper.RunFor(TimeSpan.FromSeconds(seconds));
 					return true;
@@ -175,8 +196,15 @@ namespace PhoneHost
 					Phone.MainLooper.Quit();
 					return false;
 			}
-			Console.WriteLine("? " + command + "   (show | type N TEXT | tap TEXT | toggle N | row N | hold N | swipe N | menu TEXT | back | sleep | resume | wait S | svg FILE | quit)");
+			Console.WriteLine("? " + command + "   (show | type N TEXT | tap TEXT | toggle N | row N | hold N | swipe N | touch X Y [X2 Y2] | pinch X Y FROM TO | press X Y | move X Y | lift | rotate | menu TEXT | back | sleep | resume | wait S | svg FILE | quit)");
 			return false;
+		}
+
+		/// <summary>A number as typed (invariant), else NaN.</summary>
+		static double Number(string text)
+		{
+			double value;
+			return double.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value) ? value : double.NaN;
 		}
 
 		static string FindRoot()

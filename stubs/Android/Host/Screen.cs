@@ -212,10 +212,26 @@ namespace PhoneHost
 		/// <summary>The texts the plot's model draws for the view's draw mask, a line for each row of text.</summary>
 		static IEnumerable<string> PlotLines(PlotView view)
 		{
+			List<Tuple<double, double, double, string, Point>> left = PlotTexts(view).OrderBy(t => t.Item2).ThenBy(t => t.Item1).ToList();
+			while (left.Count > 0)
+			{
+				var first = left[0];
+				var line = left.Where(t => Math.Abs(t.Item2 - first.Item2) < first.Item3 / 2).OrderBy(t => t.Item1).ToList();
+				left.RemoveAll(line.Contains);
+				yield return string.Join(" ", line.Select(t => t.Item4.Trim()).Where(s => s.Length > 0));
+			}
+		}
+
+		/// <summary>
+		/// The texts the plot's model draws for the view's draw mask that start on the screen: where
+		/// (x, y, in pixels of the view), their size, the text, and the middle of the text on the screen (dp).
+		/// </summary>
+		static List<Tuple<double, double, double, string, Point>> PlotTexts(PlotView view)
+		{
 			BaseModel model = view.Model;
-			if (model == null)
-				yield break;
 			var texts = new TextCollector();
+			if (model == null)
+				return new List<Tuple<double, double, double, string, Point>>();
 			double scale = BaseModel.FontScale;
 			Rectangle bounds = Bounds(view);
 			try
@@ -225,17 +241,22 @@ namespace PhoneHost
 			catch (Exception e)
 			{
 				texts.Texts.Clear();
-				texts.Texts.Add(Tuple.Create(0.0, 0.0, 10.0, "(plot fails: " + e.GetType().Name + ": " + e.Message + ")"));
+				texts.Texts.Add(Tuple.Create(0.0, 0.0, 10.0, "(plot fails: " + e.GetType().Name + ": " + e.Message + ")", new Point()));
 			}
 			// Only the texts that start on the screen are seen.
-			List<Tuple<double, double, double, string>> left = texts.Texts.Where(t => bounds.X + t.Item1 / scale < Phone.WidthDp && bounds.Y + t.Item2 / scale < Phone.HeightDp).OrderBy(t => t.Item2).ThenBy(t => t.Item1).ToList();
-			while (left.Count > 0)
-			{
-				var first = left[0];
-				var line = left.Where(t => Math.Abs(t.Item2 - first.Item2) < first.Item3 / 2).OrderBy(t => t.Item1).ToList();
-				left.RemoveAll(line.Contains);
-				yield return string.Join(" ", line.Select(t => t.Item4.Trim()).Where(s => s.Length > 0));
-			}
+			return texts.Texts.Where(t => bounds.X + t.Item1 / scale < Phone.WidthDp && bounds.Y + t.Item2 / scale < Phone.HeightDp)
+				.Select(t => Tuple.Create(t.Item1, t.Item2, t.Item3, t.Item4, new Point(bounds.X + t.Item5.X / scale, bounds.Y + t.Item5.Y / scale))).ToList();
+		}
+
+		/// <summary>Where on the screen (dp) the topmost plot that draws the text shows it: the middle of the text.</summary>
+		public static Point? PlotText(string text)
+		{
+			Page page = Platform.VisiblePage;
+			foreach (PlotView view in (page == null ? Enumerable.Empty<VisualElement>() : Visible(page)).OfType<PlotView>().Reverse())
+				foreach (Tuple<double, double, double, string, Point> t in PlotTexts(view))
+					if (t.Item4.Trim() == text)
+						return t.Item5;
+			return null;
 		}
 
 		/// <summary>The visible plots drawn by OxyPlot.Core's SvgExporter, each at its place on a screen-sized SVG.</summary>
@@ -267,7 +288,8 @@ namespace PhoneHost
 				int at = inner.IndexOf("<svg", StringComparison.Ordinal);
 				if (at < 0)
 					continue;
-				svg.Append(inner.Substring(0, at + 4)).AppendFormat(CultureInfo.InvariantCulture, " x=\"{0}\" y=\"{1}\"", bounds.X * scale, bounds.Y * scale).Append(inner.Substring(at + 4)).Append('\n');
+				// The plot's own XML declaration is left out: the file has one, at its top.
+				svg.Append("<svg").AppendFormat(CultureInfo.InvariantCulture, " x=\"{0}\" y=\"{1}\"", bounds.X * scale, bounds.Y * scale).Append(inner.Substring(at + 4)).Append('\n');
 				count++;
 			}
 			svg.Append("</svg>\n");
@@ -280,15 +302,19 @@ namespace PhoneHost
 			return "rgb(" + c.R + "," + c.G + "," + c.B + ")";
 		}
 
-		/// <summary>A render context that only keeps the texts drawn and where (x, y, size, text).</summary>
+		/// <summary>A render context that only keeps the texts drawn and where (x, y, size, text, middle).</summary>
 		sealed class TextCollector : RenderContextBase
 		{
-			public readonly List<Tuple<double, double, double, string>> Texts = new List<Tuple<double, double, double, string>>();
+			public readonly List<Tuple<double, double, double, string, Point>> Texts = new List<Tuple<double, double, double, string, Point>>();
 
 			public override void DrawText(ScreenPoint p, string text, OxyColor fill, string fontFamily, double fontSize, double fontWeight, double rotation, HorizontalAlignment halign, VerticalAlignment valign, OxySize? maxSize)
 			{
-				if (!string.IsNullOrEmpty(text))
-					Texts.Add(Tuple.Create(p.X, p.Y, Math.Max(1, fontSize), text));
+				if (string.IsNullOrEmpty(text))
+					return;
+				OxySize size = MeasureText(text, fontFamily, fontSize, fontWeight);
+				double x = p.X + (halign == HorizontalAlignment.Left ? size.Width / 2 : halign == HorizontalAlignment.Right ? -size.Width / 2 : 0);
+				double y = p.Y + (valign == VerticalAlignment.Top ? size.Height / 2 : valign == VerticalAlignment.Bottom ? -size.Height / 2 : 0);
+				Texts.Add(Tuple.Create(p.X, p.Y, Math.Max(1, fontSize), text, new Point(x, y)));
 			}
 
 			public override OxySize MeasureText(string text, string fontFamily, double fontSize, double fontWeight)

@@ -2,6 +2,7 @@
 // would deliver. Views without a native renderer of the app get what Xamarin.Forms' own Android
 // renderers send their elements (text typed, a click, a row tapped, a switch flipped); the grid
 // gets MotionEvents on its native view, so 004's gesture service turns them into grid gestures.
+// Fingers at points of the screen go to the native view there (a plot's, a grid's).
 using System;
 using System.Linq;
 using Xamarin.Forms;
@@ -117,6 +118,9 @@ namespace PhoneHost
 					}
 				}
 			}
+			Point? drawn = Screen.PlotText(text);
+			if (drawn != null)
+				return Finger(drawn.Value.X, drawn.Value.Y, drawn.Value.X, drawn.Value.Y);
 			return Fail("nothing to tap shows \"" + text + "\"");
 		}
 
@@ -179,6 +183,53 @@ namespace PhoneHost
 				float from = (float)(grid.Width * 0.8);
 				Phone.Touch(renderer.View, from, y, (float)(grid.Width * 0.2), y, 0);
 			}
+			return true;
+		}
+
+		/// <summary>The window's root view: fingers on the screen go to it, as on Android.</summary>
+		static Android.Views.View Window
+		{
+			get { return Phone.CurrentActivity.Window.DecorView; }
+		}
+
+		/// <summary>A finger on the screen at (x, y) dp: a tap, or a drag to (toX, toY).</summary>
+		public static bool Finger(double x, double y, double toX, double toY)
+		{
+			Phone.Touch(Window, (float)x, (float)y, (float)toX, (float)toY, x == toX && y == toY ? 30 : 0);
+			return true;
+		}
+
+		/// <summary>Two fingers around (x, y) dp of the screen, side by side, move from dp apart to dp apart.</summary>
+		public static bool Pinch(double x, double y, double from, double to)
+		{
+			Phone.Pinch(Window, (float)x, (float)y, (float)from, (float)to);
+			return true;
+		}
+
+		/// <summary>A finger goes down at (x, y) dp of the screen and stays, past the long-press time.</summary>
+		public static bool Press(double x, double y)
+		{
+			if (!Phone.Press(Window, (float)x, (float)y))
+				return false;
+			Phone.MainLooper.RunFor(TimeSpan.FromMilliseconds(600));
+			return true;
+		}
+
+		/// <summary>The finger held moves to (x, y) dp of the screen.</summary>
+		public static bool Move(double x, double y)
+		{
+			if (!Phone.IsPressed)
+				return Fail("no finger is down (press X Y)");
+			Phone.MoveTo((float)x, (float)y);
+			return true;
+		}
+
+		/// <summary>The finger held lifts.</summary>
+		public static bool Lift()
+		{
+			if (!Phone.IsPressed)
+				return Fail("no finger is down (press X Y)");
+			Phone.Lift();
 			return true;
 		}
 
