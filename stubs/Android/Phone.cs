@@ -496,14 +496,14 @@ namespace PhoneHost
 		}
 
 		/// <summary>
-		/// The phone turns: width and height swap, unless the activity on top asked for a fixed
-		/// orientation. The platform lays the page out again at the new size.
+		/// The phone turns: width and height swap on the main thread, unless the activity on top
+		/// asked for a fixed orientation. The platform then lays the page out again at the new size.
 		/// </summary>
 		public static bool Rotate()
 		{
 			if (CurrentActivity != null && CurrentActivity.RequestedOrientation != Android.Content.PM.ScreenOrientation.Unspecified)
 				return false;
-			SetScreen(HeightDp, WidthDp, Density);
+			MainLooper.Post(() => SetScreen(HeightDp, WidthDp, Density));
 			return true;
 		}
 
