@@ -52,7 +52,7 @@ namespace QuoteServer
         public List<(string Code, List<ushort> Stocks)> Blocks = new List<(string, List<ushort>)>();
         public List<Link> Links = new List<Link>();
         public List<Link> Commands = new List<Link>();
-        public Link Notice;
+        public List<Link> Notices = new List<Link>();
         public byte[] SettingsXml;
 
         public static string DefaultDirectory
@@ -93,8 +93,8 @@ namespace QuoteServer
                 d.Links.Add(new Link { Url = f[0], Name = f[1] });
             foreach (var f in Lines(dir, "commands.txt", '|'))
                 d.Commands.Add(new Link { List = int.Parse(f[0]), Url = f[1], Name = f[2], Markets = f[3] });
-            var n = Lines(dir, "notice.txt", '|').First();
-            d.Notice = new Link { Url = n[0], Name = n[1], Markets = n[2] };
+            foreach (var f in Lines(dir, "notice.txt", '|'))
+                d.Notices.Add(new Link { Url = f[0], Name = f[1], Markets = f[2] });
             d.SettingsXml = File.ReadAllBytes(Path.Combine(dir, "settings.xml"));
             return d;
         }

@@ -222,8 +222,12 @@ namespace QuoteServer
                 foreach (Link c in cmds)
                     w.BStr(c.Url).BStr(c.Name).BStr(c.Markets);
             }
-            Section(w, 1, 0x14);
-            w.Str(_data.Notice.Url).BStr(_data.Notice.Name).BStr(_data.Notice.Markets);
+            if (_data.Notices.Count > 0)
+            {
+                Section(w, _data.Notices.Count, 0x14);
+                foreach (Link n in _data.Notices)
+                    w.Str(n.Url).BStr(n.Name).BStr(n.Markets);
+            }
             w.U16(0);
         }
 

@@ -195,9 +195,10 @@ namespace ZalmeLin.Tests
 				entries[0].Text = "demo";
 				entries[1].Text = "demo123";
 				((IButtonController)Views<Button>(Platform.VisiblePage).Single(b => b.Text == "登录")).SendClicked();
-				// The login notice opens a second after the quotes; Back leaves it.
+				// The login notices open a second after the quotes; Back goes through them, then leaves.
 				Assert.True(Phone.MainLooper.RunUntil(() => Platform.VisiblePage is ZalmeLin.Pages.HtmlPage, TimeSpan.FromSeconds(20)));
-				Phone.Back();
+				foreach (var notice in ZalmeLin.Chart.Main.Globals.CommandList[4])
+					Phone.Back();
 				Assert.True(Phone.MainLooper.RunUntil(() => Platform.VisiblePage is ZalmeLin.Pages.SkyGridPage, TimeSpan.FromSeconds(5)));
 				((ZalmeLin.Pages.SkyGridPage)Platform.VisiblePage).quoteGrid.TapIntoRowToSelect(0, null);
 				ZalmeLin.Pages.ChartCtrl chart = null;
