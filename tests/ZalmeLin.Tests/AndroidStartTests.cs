@@ -170,17 +170,6 @@ namespace ZalmeLin.Tests
 			Assert.Equal(DevExpress.Data.ColumnSortOrder.Descending, grid.Columns[0].SortOrder);
 		}
 
-		static IEnumerable<T> Views<T>(Element element) where T : Element
-		{
-			foreach (Element child in ((IElementController)element).LogicalChildren)
-			{
-				if (child is T)
-					yield return (T)child;
-				foreach (T view in Views<T>(child))
-					yield return view;
-			}
-		}
-
 		[Fact]
 		public void TapOnTheChartsPlusAddsTheStockToTheFavourites()
 		{
@@ -191,10 +180,10 @@ namespace ZalmeLin.Tests
 				StartUpReachesTheLoginPage();
 				Base.Context.Settings.IPS = Base.Context.Settings.IPReal = "127.0.0.1";
 				Base.Context.Settings.Port = server.Port;
-				Entry[] entries = Views<Entry>(Platform.VisiblePage).ToArray();
+				Entry[] entries = AppTests.Views<Entry>(Platform.VisiblePage).ToArray();
 				entries[0].Text = "demo";
 				entries[1].Text = "demo123";
-				((IButtonController)Views<Button>(Platform.VisiblePage).Single(b => b.Text == "登录")).SendClicked();
+				((IButtonController)AppTests.Views<Button>(Platform.VisiblePage).Single(b => b.Text == "登录")).SendClicked();
 				// The login notices open a second after the quotes; Back goes through them, then leaves.
 				Assert.True(Phone.MainLooper.RunUntil(() => Platform.VisiblePage is ZalmeLin.Pages.HtmlPage, TimeSpan.FromSeconds(20)));
 				foreach (var notice in ZalmeLin.Chart.Main.Globals.CommandList[4])
@@ -202,8 +191,8 @@ namespace ZalmeLin.Tests
 				Assert.True(Phone.MainLooper.RunUntil(() => Platform.VisiblePage is ZalmeLin.Pages.SkyGridPage, TimeSpan.FromSeconds(5)));
 				((ZalmeLin.Pages.SkyGridPage)Platform.VisiblePage).quoteGrid.TapIntoRowToSelect(0, null);
 				ZalmeLin.Pages.ChartCtrl chart = null;
-				Assert.True(Phone.MainLooper.RunUntil(() => (chart = Views<ZalmeLin.Pages.ChartCtrl>(Platform.VisiblePage).FirstOrDefault()) != null, TimeSpan.FromSeconds(5)));
-				ZalmeLin.Pages.SkyPlotView master = Views<ZalmeLin.Pages.SkyPlotView>(chart).Last(v => v.Model == chart.modelChartControl.MasterModel);
+				Assert.True(Phone.MainLooper.RunUntil(() => (chart = AppTests.Views<ZalmeLin.Pages.ChartCtrl>(Platform.VisiblePage).FirstOrDefault()) != null, TimeSpan.FromSeconds(5)));
+				ZalmeLin.Pages.SkyPlotView master = AppTests.Views<ZalmeLin.Pages.SkyPlotView>(chart).Last(v => v.Model == chart.modelChartControl.MasterModel);
 				Assert.True(Phone.MainLooper.RunUntil(() => Platform.GetRenderer(master) != null && master.Width > 0, TimeSpan.FromSeconds(5)));
 				Assert.False(ZalmeLin.Chart.Main.Globals.isSelfStock(chart.currentItem));
 

@@ -140,7 +140,7 @@ namespace ZalmeLin.Tests
 			}
 		}
 
-		static IEnumerable<T> Views<T>(Element element) where T : Element
+		internal static IEnumerable<T> Views<T>(Element element) where T : Element
 		{
 			foreach (Element child in ((IElementController)element).LogicalChildren)
 			{
