@@ -545,7 +545,8 @@ namespace Android.Views
 	/// <summary>
 	/// Android's GestureDetector, plainly: down, show press, long press after 500 ms held still,
 	/// scroll past the touch slop, single tap up, tap confirmed or double tap within 300 ms, fling.
-	/// Its timers run on the phone's main thread.
+	/// A scroll follows the fingers' midpoint; a second finger ends the tap, and one lifted the
+	/// fling. Its timers run on the phone's main thread.
 	/// </summary>
 	public class GestureDetector : Java.Lang.Object
 	{
@@ -571,7 +572,7 @@ namespace Android.Views
 		public bool OnTouchEvent(MotionEvent e)
 		{
 			bool handled = false;
-			switch (e.Action)
+			switch (e.ActionMasked)
 			{
 				case MotionEventActions.Down:
 					if (doubleTapListener != null)
@@ -588,6 +589,7 @@ namespace Android.Views
 					}
 					currentDown = e;
 					moves.Clear();
+					moves.Add(e);
 					lastX = e.GetX();
 					lastY = e.GetY();
 					alwaysInTapRegion = true;
@@ -602,7 +604,7 @@ namespace Android.Views
 				case MotionEventActions.Move:
 					if (inLongPress || currentDown == null)
 						break;
-					float dx = lastX - e.GetX(), dy = lastY - e.GetY();
+					float dx = lastX - Focus(e, e.GetX), dy = lastY - Focus(e, e.GetY);
 					if (isDoubleTapping)
 						break;
 					if (alwaysInTapRegion)
@@ -622,8 +624,8 @@ namespace Android.Views
 					else if (Math.Abs(dx) >= 1 || Math.Abs(dy) >= 1)
 					{
 						handled = listener.OnScroll(currentDown, e, dx, dy);
-						lastX = e.GetX();
-						lastY = e.GetY();
+						lastX = Focus(e, e.GetX);
+						lastY = Focus(e, e.GetY);
 					}
 					moves.Add(e);
 					break;
@@ -641,9 +643,7 @@ namespace Android.Views
 					else if (currentDown != null)
 					{
 						// The velocity over the last 100 ms of the gesture, as Android's VelocityTracker.
-						MotionEvent from = currentDown;
-						if (e.EventTime - from.EventTime > 100)
-							from = moves.FirstOrDefault(move => e.EventTime - move.EventTime <= 100) ?? e;
+						MotionEvent from = moves.FirstOrDefault(move => e.EventTime - move.EventTime <= 100) ?? e;
 						float dt = Math.Max(1, e.EventTime - from.EventTime) / 1000f;
 						float vx = (e.GetX() - from.GetX()) / dt, vy = (e.GetY() - from.GetY()) / dt;
 						if (Math.Abs(vx) > minFling || Math.Abs(vy) > minFling)
@@ -653,6 +653,18 @@ namespace Android.Views
 					moves.Clear();
 					Cancel(ref showPressTimer);
 					Cancel(ref longPressTimer);
+					break;
+				case MotionEventActions.PointerDown:
+				case MotionEventActions.PointerUp:
+					lastX = Focus(e, e.GetX);
+					lastY = Focus(e, e.GetY);
+					alwaysInTapRegion = false;
+					isDoubleTapping = false;
+					if (e.ActionMasked == MotionEventActions.PointerUp)
+						moves.Clear();
+					Cancel(ref showPressTimer);
+					Cancel(ref longPressTimer);
+					Cancel(ref tapTimer);
 					break;
 				case MotionEventActions.Cancel:
 					stillDown = false;
@@ -665,6 +677,13 @@ namespace Android.Views
 					break;
 			}
 			return handled;
+		}
+
+		/// <summary>The midpoint of the fingers on one axis, less the one that lifts.</summary>
+		static float Focus(MotionEvent e, Func<int, float> at)
+		{
+			int lifted = e.ActionMasked == MotionEventActions.PointerUp ? e.ActionIndex : -1;
+			return Enumerable.Range(0, e.PointerCount).Where(i => i != lifted).Average(at);
 		}
 
 		static void Cancel(ref object timer)
@@ -704,26 +723,54 @@ namespace Android.Views
 	}
 
 	/// <summary>
-	/// Android's ScaleGestureDetector: the stand-in only keeps its listener and reports no scale
-	/// (a pinch reaches the grid as moves of its first finger).
+	/// Android's ScaleGestureDetector, plainly: a second finger down begins a scale at the fingers'
+	/// midpoint; each move of two fingers scales by their distance over the one at the previous
+	/// event; a finger of the two up, or a cancel, ends it.
 	/// </summary>
 	public class ScaleGestureDetector : Java.Lang.Object
 	{
 		readonly IOnScaleGestureListener listener;
+		float previousSpan, currentSpan;
+		bool inProgress;
 
 		public ScaleGestureDetector(Context context, IOnScaleGestureListener listener)
 		{
 			this.listener = listener;
-			ScaleFactor = 1;
 		}
 
-		public float ScaleFactor { get; private set; }
+		public float ScaleFactor
+		{
+			get { return previousSpan > 0 ? currentSpan / previousSpan : 1; }
+		}
+
 		public float FocusX { get; private set; }
 		public float FocusY { get; private set; }
 
 		public bool OnTouchEvent(MotionEvent e)
 		{
-			return false;
+			MotionEventActions action = e.ActionMasked;
+			if (inProgress && (action == MotionEventActions.Up || action == MotionEventActions.Cancel || (action == MotionEventActions.PointerUp && e.PointerCount == 2)))
+			{
+				inProgress = false;
+				listener.OnScaleEnd(this);
+				return true;
+			}
+			if (e.PointerCount != 2 || (action != MotionEventActions.PointerDown && action != MotionEventActions.Move))
+				return inProgress;
+			FocusX = (e.GetX(0) + e.GetX(1)) / 2;
+			FocusY = (e.GetY(0) + e.GetY(1)) / 2;
+			currentSpan = (float)Math.Sqrt(Math.Pow(e.GetX(1) - e.GetX(0), 2) + Math.Pow(e.GetY(1) - e.GetY(0), 2));
+			if (action == MotionEventActions.PointerDown)
+			{
+				previousSpan = currentSpan;
+				inProgress = listener.OnScaleBegin(this);
+			}
+			else if (inProgress)
+			{
+				listener.OnScale(this);
+				previousSpan = currentSpan;
+			}
+			return inProgress;
 		}
 
 		public interface IOnScaleGestureListener

@@ -171,6 +171,17 @@ namespace ZalmeLin.Tests
 		}
 
 		[Fact]
+		public void TwoFingerSpreadOverAColumnWidensIt()
+		{
+			Func<int, float> rowY;
+			GridControl grid = ShowGrid(out rowY);
+
+			Phone.Pinch(Platform.GetRenderer(grid).View, 50, rowY(0), 20, 60);
+
+			Assert.Equal(300, grid.Columns[0].Width, 0);
+		}
+
+		[Fact]
 		public void TapOnTheChartsPlusAddsTheStockToTheFavourites()
 		{
 			var server = new QuoteServer.Server(QuoteServer.MarketData.Load(QuoteServer.MarketData.DefaultDirectory), QuoteServer.Bars.ChinaNow);

@@ -224,7 +224,8 @@ namespace PhoneHost
 
 		/// <summary>
 		/// The texts the plot's model draws for the view's draw mask that start on the screen: where
-		/// (x, y, in pixels of the view), their size, the text, and the middle of the text on the screen (dp).
+		/// (the drawn text's left and its anchor's y, in pixels of the view), their size, the text,
+		/// and the middle of the text on the screen (dp).
 		/// </summary>
 		static List<Tuple<double, double, double, string, Point>> PlotTexts(PlotView view)
 		{
@@ -314,7 +315,7 @@ namespace PhoneHost
 				OxySize size = MeasureText(text, fontFamily, fontSize, fontWeight);
 				double x = p.X + (halign == HorizontalAlignment.Left ? size.Width / 2 : halign == HorizontalAlignment.Right ? -size.Width / 2 : 0);
 				double y = p.Y + (valign == VerticalAlignment.Top ? size.Height / 2 : valign == VerticalAlignment.Bottom ? -size.Height / 2 : 0);
-				Texts.Add(Tuple.Create(p.X, p.Y, Math.Max(1, fontSize), text, new Point(x, y)));
+				Texts.Add(Tuple.Create(x - size.Width / 2, p.Y, Math.Max(1, fontSize), text, new Point(x, y)));
 			}
 
 			public override OxySize MeasureText(string text, string fontFamily, double fontSize, double fontWeight)
