@@ -680,7 +680,7 @@ namespace Android.Views
 		}
 
 		/// <summary>The midpoint of the fingers on one axis, less the one that lifts.</summary>
-		static float Focus(MotionEvent e, Func<int, float> at)
+		internal static float Focus(MotionEvent e, Func<int, float> at)
 		{
 			int lifted = e.ActionMasked == MotionEventActions.PointerUp ? e.ActionIndex : -1;
 			return Enumerable.Range(0, e.PointerCount).Where(i => i != lifted).Average(at);
@@ -757,8 +757,8 @@ namespace Android.Views
 			}
 			if (e.PointerCount != 2 || (action != MotionEventActions.PointerDown && action != MotionEventActions.Move))
 				return inProgress;
-			FocusX = (e.GetX(0) + e.GetX(1)) / 2;
-			FocusY = (e.GetY(0) + e.GetY(1)) / 2;
+			FocusX = GestureDetector.Focus(e, e.GetX);
+			FocusY = GestureDetector.Focus(e, e.GetY);
 			currentSpan = (float)Math.Sqrt(Math.Pow(e.GetX(1) - e.GetX(0), 2) + Math.Pow(e.GetY(1) - e.GetY(0), 2));
 			if (action == MotionEventActions.PointerDown)
 			{
