@@ -22,7 +22,7 @@ namespace Base.App.Commands
 
         void PostCommand(object sender, object parameter)
         {
-            if (parameter.GetType().IsArray)
+            if (parameter != null && parameter.GetType().IsArray)
             {
                 action.Invoke(sender, new CmdEventArgs(KeyCommand, (object[])parameter));
             }
