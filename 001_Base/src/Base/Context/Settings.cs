@@ -292,7 +292,7 @@ namespace Base.Context
             fbs.CreateByteString(UpdateURL);
             fbs.CreateString(IPS);
             fbs.CreateByteString(UserName);
-            fbs.CreateByteString(Password);
+            fbs.CreateByteString(IsSaveCredentials ? Password : "");
             fbs.CreateString(Favorite);
             fbs.CreateByteString(Title);
             fbs.CreateByteString(Company);
