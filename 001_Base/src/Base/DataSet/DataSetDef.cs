@@ -73,7 +73,8 @@ namespace Base.DataSet
             LocalMax = double.NegativeInfinity;
             IsViolationChange = false;
             IsDayChanged = false;
-            // InsertCount is not reset here, so a reused instance keeps its old insert count.
+            // All counts are reset here, so a reused instance starts from zero.
+            InsertCount = 0;
             AppendCount = 0;
             UpdatedCount = 0;
         }
