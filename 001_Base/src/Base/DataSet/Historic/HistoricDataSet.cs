@@ -175,6 +175,7 @@ namespace Base.DataSet.Historic
             else
             {// new data condition
                 HistoricRecord oldr = this.LastRecord;
+                var oldClose = oldr.Close;
                 HistoricRecord newr = hrc[hrc.Count - 1];
 
                 // A batch ending at or before the first bar is older history and goes to the
@@ -186,7 +187,7 @@ namespace Base.DataSet.Historic
                 }
                 else
                 {
-                    this.Trend = TrendComputer.ComputeTrend(newr.Close, oldr.Close);
+                    this.Trend = TrendComputer.ComputeTrend(newr.Close, oldClose);
                     int start = this.UpperBound + 1;
 
                     // Walks back past every stored bar whose key is at or after the batch's first
