@@ -26,9 +26,10 @@ namespace Base.DataSet.Historic
                 case HistoricDataSetType.Day:
                     return (dt.Year * Math.Pow(10, 8) + dt.Month * Math.Pow(10, 6) + dt.Day * Math.Pow(10, 4));
                 case HistoricDataSetType.Week:
-                    // Week keys use DayOfYear/7 but also include the month, so a week crossing a
-                    // month boundary gets two keys.
-                    return (dt.Year * Math.Pow(10, 8) + dt.Month * Math.Pow(10, 6) + (dt.DayOfYear / 7) * Math.Pow(10, 4));
+                    // Week keys use the date of the week's Monday, so all bars in one calendar
+                    // week share a key, even when the week crosses a month or year boundary.
+                    DateTime weekStart = dt.Date.AddDays(-(((int)dt.DayOfWeek + 6) % 7));
+                    return (weekStart.Year * Math.Pow(10, 8) + weekStart.Month * Math.Pow(10, 6) + weekStart.Day * Math.Pow(10, 4));
                 case HistoricDataSetType.Month:
                     return (dt.Year * Math.Pow(10, 8) + dt.Month * Math.Pow(10, 6));
                 case HistoricDataSetType.Year:
