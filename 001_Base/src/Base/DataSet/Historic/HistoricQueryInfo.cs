@@ -123,8 +123,8 @@ namespace Base.DataSet.Historic
                         TimeSpan MaxTimeSpan = new TimeSpan(maxdays, 0, 0, 0);
                         if (delta > MaxTimeSpan) delta = MaxTimeSpan;
                     }                        
-                    // Keeps the span but anchors it to now, so the stored start date is moved.
-                    StartDate = DateTime.Now - delta;
+                    // Keeps the span but anchors it to the end date, so the stored start date may move.
+                    StartDate = EndDate - delta;
                     break;
 
                 default:
