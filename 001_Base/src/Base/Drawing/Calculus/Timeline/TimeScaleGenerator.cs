@@ -526,7 +526,7 @@ namespace Base.Drawing.Calculus.Timeline
 
         /// <summary>
         /// Scans forward from left while the field is below value and returns the first bar equal
-        /// to it. On a miss it returns the negated last scanned index. The scan assumes the field
+        /// to it. On a miss it returns a negative value. The scan assumes the field
         /// does not decrease across the range.
         /// </summary>
         private int GetDateIndex(int left, int right, int value, TimeDelimiterType type)
@@ -540,7 +540,7 @@ namespace Base.Drawing.Calculus.Timeline
                     return index;
                 index++;
             }
-            return -(index - 1);
+            return -index - 1;
         }
 
         private int GetDateValue(int index, TimeDelimiterType type)
