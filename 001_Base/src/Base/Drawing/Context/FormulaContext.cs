@@ -107,6 +107,9 @@ namespace Base.Drawing.Context
                 }
             }
 
+            if (Range == null)
+                return;
+
             var high = Convert.ToDouble(Range.Max);
             var low = Convert.ToDouble(Range.Min);
             // fine tunning
