@@ -27,6 +27,7 @@ namespace Base.Services.Socket.Historic
         void ExecuteLastReal(byte[] bytesData)
         {
             isWaiting = true;
+            lastCommand = null;
             transport.SendData(bytesData);
         }
         protected void LockExecuteLast(byte[] bytesData)
@@ -157,7 +158,7 @@ namespace Base.Services.Socket.Historic
             while (pos < m_AllDataCount - 6)
             {
                 int pktLength = bbAll.GetInt(pos);
-                if (pktLength < 0 || pktLength > 0x20000)
+                if (pktLength <= 0 || pktLength > 0x20000)
                 {
                     Pause();
                     break;
