@@ -382,12 +382,15 @@ namespace Base.Services.Socket.Login
         {
             if (StockItem.CanUpdatePrice)
             {
-                foreach (StockItem current in StockItemBase.ActiveList)
-                    if (current.needUpdate)
-                    {
-                        current.UpdateView();
-                        current.needUpdate = false;
-                    }
+                lock (StockItemBase.locker)
+                {
+                    foreach (StockItem current in StockItemBase.ActiveList)
+                        if (current.needUpdate)
+                        {
+                            current.UpdateView();
+                            current.needUpdate = false;
+                        }
+                }
             }
         }
         protected override void OnData()
@@ -397,7 +400,7 @@ namespace Base.Services.Socket.Login
             while (pos < m_AllDataCount - 6)
             {
                 int pktLength = bbAll.GetInt(pos);
-                if (pktLength > 0x80000 || pktLength < 0)
+                if (pktLength > 0x80000 || pktLength <= 0)
                 {
                     DoFinish(StockItem.SocketDataError);
                     return;
