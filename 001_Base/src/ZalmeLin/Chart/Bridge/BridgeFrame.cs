@@ -227,9 +227,9 @@ namespace ZalmeLin.Chart.Bridge
 						ww.Boards.Items[0].Datasets.Items.Add(wd);
 					});
 
-				// Board ids start at 1 since 0 is the main board; the dataset is given boardId
-				// after the increment, e.g. the first formula board gets id 1 and its dataset
-				// board id 2.
+				// Board ids start at 1 since 0 is the main board; the dataset is given its own
+				// board's id, e.g. the first formula board gets id 1 and its dataset
+				// board id 1.
 				count = 0;
 				int boardId = 1;
 
@@ -241,7 +241,7 @@ namespace ZalmeLin.Chart.Bridge
 						wb.Geometries.GeometriesWriter = fc.GeometriesFragment;
 						wb.HeightRatio = fc.Height / frameCtx.CalculateTotalBoardsHeight();
 
-						var wd = new WrapDataset(count++, boardId);
+						var wd = new WrapDataset(count++, wb.Id);
 						addParameters(wd, fc.Formula);
 						addColors(wd, fc.Formula);
 						wb.Datasets.Items.Add(wd);
