@@ -87,6 +87,8 @@ namespace ZalmeLin.Chart.Drawing.Planes
                 {
                     k2--;
                 }
+                // Moves the starting x from the Left slot to the first drawn record.
+                x += (k1 - frameCtx.Left) * width;
             }
 
             if (k1 > k2)
