@@ -242,6 +242,7 @@ namespace ZalmeLin.Chart.Historic {
         }
         public void AppNotifyExit(object sender, EventArgs e) {
             if(_productor != null) {
+                BaseProductor.FeedException -= OnPrimaryException;
                 _productor.Destroy();
                 _productor = null;
             }
