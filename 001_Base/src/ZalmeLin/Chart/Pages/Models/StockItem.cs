@@ -179,7 +179,7 @@ namespace ZalmeLin.Chart.Pages.Models
                         case FieldType.VolumeField:
                             // For China stocks the volume is divided by 100 before display.
                             // Example: 12300 is shown as 123.
-                            return Exchange.IsChinaStock
+                            return Exchange != null && Exchange.IsChinaStock
                                 ? (TempValue/100).ToString(StockItemBase.FormatArray[0])
                                 : TempValue.ToString(StockItemBase.FormatArray[0]);
 
@@ -239,7 +239,7 @@ namespace ZalmeLin.Chart.Pages.Models
                             return TempValue.ToString(Format);
 
                         case FieldType.VolumeField:
-                            return Exchange.IsChinaStock
+                            return Exchange != null && Exchange.IsChinaStock
                                 ? (TempValue/100).ToString(StockItemBase.FormatArray[0])
                                 : TempValue.ToString(StockItemBase.FormatArray[0]);
 
@@ -293,8 +293,7 @@ namespace ZalmeLin.Chart.Pages.Models
 
         /// <summary>
         /// exchange2 is used as a dictionary key, and the Count comparison assumes the keys run
-        /// contiguously from 0. Any other value yields null, which callers such as BidAskDraw
-        /// dereference.
+        /// contiguously from 0. Any other value yields null.
         /// </summary>
         internal ExchangeInfo Exchange
         {
@@ -718,7 +717,7 @@ namespace ZalmeLin.Chart.Pages.Models
 
             rc.DrawLine(0, p[1].Y - deltaY, width, p[1].Y - deltaY, new OxyPen(OxyColors.Gray), true);
 
-            bool isChinaStock = Exchange.IsChinaStock;
+            bool isChinaStock = Exchange != null && Exchange.IsChinaStock;
             for (int i = 0; i < BidAskCount; i++)
             {
                 string ii = (i + 1).ToString();
@@ -784,7 +783,7 @@ namespace ZalmeLin.Chart.Pages.Models
                 p = new ScreenPoint(0, p.Y);
                 p += new ScreenVector(0, FontHeight);
 
-                bool isChinaStock = Exchange.IsChinaStock;
+                bool isChinaStock = Exchange != null && Exchange.IsChinaStock;
                 for (int i = n; i < DetailList.Count; i++)
                 {
                     TradeDetail detail = DetailList[i];
