@@ -128,7 +128,7 @@ namespace ZalmeLin.Chart.Workspace
                     this.activeFrame.RecreateWrap();
                     text = this.activeFrame.WriteXml();
                 }
-                if (!string.IsNullOrEmpty(text))
+                if (!string.IsNullOrEmpty(text) && this.activeFrame != null)
                 {
                     string name = this.activeFrame.Symbol + "_" + this.activeFrame.CompType;
                     Settings.LastWorkspaceName = name;
@@ -168,7 +168,7 @@ namespace ZalmeLin.Chart.Workspace
             BridgeFrame bridgeFrame = new BridgeFrame(wrapFrame, this.ActiveContext);
             HistoricModelInfo historicModelInfo = this.CreateHistoricModelInfo(bridgeFrame, false);
             HistoricQueryInfo historicQueryInfo = historicModelInfo.QueryInfo as HistoricQueryInfo;
-            if (string.IsNullOrEmpty(historicQueryInfo.stockItem.Code))
+            if (historicQueryInfo.stockItem == null || string.IsNullOrEmpty(historicQueryInfo.stockItem.Code))
             {
                 bridgeFrame.Dispose();
                 return;
@@ -252,8 +252,8 @@ namespace ZalmeLin.Chart.Workspace
                     return;
                 }
 
-                this.activeFrame.StartDate = historicQueryInfo.StartDate.ToString();
-                this.activeFrame.EndDate = historicQueryInfo.EndDate.ToString();
+                this.activeFrame.StartDate = InvariantUtility.ToString(historicQueryInfo.StartDate);
+                this.activeFrame.EndDate = InvariantUtility.ToString(historicQueryInfo.EndDate);
             }
             else
             {
