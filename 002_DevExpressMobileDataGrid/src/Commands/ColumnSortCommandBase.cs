@@ -16,7 +16,7 @@ namespace DevExpress.Mobile.DataGrid.Commands {
             Column.SortOrder = SortOrder;
         }
         protected override void UpdateUIStateCore(ICommandUIState state) {
-            state.Enabled = Column.CalculateActualAllowSort(Control.AllowSort);
+            state.Enabled = IsColumnValid && Column.CalculateActualAllowSort(Control.AllowSort);
             // Hidden whenever it is disabled, so a popup menu leaves out sort items for columns
             // that cannot be sorted.
             state.Visible = state.Enabled;
