@@ -12,10 +12,9 @@ namespace DevExpress.Mobile.DataGrid.Commands {
         /// </summary>
         readonly int m_value;
         /// <summary>
-        /// None and ColumnSortAscending both use 0, so they compare equal, hash the same and give
-        /// the same ToString.
+        /// None uses -1, so it stays distinct from ColumnSortAscending and every other command.
         /// </summary>
-        public static readonly GridCommandId None = new GridCommandId(0);
+        public static readonly GridCommandId None = new GridCommandId(-1);
         public static readonly GridCommandId ColumnSortAscending = new GridCommandId(0);
         public static readonly GridCommandId ColumnSortDescending = new GridCommandId(1);
         public static readonly GridCommandId ColumnSortNone = new GridCommandId(2);
