@@ -262,8 +262,8 @@ namespace DevExpress.Mobile.DataGrid {
 		/// is set, the source cannot sort itself and there is no grouping.
 		/// </summary>
 		bool UpdateSorter(bool forceSort) {
-			// DataSource must be non-null here when Comparer is set.
-			if(Comparer != null && !DataSource.SupportsSorting && this.GroupBy == null) {
+			// No sorted layer is built while DataSource is null.
+			if(Comparer != null && DataSource != null && !DataSource.SupportsSorting && this.GroupBy == null) {
 				bool result = false;
 				if(sortedDataSource == null) {
 					sortedDataSource = new SortedGridDataSource();
