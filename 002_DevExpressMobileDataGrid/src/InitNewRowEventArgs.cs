@@ -5,7 +5,7 @@ namespace DevExpress.Mobile.DataGrid {
 	/// </summary>
 	public class InitNewRowEventArgs : EventArgs {
 		IEditableRowData _EditableRowData;
-		IEditableRowData EditableRowData { set { _EditableRowData = value; } }
+		public IEditableRowData EditableRowData { get { return _EditableRowData; } private set { _EditableRowData = value; } }
 		public InitNewRowEventArgs(IEditableRowData editableRowData) {
 			EditableRowData = editableRowData;
 		}
