@@ -24,6 +24,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
             // With Cell set, each Visit reconfigures that cell instead of creating one. Clearing
             // it afterwards makes the next Create build new cells.
             factory.Cell = cell;
+            factory.UseFormEditorsFont = useFormEditorsFont;
             column.Visit(factory);
             factory.Cell = null;
             factory.Result = null;
