@@ -25,6 +25,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
             // The Visit methods read and may replace this field. It is cleared afterwards so the
             // next Create starts from a new editor.
             factory.cell = cell;
+            factory.UseFormEditorsFont = useFormEditorsFont;
             column.Visit(factory);
             factory.cell = null;
             factory.Result = null;
