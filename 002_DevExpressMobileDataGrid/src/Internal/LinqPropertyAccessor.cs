@@ -42,9 +42,9 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 		private Expression GenerateGetPropertyExpressionGeneric<T>(ParameterExpression result, Expression instance, string propertyName) {
 			var conv1 = Expression.Convert(instance, ObjectType);
 			var expr1 = Expression.PropertyOrField(conv1, propertyName);
-			// No conversion is applied here, so T must be assignable from the member type as it
-			// is. Otherwise building the getter throws.
-			var conv2 = expr1;
+			// The member value is converted to T, so value-type members are boxed or lifted as
+			// needed. Building the getter throws if no such conversion exists.
+			var conv2 = expr1.Type == typeof(T) ? (Expression)expr1 : Expression.Convert(expr1, typeof(T));
 			return Expression.Assign(result, conv2);
 		}
 		public override object GetValue(object obj) {
