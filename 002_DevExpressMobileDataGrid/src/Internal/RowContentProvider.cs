@@ -41,9 +41,10 @@ namespace DevExpress.Mobile.DataGrid.Internal {
                 CellData cellData = reuseCellData == null ? new CellData() : reuseCellData;
                 string fieldName = column.FieldName;
                 // A column with a non-negative FieldID carries that id in the index; Value is read
-                // from the row only on the branch below.
+                // from the row on both branches.
                 if (column.FieldID >= 0) {
                     cellData.Index = new CellIndex(rowHandle, column.FieldName, column.FieldID);
+                    cellData.Value = cachedRowData.GetFieldValue(fieldName);
                 }
                 else {
                     cellData.Index = new CellIndex(rowHandle, column.FieldName, -1);
