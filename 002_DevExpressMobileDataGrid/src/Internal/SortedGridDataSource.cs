@@ -29,7 +29,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
                 if(Comparer.SortOrder == DevExpress.Data.ColumnSortOrder.None) {
                     // The position is translated through the current map before the reset, so the
                     // same row stays selected.
-                    int selectedRow = IndexMap[SelectedRow];
+                    int selectedRow = SelectedRow >= 0 ? IndexMap[SelectedRow] : SelectedRow;
                     ResetIndexMap();
                     SelectedRow = selectedRow;
                 } else {
