@@ -22,10 +22,11 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 		}
 		void OnItemDataPropertyChanged(object sender, PropertyChangedEventArgs e) {
 			// The label update is queued on the dispatcher instead of running inside the
-			// property-changed callback. The current ItemData is read when the queued work runs.
+			// property-changed callback. The update is skipped if the view was rebound before the queued work runs.
+			TotalSummaryItemData data = ItemData;
 			ActionDispatcher.BackgroudDispatcher.Equeue(delegate() {
-				if(e.PropertyName == "SummaryText") {
-					string summaryText = ItemData.SummaryText;
+				if(e.PropertyName == "SummaryText" && data != null && data == ItemData) {
+					string summaryText = data.SummaryText;
 					InternalLabel.LabelText = summaryText;
 				}
 			});
