@@ -10,6 +10,7 @@ namespace DevExpress.Mobile.DataGrid {
         public bool IsCheckable { get; set; }
         public ICommand Command {
             get { return command; }
+            set { command = value; }
         }
         event EventHandler Click;
         /// <summary>
