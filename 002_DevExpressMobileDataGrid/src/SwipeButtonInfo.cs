@@ -25,7 +25,7 @@ namespace DevExpress.Mobile.DataGrid {
         public bool AutoCloseOnTap { get; set; }
         public SwipeButtonInfo() {
             TextColor = Color.White;
-            BackgroundColor = Color.White;
+            BackgroundColor = Color.Gray;
             ButtonName = string.Empty;
             AutoCloseOnTap = false;
         }
