@@ -85,8 +85,8 @@ namespace OxyPlot.Xamarin.Forms {
 				throw new InvalidOperationException(message);
 			}
 			BackgroundColor = global::Xamarin.Forms.Color.Transparent;
-			// Size changes push the new size to the model; the handler assumes Model is set and
-			// implements IPlotModel.
+			// Size changes push the new size to the model; the handler skips a null Model and
+			// assumes a set Model implements IPlotModel.
 			SizeChanged += PlotView_SizeChanged;
 		}
 
@@ -99,7 +99,7 @@ namespace OxyPlot.Xamarin.Forms {
 		{
 			// Bit 2 of DrawMask gates size propagation; the default of 2 leaves it on, and
 			// clearing that bit stops OnSize calls.
-			if ((DrawMask & 2) == 0)
+			if ((DrawMask & 2) == 0 || Model == null)
 				return;
 			Rectangle r = this.Bounds;
 			Model.OnSize (AndroidScale (r.Width), AndroidScale (r.Height));
