@@ -77,7 +77,7 @@ namespace ZalmeLin.Pages
         if (grid.RowDefinitions.Count > 0)
         {
           contentLayout.SetValue(Grid.RowSpanProperty, grid.RowDefinitions.Count);
-          contentLayout.SetValue(Grid.ColumnSpanProperty, grid.ColumnDefinitions.Count);
+          contentLayout.SetValue(Grid.ColumnSpanProperty, Math.Max(1, grid.ColumnDefinitions.Count));
         }
       }
     }
