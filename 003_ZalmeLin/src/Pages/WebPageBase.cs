@@ -31,7 +31,7 @@ namespace ZalmeLin.Pages
         void WebPageBase_SizeChanged(object sender, EventArgs e)
         {
             // Reloads only after a first load has happened; the news page is never reloaded.
-            if (LastLoaded && Url != Globals.NewsPage)
+            if (LastLoaded && Url != null && Url != Globals.NewsPage)
             {
                 SetSource2(Url, thisIsContent);
             }
