@@ -31,7 +31,8 @@ namespace DevExpress.Mobile.Core.Android
                 this.SetNativeControl(control);
             }
 
-            SetupHyperlink();
+            if (e.NewElement != null)
+                SetupHyperlink();
         }
 
         protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
