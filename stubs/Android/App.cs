@@ -208,6 +208,13 @@ namespace Android.Content
 		public string Action { get; private set; }
 		public Android.Net.Uri Data { get; private set; }
 		public string Type { get; private set; }
+		public ActivityFlags Flags { get; private set; }
+
+		public Intent AddFlags(ActivityFlags flags)
+		{
+			Flags |= flags;
+			return this;
+		}
 
 		public Intent SetDataAndType(Android.Net.Uri data, string type)
 		{
@@ -215,6 +222,12 @@ namespace Android.Content
 			Type = type;
 			return this;
 		}
+	}
+
+	[Flags]
+	public enum ActivityFlags
+	{
+		NewTask = 268435456,
 	}
 
 	public class ActivityNotFoundException : Exception

@@ -19,6 +19,7 @@ namespace DevExpress.Mobile.Core.Internal
 			Intent intent = new Intent(global::Android.Content.Intent.ActionView);
 			global::Android.Net.Uri uri = global::Android.Net.Uri.FromFile(file);
 			intent = intent.SetDataAndType(uri, "application/vnd.ms-excel");
+			intent.AddFlags(ActivityFlags.NewTask);
 			try
 			{
 				Application.Context.StartActivity(intent);
