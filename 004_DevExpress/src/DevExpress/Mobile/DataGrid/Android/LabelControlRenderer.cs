@@ -30,7 +30,7 @@ namespace DevExpress.Mobile.DataGrid.Android {
 						UpdateLabelText();
 					else
 						if(e.PropertyName == "FontSize")
-							UpdateTextColor();
+							UpdateTextSize();
 						else if(e.PropertyName == "FontUnderline" || e.PropertyName == "FontStrikeout")
 							UpdateFlags();
 						else
