@@ -22,7 +22,7 @@ namespace DevExpress.Mobile.DataGrid.Android
 
             // Control is null until the native switch exists. Null captions keep the platform's
             // default text.
-            if (Control != null)
+            if (Control != null && SwitchControl != null)
             {
                 if (SwitchControl.TextOff != null)
                 {
