@@ -36,6 +36,11 @@ namespace DevExpress.Mobile.DataGrid.Android
                 }
             }
 
+            if (TextElement == null || Control == null)
+            {
+                return;
+            }
+
             Control.SetBackgroundColor(TextElement.BackgroundColor.ToAndroid());
             Control.SetTextColor(TextElement.FontColor.ToAndroid());
             Control.SetTypeface(TextElement.Font.ToTypeface(), TextElement.Font.ToTypeface().Style);
