@@ -15,6 +15,7 @@ using Base.Services.Socket;
 using Base.Util;
 using Base.Xml;
 using ZalmeLin.Chart.Bridge;
+using ZalmeLin.Chart.Historic;
 using ZalmeLin.Chart.Main;
 using ZalmeLin.Chart.Pages.Models;
 using ZalmeLin.Common;
@@ -63,23 +64,24 @@ namespace ZalmeLin.Tests
 		static readonly DateTime FirstDay = new DateTime(2025, 1, 2);
 
 		/// <summary>
-		/// A HistoryEx reply of daily bars from FirstDay, prices with 2 decimals rising 0.10 a day.
+		/// A HistoryEx reply of daily bars from FirstDay, prices with 2 decimals rising 0.10 a day;
+		/// or of bars of another type, from another day, a given number of days apart.
 		/// </summary>
-		internal static byte[] HistoryReply(int days)
+		internal static byte[] HistoryReply(int days, HistoricDataSetType type = HistoricDataSetType.Day, DateTime? from = null, uint daysApart = 1)
 		{
 			var body = new MemoryStream();
 			var w = new BinaryWriter(body);
 			w.Write((ushort)9);
 			w.Write(StockId);
-			w.Write((ushort)HistoricDataSetType.Day);
+			w.Write((ushort)type);
 			w.Write((short)1);
 			w.Write(86400);
 			w.Write(0f);
 			w.Write(0f);
-			uint first = (uint)(FirstDay.AddHours(-8) - new DateTime(1970, 1, 1)).TotalSeconds;
+			uint first = (uint)((from ?? FirstDay).AddHours(-8) - new DateTime(1970, 1, 1)).TotalSeconds;
 			for (int i = 0; i < days; i++)
 			{
-				w.Write(i == 0 ? first / 86400 : 1u);
+				w.Write(i == 0 ? first / 86400 : daysApart);
 				w.Write(20);				// open - low
 				w.Write(50);				// high - low
 				w.Write(1000 + 10 * i);		// low
@@ -137,6 +139,31 @@ namespace ZalmeLin.Tests
 			Assert.False(chart.FrameCtx.Proxy.IsDownloadInProgress);
 			Assert.Equal(300, chart.FrameCtx.Proxy.RecordCount);
 			Assert.True(chart.FrameCtx.IsInicialized);
+		}
+
+		[Fact]
+		public void AQueryKeptWhileWaitingIsSentOnceWhenTheReplyComes()
+		{
+			var proxy = (HistoricDataProxy)chart.FrameCtx.Proxy;
+			proxy.QueryUpdate();
+			proxy.QueryUpdate();
+			transport.Deliver(HistoryReply(1, HistoricDataSetType.Day, FirstDay.AddDays(299)));
+			transport.Deliver(HistoryReply(1, HistoricDataSetType.Day, FirstDay.AddDays(299)));
+
+			Assert.Equal(3, transport.Sent.Count);
+		}
+
+		[Fact]
+		public void ALaterDayOfTheLastWeekUpdatesTheWeeklyBar()
+		{
+			chart.FrameCtx.Study.SetCompTypeAndUnits(new ChartPeriodBase(HistoricDataSetType.Week, 1));
+			// Ten Mondays, the last 2025-01-06; then the Friday of that week.
+			transport.Deliver(HistoryReply(10, HistoricDataSetType.Week, new DateTime(2024, 11, 4, 8, 0, 0), 7));
+			((HistoricDataProxy)chart.FrameCtx.Proxy).QueryUpdate();
+			transport.Deliver(HistoryReply(1, HistoricDataSetType.Week, new DateTime(2025, 1, 10, 8, 0, 0)));
+
+			Assert.Equal(10, chart.FrameCtx.Proxy.RecordCount);
+			Assert.Equal(10.30, chart.FrameCtx.Proxy[9, 4], 4);
 		}
 
 		[Fact]
