@@ -20,12 +20,12 @@ namespace Base.DataSet
         /// This is the direction indication of the last record changes, it is very useful for presentation
         /// to give the color hints...
         /// </summary>
-        private DataSetTrend ds;
+        private DataSetTrend trend;
         protected DataSetTrend Trend
         {
             set
             {
-                ds = value;
+                trend = value;
             }
         }
 

@@ -25,8 +25,8 @@ namespace Base.DataSet
         public double LocalMin { get; internal set;}
         public double LocalMax { get; internal set;}
         public bool IsViolationChange { get; set; }
-        internal bool IsDayChanged { set { du = value; } }
-        private bool du;
+        internal bool IsDayChanged { set { isDayChanged = value; } }
+        private bool isDayChanged;
 
         public int UpdatedCount { get; set; }
         public int AppendCount { get; internal set; }

@@ -378,8 +378,8 @@ namespace Base.DataSet.Historic
                 {
                     // Minutes since midnight, e.g. 09:30 gives 570, compared with the session's
                     // first start.
-                    int balance = Time.Hour * 60 + Time.Minute;
-                    if (balance >= Exchange.Start[0])
+                    int minuteOfDay = Time.Hour * 60 + Time.Minute;
+                    if (minuteOfDay >= Exchange.Start[0])
                         return true;
                     // A Friday first bar with Saturday or Monday data counts as the same session
                     // across the weekend.

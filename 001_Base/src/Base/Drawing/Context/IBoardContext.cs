@@ -186,15 +186,15 @@ namespace Base.Drawing.Context
         /// </summary>
         public double InverseFy(double devY)
         {
-            double bottomTx = YRange.Bottom;
-            double top_bottomTx = YRange.Top;
+            double bottom = YRange.Bottom;
+            double top = YRange.Top;
             var rangeHeight = netHeight; // netrect.Height
 
-            var rateTop = tx(top_bottomTx) - tx(bottomTx);
+            var rateTop = tx(top) - tx(bottom);
 
             var relY = devY - margin.Top;   //netrect.Top
 
-            return inverseTx(rateTop * ((rangeHeight - relY) / rangeHeight) + tx(bottomTx));
+            return inverseTx(rateTop * ((rangeHeight - relY) / rangeHeight) + tx(bottom));
         }
 
         internal void ForEachPrice(Action<PriceSeparator> action)

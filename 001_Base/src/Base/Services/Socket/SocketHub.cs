@@ -15,7 +15,7 @@ namespace Base.Services.Socket
     {
         public static ITransPortFactory _socketFactory;
         internal static SocketLoginService ls;
-        private static DateTime de;
+        private static DateTime startedTime;
         public static void Sleep()
         {
             if (ls != null)
@@ -42,7 +42,7 @@ namespace Base.Services.Socket
             }
         }
 
-        private static DateTime StartedTime { set { de = value; } }
+        private static DateTime StartedTime { set { startedTime = value; } }
 
         static SocketHub()
         {

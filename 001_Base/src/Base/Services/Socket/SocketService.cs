@@ -88,7 +88,7 @@ namespace Base.Services.Socket
                     transport = null;
                 }
         }
-        private bool GetIPAdresses(string ip)
+        private bool IsNumericAddress(string ip)
         {
             bool r=true;
             for (int i = 0; i < ip.Length; i++)
@@ -110,7 +110,7 @@ namespace Base.Services.Socket
             {
                 // Entries holding only digits and dots go to list 0, and anything else, such as
                 // host names, goes to list 1.
-                ipS[GetIPAdresses(ipSave[i])?0:1].Add(ipSave[i]);
+                ipS[IsNumericAddress(ipSave[i])?0:1].Add(ipSave[i]);
             }
             //优先连接字符类IP
             if (!transport.IsConnected)
@@ -118,10 +118,10 @@ namespace Base.Services.Socket
                     IPCount = ipS[1].Count;
                     // A random start spreads clients across servers and each host is then tried in
                     // turn. Random.Next(0) returns 0, so an empty list tries nothing.
-                    int ip_100 = randomer.Next(IPCount);
+                    int startOffset = randomer.Next(IPCount);
                     for (int i = 0; i < IPCount; i++)
                     {
-                        int index = (i + ip_100) % IPCount;
+                        int index = (i + startOffset) % IPCount;
                         Task a = transport.ConnectAsync(ipS[1][index], Context.Settings.Port);
                         // Each host attempt blocks until it finishes before the next one starts.
                         a.Wait();
@@ -137,19 +137,19 @@ namespace Base.Services.Socket
                 if (!transport.IsConnected && ipS[0].Count > 0)
                 {
                     IPCount = ipS[0].Count;
-                    int ip_100 = randomer.Next(IPCount);
+                    int startOffset = randomer.Next(IPCount);
                     List<Task> t = new List<Task>();
-                    List<ITransportResource> tt = new List<ITransportResource>();
+                    List<ITransportResource> transports = new List<ITransportResource>();
                     try
                     {
-                        ip_100 = randomer.Next(IPCount);
+                        startOffset = randomer.Next(IPCount);
                         for (int i = 0; i < IPCount; i++)
                         {
                             // Numeric addresses are dialed all at once on separate transports, and
                             // the first to connect wins.
-                            tt.Add(SocketHub._socketFactory.Create());
-                            int index = (i + ip_100) % IPCount;
-                            t.Add(tt[i].ConnectAsync(ipS[0][index],Context.Settings.Port));
+                            transports.Add(SocketHub._socketFactory.Create());
+                            int index = (i + startOffset) % IPCount;
+                            t.Add(transports[i].ConnectAsync(ipS[0][index],Context.Settings.Port));
                         }
                     }
                     catch (Exception) { }
@@ -161,16 +161,16 @@ namespace Base.Services.Socket
                             // If the finished task is not connected, its transport is dropped and
                             // the wait goes on over the rest until none are left.
                             int item=Task.WaitAny(ar);
-                            if (item>= 0 && tt[item].IsConnected)
+                            if (item>= 0 && transports[item].IsConnected)
                             {
                                 // Destroy unhooks and clears the old transport. Startup then hooks
                                 // events onto the winner, and the losers are disconnected.
                                 Destroy();
-                                transport = tt[item];
+                                transport = transports[item];
                                 Context.Settings.IP = transport.ip;
                                 Context.Settings.IPReal = transport.ip;
                                 Startup();
-                                foreach (ITransportResource i in tt)
+                                foreach (ITransportResource i in transports)
                                 {
                                     if (i!= null && !i.Equals(transport))
                                     {
@@ -179,8 +179,8 @@ namespace Base.Services.Socket
                                 }
                                 break;
                             }
-                            tt[item].DisconnectAsync();
-                            tt.RemoveAt(item);
+                            transports[item].DisconnectAsync();
+                            transports.RemoveAt(item);
                             t.RemoveAt(item);
                             if (t.Count <= 0)
                                 break;
@@ -437,12 +437,12 @@ namespace Base.Services.Socket
         /// <summary>
         /// A single reader is reused, so a reader returned earlier is repointed by the next call.
         /// </summary>
-        protected FlatBufferReader GetReader(FlatBuffers.ByteBuffer bb, int off,int Count)
+        protected FlatBufferReader GetReader(FlatBuffers.ByteBuffer bb, int off,int endPos)
         {
             if (readerThis == null)
-                readerThis = new FlatBufferReader(bb, off, Count);
+                readerThis = new FlatBufferReader(bb, off, endPos);
             else
-                readerThis.SetBuffer(bb, off, Count);
+                readerThis.SetBuffer(bb, off, endPos);
             return readerThis;
         }
         protected FlatBufferReader DecompressBuffer(byte[] inBuffer,int offset, int count)

@@ -25,7 +25,7 @@ namespace Base.Drawing.Calculus.Scale
         protected IFrameContext FrameCtx;
         private List<PriceSeparator> separators = new List<PriceSeparator>();
         internal abstract double FromPercent(double pct);
-        internal abstract double ToPercent(double min);
+        internal abstract double ToPercent(double value);
 
         public Double Multiplier { get; private set; }
 

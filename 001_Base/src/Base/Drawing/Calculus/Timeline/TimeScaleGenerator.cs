@@ -350,16 +350,16 @@ namespace Base.Drawing.Calculus.Timeline
         private bool TryAddInterval(out int index, DateTime dt, int left, int right, int value, TimeDelimiterType type, int deep)
         {
             index = -1;
-            int num = this.GetDateIndex(left, right, value, type);
+            int barIndex = this.GetDateIndex(left, right, value, type);
             // If the bar before left already had this value, the value did not start at left, so
             // left is not labelled as its first bar.
-            if (num == left && left > 0 && GetDateValue(left - 1, type) == value)
+            if (barIndex == left && left > 0 && GetDateValue(left - 1, type) == value)
                 return false;
 
-            if (num >= _FrameCtx.Left)
+            if (barIndex >= _FrameCtx.Left)
             {
-                double num2 = _FrameCtx.Fx(num);
-                if (num2 < 0.0)
+                double x = _FrameCtx.Fx(barIndex);
+                if (x < 0.0)
                     return false;
                 string label = FormatDate(dt, type);
                 // Label width is doubled to keep a gap around date labels: 40 each becomes 80
@@ -368,11 +368,11 @@ namespace Base.Drawing.Calculus.Timeline
 
                 // A label cut off at the left edge is kept only when its bar lies right of the
                 // first visible bar.
-                if (num2 - width / 2.0 >= 0.0 || num > _FrameCtx.Left)
+                if (x - width / 2.0 >= 0.0 || barIndex > _FrameCtx.Left)
                 {
-                    if (AddInterval(num, label, num2, width, deep, type))
+                    if (AddInterval(barIndex, label, x, width, deep, type))
                     {
-                        index = num;
+                        index = barIndex;
                         return true;
                     }
                 }
@@ -386,37 +386,37 @@ namespace Base.Drawing.Calculus.Timeline
         /// </summary>
         private DateTime CreateDate(int left, int value, TimeDelimiterType type)
         {
-            DateTime value2 = DateTime.MinValue;
+            DateTime date = DateTime.MinValue;
             switch (type)
             {
                 case TimeDelimiterType.Year:
-                    value2 = new DateTime(value, 1, 1, 0, 0, 0);
+                    date = new DateTime(value, 1, 1, 0, 0, 0);
                     break;
                 case TimeDelimiterType.Month:
                     if (value > 0 && value <= 12)
-                        value2 = new DateTime(this.GetDateValue(left, TimeDelimiterType.Year), value, 1, 0, 0, 0);
+                        date = new DateTime(this.GetDateValue(left, TimeDelimiterType.Year), value, 1, 0, 0, 0);
                     break;
                 case TimeDelimiterType.Day:
                     int year = this.GetDateValue(left, TimeDelimiterType.Year);
                     int month = this.GetDateValue(left, TimeDelimiterType.Month);
                     // The day limit follows the actual month; February 2023 allows 1..28.
                     if (value > 0 && value <= DateTime.DaysInMonth(year, month))
-                        value2 = new DateTime(year, month, value, 0, 0, 0);
+                        date = new DateTime(year, month, value, 0, 0, 0);
                     break;
                 case TimeDelimiterType.Hour:
                     if (value >= 0 && value <= 23)
-                        value2 = new DateTime(this.GetDateValue(left, TimeDelimiterType.Year), this.GetDateValue(left, TimeDelimiterType.Month), this.GetDateValue(left, TimeDelimiterType.Day), value, 0, 0);
+                        date = new DateTime(this.GetDateValue(left, TimeDelimiterType.Year), this.GetDateValue(left, TimeDelimiterType.Month), this.GetDateValue(left, TimeDelimiterType.Day), value, 0, 0);
                     break;
                 case TimeDelimiterType.Minute:
                     if (value >= 0 && value <= 59)
-                        value2 = new DateTime(this.GetDateValue(left, TimeDelimiterType.Year), this.GetDateValue(left, TimeDelimiterType.Month), this.GetDateValue(left, TimeDelimiterType.Day), this.GetDateValue(left, TimeDelimiterType.Hour), value, 0);
+                        date = new DateTime(this.GetDateValue(left, TimeDelimiterType.Year), this.GetDateValue(left, TimeDelimiterType.Month), this.GetDateValue(left, TimeDelimiterType.Day), this.GetDateValue(left, TimeDelimiterType.Hour), value, 0);
                     break;
                 case TimeDelimiterType.Second:
                     if (value >= 0 && value <= 59)
-                        value2 = new DateTime(this.GetDateValue(left, TimeDelimiterType.Year), this.GetDateValue(left, TimeDelimiterType.Month), this.GetDateValue(left, TimeDelimiterType.Day), this.GetDateValue(left, TimeDelimiterType.Hour), this.GetDateValue(left, TimeDelimiterType.Minute), value);
+                        date = new DateTime(this.GetDateValue(left, TimeDelimiterType.Year), this.GetDateValue(left, TimeDelimiterType.Month), this.GetDateValue(left, TimeDelimiterType.Day), this.GetDateValue(left, TimeDelimiterType.Hour), this.GetDateValue(left, TimeDelimiterType.Minute), value);
                     break;
             }
-            return value2;
+            return date;
         }
 
         /// <summary>
@@ -491,9 +491,9 @@ namespace Base.Drawing.Calculus.Timeline
                     return 60;
                 default:
                     string text = TimeScaleGenerator.FormatDate(DateTime.Now, type);
-                    double num = Math.Max(40, GetLabelWidth(text));
+                    double labelWidth = Math.Max(40, GetLabelWidth(text));
                     double netWidth = _FrameCtx.NetWidth;
-                    int val = (int)Math.Ceiling(netWidth / num);
+                    int val = (int)Math.Ceiling(netWidth / labelWidth);
                     return Math.Min(right - left + 1, val);
             }
         }

@@ -266,7 +266,7 @@ namespace Base.Services.Socket.Historic
             int id = reader.GetInt();
             ushort dataType = reader.GetUshort();
             short compUnits = reader.GetShort();
-            int zero = reader.GetInt();
+            int timeScale = reader.GetInt();
 
             if (id != localInfo.stockItem.ID || dataType != (ushort)localInfo.DataType || compUnits != localInfo.CompUnits)
             {
@@ -291,23 +291,23 @@ namespace Base.Services.Socket.Historic
                         historyList.Add(new HistoricRecord());
                     }
                 }
-                float dd = (float)Math.Pow(10, stock.Dec);
+                float priceScale = (float)Math.Pow(10, stock.Dec);
                 uint lastDateTime = 0;
                 for (int i = 0; i < block; i++)
                 {
                     var rd = historyList[i];
                     var p = reader.GetUint();
-                    lastDateTime += p * (uint)zero;
+                    lastDateTime += p * (uint)timeScale;
                     rd.dateTime = lastDateTime;
                     int s1;
                     s1 = reader.GetInt();
-                    rd.Open = s1 / dd;
+                    rd.Open = s1 / priceScale;
                     s1 = reader.GetInt();
-                    rd.High = s1 / dd;
+                    rd.High = s1 / priceScale;
                     s1 = reader.GetInt();
-                    rd.Low = s1 / dd;
+                    rd.Low = s1 / priceScale;
                     s1 = reader.GetInt();
-                    rd.Close = s1 / dd;
+                    rd.Close = s1 / priceScale;
 
                     float s2;
                     s2 = reader.GetFloat();
