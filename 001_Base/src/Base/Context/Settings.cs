@@ -236,14 +236,12 @@ namespace Base.Context
 
         public static void SetChartStudyContent(string name, string xml)
         {
-            string key = "Workspace.Content." + name;
-            putValue(key, xml);
+            putValue("Workspace.Content." + name, xml);
         }
 
         public static string GetChartStudyContent(string name)
         {
-            string key = "Workspace.Content." + name;
-            return getValue<string>(key, null);
+            return getValue<string>("Workspace.Content." + name, null);
         }
 
         #endregion

@@ -129,7 +129,7 @@ namespace Base.DataSet
             // not also call RegisterProductor themselves.
             this.Consumers.Add(consumer);
 
-            consumer.RegisterProductor((IDataProductor)this);
+            consumer.RegisterProductor(this);
         }
 
         public void UnregisterConsumer(IDataConsumer consumer)

@@ -304,14 +304,14 @@ namespace Base.DataSet.Historic
         {
             get
             {
-                this._CurrentRecord.Open = (float)open[index];
-                this._CurrentRecord.High = (float)high[index];
-                this._CurrentRecord.Low = (float)low[index];
-                this._CurrentRecord.Close = (float)close[index];
+                this._CurrentRecord.Open = open[index];
+                this._CurrentRecord.High = high[index];
+                this._CurrentRecord.Low = low[index];
+                this._CurrentRecord.Close = close[index];
                 // Volume passes through UInt64, dropping any fraction before it becomes a float.
                 this._CurrentRecord.Volume = (float)(UInt64)vol[index];
-                this._CurrentRecord.Oi = (float)oi[index];
-                this._CurrentRecord.Amount = (float)amount[index];
+                this._CurrentRecord.Oi = oi[index];
+                this._CurrentRecord.Amount = amount[index];
                 this._CurrentRecord.dateTime = TimeSerial.GetTime(index);
                 return this._CurrentRecord;
             }
@@ -480,8 +480,8 @@ namespace Base.DataSet.Historic
                             // before comparing with LastV.
                             if (adj != 1)
                             {
-                                v = (float)(v / adj);
-                                a = (float)(a / adj);
+                                v = v / adj;
+                                a = a / adj;
                             }
 
                             // A repeated or lower cumulative volume is ignored, so each quote

@@ -114,7 +114,7 @@ namespace Base.DataSet.Historic
             {
                 case LocalQueryMode.ByDateRange:
                     TimeSpan delta = EndDate - StartDate;
-                    HistoricDataSetType type = (HistoricDataSetType)DataType;
+                    HistoricDataSetType type = DataType;
                     if (type == HistoricDataSetType.Minute)
                     {
                         // Minute ranges are capped at 6 days per unit, e.g. 5-minute units allow

@@ -7,8 +7,7 @@ namespace Base.DataSet.Historic
         internal static HistoricDataSet Create(HistoricModelInfo info)
         {
             HistoricQueryInfo q = info.QueryInfo as HistoricQueryInfo;
-            HistoricDataSet hds = new HistoricDataSetEx(info);
-            return hds;
+            return new HistoricDataSetEx(info);
         }
 
         internal static HistoricLayout ParseChartLayout(string value)

@@ -122,9 +122,8 @@ namespace Base.Services.Socket
                     for (int i = 0; i < IPCount; i++)
                     {
                         int index = (i + startOffset) % IPCount;
-                        Task a = transport.ConnectAsync(ipS[1][index], Context.Settings.Port);
                         // Each host attempt blocks until it finishes before the next one starts.
-                        a.Wait();
+                        transport.ConnectAsync(ipS[1][index], Context.Settings.Port).Wait();
                         if (transport.IsConnected)
                         {
                             Context.Settings.IP = transport.ip;
@@ -343,8 +342,7 @@ namespace Base.Services.Socket
             if (transport == null)
                 return;
             finish = finishedAction;
-            Task t = new Task(() => ExecuteAsyn(bytesData));
-            t.Start();
+            new Task(() => ExecuteAsyn(bytesData)).Start();
         }
         #endregion
 

@@ -333,8 +333,7 @@ namespace Base.Drawing.Calculus.Timeline
                 }
                 catch (OverflowException)
                 {
-                    TimeAxisManager timeAxisManager = null;
-                    return timeAxisManager;
+                    return null;
                 }
                 if (maximumValue - minimumValue < axisManager.Interval)
                     return null;
@@ -424,8 +423,7 @@ namespace Base.Drawing.Calculus.Timeline
         /// </summary>
         private static double GetLabelWidth(string label)
         {
-            double result = 40.0;
-            return result;
+            return 40.0;
         }
 
         private static TimeDelimiterType GetSubtype(TimeDelimiterType type)

@@ -93,8 +93,7 @@ namespace Base.Services.Socket.Historic
             if (isConnected && !m_bDisconnectRequest)
                 if (isWaiting)
                 {
-                    bool b = DateTime.Now - LastTime > ConnectTime;
-                    if (b)
+                    if (DateTime.Now - LastTime > ConnectTime)
                     {
                         Pause();
                         LastTime = DateTime.Now;
@@ -213,8 +212,7 @@ namespace Base.Services.Socket.Historic
             Globals.VarIDDict.TryGetValue(id, out stock);
             if (stock != null)
             {
-                int s = reader.SizeLeft;
-                int block = s / (8 * 4);
+                int block = reader.SizeLeft / (8 * 4);
                 if (block == 0) { return; }
 
                 HistoricRecordCollection records = new HistoricRecordCollection();
@@ -232,8 +230,7 @@ namespace Base.Services.Socket.Historic
                 for (int i = 0; i < block; i++)
                 {
                     var rd = historyList[i];
-                    var p = reader.GetUint();
-                    rd.dateTime = p;
+                    rd.dateTime = reader.GetUint();
                     float s1;
                     s1 = reader.GetFloat();
                     rd.Open = s1;
@@ -276,8 +273,7 @@ namespace Base.Services.Socket.Historic
             Globals.VarIDDict.TryGetValue(id, out stock);
             if (stock != null)
             {
-                int s = reader.SizeLeft;
-                int block = s / (8 * 4);
+                int block = reader.SizeLeft / (8 * 4);
                 if (block == 0) { return; }
                 HistoricRecordCollection records = new HistoricRecordCollection();
                 records.Capacity = block;

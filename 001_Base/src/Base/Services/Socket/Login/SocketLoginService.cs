@@ -58,8 +58,7 @@ namespace Base.Services.Socket.Login
         {
             if (isConnected && !m_bDisconnectRequest) if (StockItem.LoginOK)
                 {
-                    bool b = DateTime.Now - LastTime > ConnectTime;
-                    if (b)
+                    if (DateTime.Now - LastTime > ConnectTime)
                     {
                         Pause();
                         LastTime = DateTime.Now;
@@ -606,8 +605,7 @@ namespace Base.Services.Socket.Login
         {
             LastTime = DateTime.Now;
             ExceptionReported = false;
-            var t = Task.Delay(1000);
-            t.Wait();
+            Task.Delay(1000).Wait();
             if (SaveLoginOK)
             {
                 ReloginCount++;
