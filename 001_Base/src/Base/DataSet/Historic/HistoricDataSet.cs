@@ -413,8 +413,8 @@ namespace Base.DataSet.Historic
                 {
                     // Cumulative volume and amount minus the last seen totals give this tick's
                     // increment, e.g. 1500 - 1200 = 300.
-                    float fv = info.Value[17] - info.LastV;
-                    float fa = info.Value[18] - info.LastA;
+                    float fv = info.Value[(byte)VCPIndex.VolumeIndex] - info.LastV;
+                    float fa = info.Value[(byte)VCPIndex.AmountIndex] - info.LastA;
                     // Only a rising cumulative volume changes the bar; otherwise only a
                     // close-change flag sends a notify.
                     if (fv > 0)
@@ -422,10 +422,10 @@ namespace Base.DataSet.Historic
                         lr.Amount += fa;
                         lr.Volume += fv;
 
-                        info.LastA = info.Value[18];
-                        info.LastV = info.Value[17];
+                        info.LastA = info.Value[(byte)VCPIndex.AmountIndex];
+                        info.LastV = info.Value[(byte)VCPIndex.VolumeIndex];
 
-                        float v = (float)info.Value[4];
+                        float v = info.Value[(byte)VCPIndex.PriceIndex];
                         // High and low are checked with else-if, so one price updates at most one
                         // extreme.
                         if (lr.High < v)
@@ -472,8 +472,8 @@ namespace Base.DataSet.Historic
                         // bar.
                         if (info.DateTime < (this.LastRecord.DateTime + SpanDay))
                         {
-                            float v = info.Value[17];
-                            float a = info.Value[18];
+                            float v = info.Value[(byte)VCPIndex.VolumeIndex];
+                            float a = info.Value[(byte)VCPIndex.AmountIndex];
                             float adj = (info.Exchange.Market == 18515 
                                 || info.Exchange.Market == 23123) ? 100 : 1;
                             // For the two listed markets raw volume and amount are divided by 100
@@ -493,8 +493,8 @@ namespace Base.DataSet.Historic
                             lr.Amount += a - info.LastA;
                             info.LastV = v;
                             info.LastA = a;
-                            lr.Oi = info.Value[19];
-                            lr.Close = info.Value[4];
+                            lr.Oi = info.Value[(byte)VCPIndex.OpenInterestIndex];
+                            lr.Close = info.Value[(byte)VCPIndex.PriceIndex];
                             if (lr.Close < lr.Low)
                                 lr.Low = lr.Close;
                             else if (lr.Close > lr.High)

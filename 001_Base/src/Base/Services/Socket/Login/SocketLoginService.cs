@@ -353,7 +353,7 @@ namespace Base.Services.Socket.Login
                         if (item.hasData)
                         {
                             change.ChangeFlag |= ((ulong)1L << index);
-                            if (index == 4)
+                            if (index == (byte)VCPIndex.PriceIndex)
                             {
                                 change.ChangeFlag |= (ulong)1 << 6;
                                 change.ChangeFlag |= (ulong)1 << 7;
