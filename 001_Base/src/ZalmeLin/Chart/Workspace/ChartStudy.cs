@@ -294,9 +294,9 @@ namespace ZalmeLin.Chart.Workspace
             }
             HistoricModelInfo historicModelInfo = this.CreateHistoricModelInfo(false);
             HistoricQueryInfo historicQueryInfo = historicModelInfo.QueryInfo as HistoricQueryInfo;
-            bool flag = units < historicQueryInfo.CompUnits;
+            bool unitsDecreased = units < historicQueryInfo.CompUnits;
             historicQueryInfo.CompUnits = units;
-            if (flag)
+            if (unitsDecreased)
             {
                 historicQueryInfo.AdjustQueryInterval();
             }

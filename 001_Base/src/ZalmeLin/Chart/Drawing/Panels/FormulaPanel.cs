@@ -109,12 +109,12 @@ namespace ZalmeLin.Chart.Drawing.Panels
 
 		protected override void OnFormulaDataSetCreated(FormulaModelInfo model)
 		{
-			FormulaContext fashionCtx = BoardCtx as FormulaContext;
+			FormulaContext formulaCtx = BoardCtx as FormulaContext;
 			// Data x is mapped through the frame's Fx and y through this board's Fy, so the
 			// formula uses this panel's own scale.
 			_FormulaUI = new Planes.FormulaUI(
 				FrameCtx,
-				fashionCtx,
+				formulaCtx,
 				false,
 				(x, y) =>
 					{
@@ -125,7 +125,7 @@ namespace ZalmeLin.Chart.Drawing.Panels
 				);
 
 			// This subscription is removed in OnFormulaDataSetDestroyed.
-			fashionCtx.Formula.FormulaStyleChanged += OnFormulaStyleChanged;
+			formulaCtx.Formula.FormulaStyleChanged += OnFormulaStyleChanged;
 			base.OnFormulaDataSetCreated(model);
 		}
 
@@ -148,16 +148,16 @@ namespace ZalmeLin.Chart.Drawing.Panels
 		protected override void OnFormulaDataSetDestroyed(object id)
 		{
 			SelectionManager.SelectionChanged -= OnManagerSelectionChanged;
-			FormulaContext fashionCtx = BoardCtx as FormulaContext;
-			fashionCtx.Formula.FormulaStyleChanged -= OnFormulaStyleChanged;
+			FormulaContext formulaCtx = BoardCtx as FormulaContext;
+			formulaCtx.Formula.FormulaStyleChanged -= OnFormulaStyleChanged;
 			base.OnFormulaDataSetDestroyed(id);
 		}
 
 		protected override void OnWorkspaceLoaded(object sender, EventArgs e)
 		{
-			FormulaContext fashionCtx = BoardCtx as FormulaContext;
+			FormulaContext formulaCtx = BoardCtx as FormulaContext;
 
-			FormulaModelInfo model = fashionCtx.Formula.ModelInfo as FormulaModelInfo;
+			FormulaModelInfo model = formulaCtx.Formula.ModelInfo as FormulaModelInfo;
 
 			int frameId = model.Sync.FrameId;
 			int boardId = model.Sync.BoardId;

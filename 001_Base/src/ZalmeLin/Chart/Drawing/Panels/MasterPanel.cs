@@ -81,10 +81,10 @@ namespace ZalmeLin.Chart.Drawing.Panels
 		{
 			// The context comes from the frame's slave for the model, but y still goes through
 			// this board's Fy, so overlays share the price scale.
-			FormulaContext fashionCtx = FrameCtx.GetSlave(model) as FormulaContext;
+			FormulaContext formulaCtx = FrameCtx.GetSlave(model) as FormulaContext;
 			FormulaUI formula = new FormulaUI(
 				FrameCtx,
-				fashionCtx,
+				formulaCtx,
 				true,
 				(x, y) =>
 					{
@@ -97,7 +97,7 @@ namespace ZalmeLin.Chart.Drawing.Panels
 			// Dictionary.Add throws if the same model is created twice.
 			formulas.Add(model, formula);
 
-			fashionCtx.Formula.FormulaStyleChanged += OnFormulaStyleChanged;
+			formulaCtx.Formula.FormulaStyleChanged += OnFormulaStyleChanged;
 			FrameCtx.StartUpdatingFormulaDataSet(model);
 		}
 
@@ -272,7 +272,7 @@ namespace ZalmeLin.Chart.Drawing.Panels
 			// through.
 			historicUI.Draw(rc, FrameCtx, BoardCtx, OnlyLast);
 
-			testDrawPctLine(rc);
+			DrawPctLine(rc);
 		}
 
 		private void DrawFormulasCore(IRenderContext rc , bool OnlyLast)
@@ -288,7 +288,7 @@ namespace ZalmeLin.Chart.Drawing.Panels
 				formulas[id].Draw(rc, FrameCtx, BoardCtx, OnlyLast);
 		}
 
-		private void testDrawPctLine(IRenderContext rc)
+		private void DrawPctLine(IRenderContext rc)
 		{
 			if (FrameCtx.Transformer.DataTransform == TransformType.Percentual)
 			{

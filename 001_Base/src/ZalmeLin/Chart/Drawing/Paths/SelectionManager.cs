@@ -9,12 +9,12 @@ namespace ZalmeLin.Chart.Drawing.Paths
     /// </summary>
     class SelectionManager
     {
-        private static FormulaUI bs;
+        private static FormulaUI selected;
         internal static EventHandler SelectionChanged;
 
         internal static FormulaUI Selected
         {
-            get { return bs; }
+            get { return selected; }
         }
     }
 }

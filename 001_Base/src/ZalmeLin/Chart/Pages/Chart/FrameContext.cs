@@ -331,9 +331,9 @@ namespace ZalmeLin.Chart.Pages.Chart
             // 10 and right 60 with minval 55 becomes left 5 and right 55.
             if (right > minval && left > 0)
             {
-                int ssmv = Math.Min(left, right - minval);
-                left -= ssmv;
-                right -= ssmv;
+                int shift = Math.Min(left, right - minval);
+                left -= shift;
+                right -= shift;
             }
             zi.Left = Math.Max(0, left);
             zi.Right = right;

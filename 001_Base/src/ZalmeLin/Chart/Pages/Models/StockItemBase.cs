@@ -203,9 +203,9 @@ namespace ZalmeLin.Chart.Pages.Models
 		/// </summary>
 		public bool GetSwap(UInt64 Flag)
 		{
-			foreach (StockItemChangeInfo var in g_UpdatedList)
+			foreach (StockItemChangeInfo change in g_UpdatedList)
 			{
-				if (var.Item.Equals(this) && (var.ChangeFlag & Flag) != 0)
+				if (change.Item.Equals(this) && (change.ChangeFlag & Flag) != 0)
 					return true;
 			}
 			return false;
@@ -233,9 +233,9 @@ namespace ZalmeLin.Chart.Pages.Models
 					case 143:
 						return false;
 				}
-			foreach (StockItemChangeInfo var in g_UpdatedList)
+			foreach (StockItemChangeInfo change in g_UpdatedList)
 			{
-				if (var.Item.Equals(this) && (var.ChangeFlag & Flag) != 0)
+				if (change.Item.Equals(this) && (change.ChangeFlag & Flag) != 0)
 					return true;
 			}
 
@@ -433,10 +433,10 @@ namespace ZalmeLin.Chart.Pages.Models
 						List<StockItem> items = new List<StockItem>(i);
 						for (int j = 0; j <= i; j++)
 						{
-							StockItemChangeInfo var = g_UpdatedList[j];
-							((StockItem)var.Item).ChangeFlag2 |= var.ChangeFlag;
-							if (items.IndexOf((StockItem)var.Item) < 0)
-								items.Add((StockItem)var.Item);
+							StockItemChangeInfo change = g_UpdatedList[j];
+							((StockItem)change.Item).ChangeFlag2 |= change.ChangeFlag;
+							if (items.IndexOf((StockItem)change.Item) < 0)
+								items.Add((StockItem)change.Item);
 						}
 
 						// Removed before the views update so that changes queued during the

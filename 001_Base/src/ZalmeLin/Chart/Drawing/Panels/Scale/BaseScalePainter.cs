@@ -41,12 +41,12 @@ namespace ZalmeLin.Chart.Drawing.Panels.Scale
         /// Records whether the press used the right button and where it happened. The stored point
         /// keeps its old value when the press used another button.
         /// </summary>
-        void This_PointerPressed(object sender, OxyTouchEventArgs currentPoint)
+        void This_PointerPressed(object sender, OxyTouchEventArgs e)
         {
-            this.isRightButtonPressed = currentPoint.ChangedButton == OxyMouseButton.Right;
+            this.isRightButtonPressed = e.ChangedButton == OxyMouseButton.Right;
             if (this.isRightButtonPressed)
             {
-                this.rightButtonPoint = currentPoint.Position;
+                this.rightButtonPoint = e.Position;
             }
         }
 
