@@ -248,8 +248,7 @@ namespace ZalmeLin.Controls
 			}
 			if (this.isLoaded && !this.FrameCtx.Proxy.IsDownloadInProgress)
 			{
-				OperationInfo result = sender as OperationInfo;
-				this.HistoricDataSetUpdated(result);
+				this.HistoricDataSetUpdated(sender as OperationInfo);
 			}
 		}
 		
@@ -259,8 +258,7 @@ namespace ZalmeLin.Controls
 			{
 				return;
 			}
-			FormulaModelInfo model = sender as FormulaModelInfo;
-			this.FormulaDataSetCreated(model);
+			this.FormulaDataSetCreated(sender as FormulaModelInfo);
 		}
 
 		private void formulas_FormulaDataSetUpdated(object sender, EventArgs e)
@@ -541,8 +539,7 @@ namespace ZalmeLin.Controls
 		
 		private void OnSetSymbolCommand(CmdEventArgs e)
 		{
-			StockItem stockItem = (StockItem)e.Parameters[0];
-			this.study.SetSymbol(stockItem);
+			this.study.SetSymbol((StockItem)e.Parameters[0]);
 		}
 		
 		private void OnChartLayoutCommand(CmdEventArgs e)

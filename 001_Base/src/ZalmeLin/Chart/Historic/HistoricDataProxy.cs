@@ -151,9 +151,8 @@ namespace ZalmeLin.Chart.Historic {
         }
 
         public void ProductorDataEvent(IDataProductor productor, OperationInfo opInfo) {
-            OperationInfo.PrimaryProductorState state = opInfo.ProductorState;
             // EOS ends the download; any other state counts as an incremental update.
-            if(state == OperationInfo.PrimaryProductorState.EOS) {
+            if(opInfo.ProductorState == OperationInfo.PrimaryProductorState.EOS) {
                 IsDownloadInProgress = false;
                 _frameCtx.MainHistoricLoaded(this, _consumer.ModelInfo);
             }

@@ -122,11 +122,10 @@ namespace ZalmeLin.Chart.Main {
             if(fc == null)
                 return;
 
-            FormulaGlobalState oriState = fc.State;
 
             // An empty result while creating pins a Screen board's Y range at 0 so the price axis
             // still has a range to draw against, and the state stays Creating.
-            if(oriState == FormulaGlobalState.Creating && fc.Formula.RecordCount == 0) {
+            if(fc.State == FormulaGlobalState.Creating && fc.Formula.RecordCount == 0) {
                 if(_formulas.ContainsKey(id)) {
                     //specially for current price line display on , price axis
                     _formulas[id].YRange.CheckSetMax(0f);

@@ -186,8 +186,7 @@ namespace ZalmeLin.Chart.Workspace
                 return;
             }
             historicQueryInfo.AdjustQueryInterval();
-            LocalQueryMode queryMode = historicQueryInfo.QueryMode;
-            if (queryMode == LocalQueryMode.ByDateRange)
+            if (historicQueryInfo.QueryMode == LocalQueryMode.ByDateRange)
             {
                 bridgeFrame.StartDate = InvariantUtility.ToString(historicQueryInfo.StartDate);
                 bridgeFrame.EndDate = InvariantUtility.ToString(historicQueryInfo.EndDate);

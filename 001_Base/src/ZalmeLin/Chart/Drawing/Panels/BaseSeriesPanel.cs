@@ -134,8 +134,7 @@ namespace ZalmeLin.Chart.Drawing.Panels
             {
                 if (index <= FrameCtx.Proxy.UpperBound)
                 {
-                    DateTime dt = FrameCtx.Proxy.GetDateTime(index);
-                    e.Transformed = dt.Ticks;
+                    e.Transformed = FrameCtx.Proxy.GetDateTime(index).Ticks;
                 }
             }
         }

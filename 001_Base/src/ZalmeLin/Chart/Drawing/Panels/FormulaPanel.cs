@@ -118,9 +118,7 @@ namespace ZalmeLin.Chart.Drawing.Panels
 				false,
 				(x, y) =>
 					{
-						double fx = FrameCtx.Fx(x);
-						double fy = BoardCtx.Fy(y);
-						return new ScreenPoint(fx, fy);
+						return new ScreenPoint(FrameCtx.Fx(x), BoardCtx.Fy(y));
 					}
 				);
 

@@ -115,8 +115,7 @@ namespace ZalmeLin.Chart.Drawing.Panels
                 // one polyline.
                 upList.Clear();
 
-                double NormalizedMiddle = _boardCtx.NormalizePrice(middle);
-                var y = _boardCtx.Fy(NormalizedMiddle);
+                var y = _boardCtx.Fy(_boardCtx.NormalizePrice(middle));
 
                 upList.Add(new ScreenPoint(0, y));
                 upList.Add(new ScreenPoint(width, y));

@@ -88,9 +88,7 @@ namespace ZalmeLin.Chart.Drawing.Panels
 				true,
 				(x, y) =>
 					{
-						double fx = FrameCtx.Fx(x);
-						double fy = BoardCtx.Fy(y);
-						return new ScreenPoint(fx, fy);
+						return new ScreenPoint(FrameCtx.Fx(x), BoardCtx.Fy(y));
 					}
 				);
 
@@ -138,9 +136,8 @@ namespace ZalmeLin.Chart.Drawing.Panels
 		protected override void OnHistoricDataSetCreated(HistoricModelInfo model)
 		{
 			base.OnHistoricDataSetCreated(model);
-			HistoricLayout layout = model.Layout;
 
-			historicUI.SetLayout(layout);
+			historicUI.SetLayout(model.Layout);
 
 			UpdateCodeBlock();
 			DrawAll();

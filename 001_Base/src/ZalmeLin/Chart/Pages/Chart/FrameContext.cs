@@ -391,11 +391,11 @@ namespace ZalmeLin.Chart.Pages.Chart
                             // Inserted history shifts the window right by the insert count less a
                             // quarter of it, capped by the window size. Inserting 40 into an
                             // 80-bar view moves it by 30, so a little of the new data shows.
-                            int mdc = Math.Min((int)result.InsertCount, XRange.Count) / 4;
+                            int mdc = Math.Min(result.InsertCount, XRange.Count) / 4;
                             if (!IsLastDataVisible)
                                 SetXRange(XRange.Left + result.InsertCount - mdc, XRange.Right + result.InsertCount - mdc);
                             else
-                                SetXRange(XRange.Left + (int)result.InsertCount - mdc, UpperBar);
+                                SetXRange(XRange.Left + result.InsertCount - mdc, UpperBar);
                         }
                         result.IsViolationChange = true;
 

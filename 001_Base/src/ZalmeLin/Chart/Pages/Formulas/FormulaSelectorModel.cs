@@ -58,9 +58,7 @@ namespace ZalmeLin.Chart.Pages.Formulas
             var lst = new List<FormulaModelInfo>();
             for (int i = 0; i < fdfs.Length; i++)
             {
-                var fdef = fdfs[i];
-                var fmi = new FormulaModelInfo(Context.AppContext.IsFixedSize, fdef);
-                lst.Add(fmi);
+                lst.Add(new FormulaModelInfo(Context.AppContext.IsFixedSize, fdfs[i]));
             }
 
             UpdateModel(lst);

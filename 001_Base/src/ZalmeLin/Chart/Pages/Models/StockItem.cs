@@ -324,8 +324,7 @@ namespace ZalmeLin.Chart.Pages.Models
 
             // Inverse of Time_tToDateTime: 10,000,000 ticks make one second, and 28800 s is
             // subtracted. Dates earlier than 1970-01-01 08:00 wrap around when cast to UInt32.
-            UInt32 result = (UInt32)((dateTime.Ticks - startTime.Ticks)/10000000 - 28800);
-            return result;
+            return (UInt32)((dateTime.Ticks - startTime.Ticks)/10000000 - 28800);
         }
 
         /// <summary>
@@ -380,8 +379,7 @@ namespace ZalmeLin.Chart.Pages.Models
                 // shared static, so this is not thread-safe.
                 System.Buffer.BlockCopy(Value, 180, uintHelpder, 0, 4);
 
-                DateTime v = Time_tToDateTime(uintHelpder[0]);
-                return v;
+                return Time_tToDateTime(uintHelpder[0]);
             }
         }
 
@@ -993,8 +991,7 @@ namespace ZalmeLin.Chart.Pages.Models
             // Nothing at all is drawn without a previous settle.
             if (!isValidPrice(Closed)) return;
             var p = new ScreenPoint(2*BaseModel.FontScale, 2*BaseModel.FontScale);
-            byte index = (byte) FieldIndex.PriceIndex;
-            float Latest = Value[index];
+            float Latest = Value[(byte) FieldIndex.PriceIndex];
             double UpDown = Latest - Closed;
             string strPriceUpDown = GetString((byte) FieldIndex.PriceIndex) + " " +
                                     GetString((byte) FieldIndex.UpDownIndex) + " " +
