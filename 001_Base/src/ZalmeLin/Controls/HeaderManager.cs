@@ -101,7 +101,7 @@ namespace ZalmeLin.Controls
            
             // Swap index 4 goes with the close text, and indexes 1, 2 and 3 go with open, high and
             // low below.
-            bSwap = IsHis == false && CurrentItem.GetSwap(4);
+            bSwap = IsHis == false && CurrentItem.GetSwap((byte)FieldIndex.PriceIndex);
             string format = CurrentItem.Format;
             string str = rec.Close.ToString(format);
            
@@ -125,7 +125,7 @@ namespace ZalmeLin.Controls
             {
                 Color = OxyTheme.DownColor; 
             }
-            bSwap = IsHis == false && CurrentItem.GetSwap(1);
+            bSwap = IsHis == false && CurrentItem.GetSwap((byte)FieldIndex.OpenIndex);
             str =  StockItemBase.openString + rec.Open.ToString(format);
             DrawItem(rc, ref p, str, Color, bSwap, fs);
             p += new ScreenVector(rc.MeasureText(str, null, fs, 500).Width + gap, 0);
@@ -139,7 +139,7 @@ namespace ZalmeLin.Controls
                 Color = OxyTheme.DownColor; 
             }
 
-            bSwap = IsHis == false && CurrentItem.GetSwap(2);
+            bSwap = IsHis == false && CurrentItem.GetSwap((byte)FieldIndex.HighIndex);
             str =   StockItemBase.highString + rec.High.ToString(format);
             DrawItem(rc, ref p, str, Color, bSwap, fs);
             p += new ScreenVector(rc.MeasureText(str, null, fs, 500).Width + gap, 0);
@@ -153,7 +153,7 @@ namespace ZalmeLin.Controls
                 Color = OxyTheme.DownColor; 
             }
 
-            bSwap = IsHis == false && CurrentItem.GetSwap(3);
+            bSwap = IsHis == false && CurrentItem.GetSwap((byte)FieldIndex.LowIndex);
             str =  StockItemBase.lowString + rec.Low.ToString(format);
             DrawItem(rc, ref p, str, Color, bSwap, fs);
 

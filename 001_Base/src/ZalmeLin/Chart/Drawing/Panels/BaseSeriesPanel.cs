@@ -13,6 +13,7 @@ using Base.Board.Core;
 using Base.Board.Device;
 using Base.Drawing.Calculus.Zoom;
 using Base.Drawing.Context;
+using Base.Drawing.Enumerations;
 using Base.DataSet;
 using Base.DataSet.Formula;
 using Base.DataSet.Historic;
@@ -478,7 +479,7 @@ namespace ZalmeLin.Chart.Drawing.Panels
         {
             // Bit 1 of DrawFlag draws the background and grid; bit 2 draws the crosshair after the
             // series.
-            if ((DrawFlag & 1) != 0)
+            if ((DrawFlag & DrawFlags.DRAW_MODEL_UPDATED) != 0)
             {
 
                 rc.DrawRectangle(PlotArea, OxyColors.Transparent, OxyColors.Red);
@@ -497,7 +498,7 @@ namespace ZalmeLin.Chart.Drawing.Panels
             }
 
             // draw the crosshair
-            if ((DrawFlag & 2)!=0)
+            if ((DrawFlag & DrawFlags.DRAW_VIEW_PORT_UPDATED)!=0)
             {
                 if (FrameCtx.isCrossVisible)
                 {

@@ -67,29 +67,29 @@ namespace ZalmeLin.Chart.Pages.Models
                 StockItemBase.FormatArray[i] = "F" + i;
             }
 
-            BidVol[0] = 6;
-            BidVol[1] = 8;
-            BidVol[2] = 10;
-            BidVol[3] = 27;
-            BidVol[4] = 31;
+            BidVol[0] = (byte) VCPIndex.BidVolume1Index;
+            BidVol[1] = (byte) VCPIndex.BidVolume2Index;
+            BidVol[2] = (byte) VCPIndex.BidVolume3Index;
+            BidVol[3] = (byte) VCPIndex.BidVolume4Index;
+            BidVol[4] = (byte) VCPIndex.BidVolume5Index;
 
-            AskVol[0] = 12;
-            AskVol[1] = 14;
-            AskVol[2] = 16;
-            AskVol[3] = 29;
-            AskVol[4] = 33;
+            AskVol[0] = (byte) VCPIndex.AskVolume1Index;
+            AskVol[1] = (byte) VCPIndex.AskVolume2Index;
+            AskVol[2] = (byte) VCPIndex.AskVolume3Index;
+            AskVol[3] = (byte) VCPIndex.AskVolume4Index;
+            AskVol[4] = (byte) VCPIndex.AskVolume5Index;
 
-            Ask[0] = 11;
-            Ask[1] = 13;
-            Ask[2] = 15;
-            Ask[3] = 28;
-            Ask[4] = 32;
+            Ask[0] = (byte) VCPIndex.Ask1Index;
+            Ask[1] = (byte) VCPIndex.Ask2Index;
+            Ask[2] = (byte) VCPIndex.Ask3Index;
+            Ask[3] = (byte) VCPIndex.Ask4Index;
+            Ask[4] = (byte) VCPIndex.Ask5Index;
 
-            Bid[0] = 5;
-            Bid[1] = 7;
-            Bid[2] = 9;
-            Bid[3] = 26;
-            Bid[4] = 30;
+            Bid[0] = (byte) VCPIndex.Bid1Index;
+            Bid[1] = (byte) VCPIndex.Bid2Index;
+            Bid[2] = (byte) VCPIndex.Bid3Index;
+            Bid[3] = (byte) VCPIndex.Bid4Index;
+            Bid[4] = (byte) VCPIndex.Bid5Index;
         }
 
         /// <summary>
@@ -110,31 +110,31 @@ namespace ZalmeLin.Chart.Pages.Models
                     case VCPIndex.TotalBidVolumeIndex:
                         // Adds the five bid volume slots, the same indexes as the BidVol table.
                         // Example: volumes 100, 200, 0, 0, 50 give 350.
-                        return Value[6] + Value[8] + Value[10] + Value[27] + Value[31];
+                        return Value[(byte) VCPIndex.BidVolume1Index] + Value[(byte) VCPIndex.BidVolume2Index] + Value[(byte) VCPIndex.BidVolume3Index] + Value[(byte) VCPIndex.BidVolume4Index] + Value[(byte) VCPIndex.BidVolume5Index];
                     case VCPIndex.TotalAskVolumeIndex:
-                        return Value[12] + Value[14] + Value[16] + Value[29] + Value[33];
+                        return Value[(byte) VCPIndex.AskVolume1Index] + Value[(byte) VCPIndex.AskVolume2Index] + Value[(byte) VCPIndex.AskVolume3Index] + Value[(byte) VCPIndex.AskVolume4Index] + Value[(byte) VCPIndex.AskVolume5Index];
                     case VCPIndex.UpDownIndex: // upDown
                         // Both the last price (slot 4) and the previous settle (slot 22) must be
                         // non-zero, otherwise the change would be measured against zero.
                         if (isValidPrice(VCPIndex.LastSettleIndex) && isValidPrice(VCPIndex.PriceIndex))
-                            return (Value[4] - Value[22]);
+                            return (Value[(byte) VCPIndex.PriceIndex] - Value[(byte) VCPIndex.LastSettleIndex]);
                         return float.Epsilon;
                     case VCPIndex.UpDownRateIndex: // upDownRate
                         if (isValidPrice(VCPIndex.LastSettleIndex) && isValidPrice(VCPIndex.PriceIndex))
-                            return (Value[4]/Value[22] - 1);
+                            return (Value[(byte) VCPIndex.PriceIndex]/Value[(byte) VCPIndex.LastSettleIndex] - 1);
                         return float.Epsilon;
                     case VCPIndex.QuakeIndex: // quake
                         // Only the low price is checked before dividing, so a zero high still
                         // yields a value. Example: high 11 and low 10 give 0.1.
-                        if (isValidPrice(VCPIndex.LowIndex)) return (Value[2]/Value[3] - 1);
+                        if (isValidPrice(VCPIndex.LowIndex)) return (Value[(byte) VCPIndex.HighIndex]/Value[(byte) VCPIndex.LowIndex] - 1);
                         return float.Epsilon;
                     case VCPIndex.BidAskDiffIndex: // bidAskDiff
                         // Re-enters GetValue with two derived indexes (154, 155), so the
                         // difference depends on how those two cases resolve.
-                        return (GetValue(154) - GetValue(155));
+                        return (GetValue((byte) VCPIndex.TotalBidVolumeIndex) - GetValue((byte) VCPIndex.TotalAskVolumeIndex));
                     case VCPIndex.BidAskDiffPercentIndex: // bidAskDiffPercent
-                        float v2 = GetValue(154);
-                        float v3 = GetValue(155);
+                        float v2 = GetValue((byte) VCPIndex.TotalBidVolumeIndex);
+                        float v3 = GetValue((byte) VCPIndex.TotalAskVolumeIndex);
                         // Guards against a zero or negative denominator. Example: 300 and 100 give
                         // (300-100)/400 = 0.5.
                         if ((v2 + v3) > 0)
@@ -230,7 +230,7 @@ namespace ZalmeLin.Chart.Pages.Models
                             // and coloured by its sign.
                             if (false == Field.Increase)
                             {
-                                color = GetUpdownColor(TempValue - Value[22]);
+                                color = GetUpdownColor(TempValue - Value[(byte) VCPIndex.LastSettleIndex]);
                                 return isValidPrice(TempValue) ? TempValue.ToString(Format) : "";
                             }
                             color = GetUpdownColor(TempValue);
@@ -267,7 +267,7 @@ namespace ZalmeLin.Chart.Pages.Models
         {
             get
             {
-                return Value[22];
+                return Value[(byte) VCPIndex.LastSettleIndex];
             }
         }
 
@@ -502,13 +502,13 @@ namespace ZalmeLin.Chart.Pages.Models
         internal Base.DataSet.Historic.HistoricRecord GetHistoryReocrd(
             ref Base.DataSet.Historic.HistoricRecord record)
         {
-            record.Amount = Value[18];
-            record.Volume = Value[17];
-            record.Open = Value[1];
-            record.High = Value[2];
-            record.Low = Value[3];
-            record.Close = Value[4];
-            record.Oi = Value[19];
+            record.Amount = Value[(byte) VCPIndex.AmountIndex];
+            record.Volume = Value[(byte) VCPIndex.VolumeIndex];
+            record.Open = Value[(byte) VCPIndex.OpenIndex];
+            record.High = Value[(byte) VCPIndex.HighIndex];
+            record.Low = Value[(byte) VCPIndex.LowIndex];
+            record.Close = Value[(byte) VCPIndex.PriceIndex];
+            record.Oi = Value[(byte) VCPIndex.OpenInterestIndex];
             record.dateTime = dateTime;
 
             return record;
@@ -540,8 +540,8 @@ namespace ZalmeLin.Chart.Pages.Models
             if ((isHeader) || (hasData))
             {
                 DrawItem(rc, ref p, (byte) FieldIndex.PriceIndex); //4
-                DrawItem(rc, ref p, (byte) FieldIndex.UpDownIndex); //135
-                DrawItem(rc, ref p, (byte) FieldIndex.UpDownRateIndex); //134
+                DrawItem(rc, ref p, (byte) FieldIndex.UpDownIndex);
+                DrawItem(rc, ref p, (byte) FieldIndex.UpDownRateIndex);
 
                 DrawItem(rc, ref p, (byte) FieldIndex.BuyPriceIndex); //5
                 DrawItem(rc, ref p, (byte) FieldIndex.BuyVolumeIndex); //6
@@ -560,8 +560,8 @@ namespace ZalmeLin.Chart.Pages.Models
                 DrawItem(rc, ref p, (byte) FieldIndex.LimitUpIndex); //23
                 DrawItem(rc, ref p, (byte) FieldIndex.LimitDownIndex); //24
 
-                DrawItem(rc, ref p, (byte) FieldIndex.TotalBidVolumeIndex); // 143
-                DrawItem(rc, ref p, (byte) FieldIndex.TotalAskVolumeIndex); // 142
+                DrawItem(rc, ref p, (byte) FieldIndex.TotalBidVolumeIndex);
+                DrawItem(rc, ref p, (byte) FieldIndex.TotalAskVolumeIndex);
             }
         }
 
@@ -619,7 +619,7 @@ namespace ZalmeLin.Chart.Pages.Models
                 {
                     p += new ScreenVector(0, FontHeight);
                     // A zero volume is left blank instead of printing "0".
-                    if (Value[6] > 0)
+                    if (Value[(byte) FieldIndex.BuyVolumeIndex] > 0)
                     {
                         DrawItem3(rc, p, (byte) FieldIndex.BuyVolumeIndex);
                     }
@@ -630,7 +630,7 @@ namespace ZalmeLin.Chart.Pages.Models
                 if (!isHeader)
                 {
                     p += new ScreenVector(0, FontHeight);
-                    if (Value[12] > 0)
+                    if (Value[(byte) FieldIndex.SellVolumeIndex] > 0)
                     {
                         DrawItem3(rc, p, (byte) FieldIndex.SellVolumeIndex);
                     }
@@ -660,9 +660,7 @@ namespace ZalmeLin.Chart.Pages.Models
                 p += new ScreenVector(delta, 0);
                 DrawItem3(rc, p, (byte) FieldIndex.TotalOpenIndex);
                 p += new ScreenVector(delta, 0);
-                // Index 133 has no named constant; it resolves through FieldList and GetValue like
-                // the others.
-                DrawItem3(rc, p, (byte) 133);
+                DrawItem3(rc, p, (byte) VCPIndex.QuakeIndex);
                 p += new ScreenVector(delta, 0);
                 DrawItem3(rc, p, (byte) FieldIndex.LimitUpIndex);
                 p += new ScreenVector(delta, 0);
@@ -817,10 +815,10 @@ namespace ZalmeLin.Chart.Pages.Models
         {
             TradeDetail detail = new TradeDetail();
 
-            detail.Price = Value[4];
+            detail.Price = Value[(byte) VCPIndex.PriceIndex];
             detail.Time = DateTime.ToString("HH:mm:ss");
-            LastVol = detail.Volume = Value[17];
-            detail.upDown = (sbyte) detail.Price.CompareTo(Value[22]);
+            LastVol = detail.Volume = Value[(byte) VCPIndex.VolumeIndex];
+            detail.upDown = (sbyte) detail.Price.CompareTo(Value[(byte) VCPIndex.LastSettleIndex]);
             AddDetail(detail);
         }
 
@@ -830,7 +828,7 @@ namespace ZalmeLin.Chart.Pages.Models
         /// </summary>
         public unsafe void PriceChange()
         {
-            if (Value[17] < LastVol)
+            if (Value[(byte) VCPIndex.VolumeIndex] < LastVol)
             {
                 LastVol = 0;
                 DetailList.Clear();
@@ -838,7 +836,7 @@ namespace ZalmeLin.Chart.Pages.Models
 
             // A tick is recorded only when volume has grown, so repeated updates with unchanged
             // volume add nothing.
-            if (Value[17] > LastVol)
+            if (Value[(byte) VCPIndex.VolumeIndex] > LastVol)
             {
                 BuildDetail(); //相比不变化时，有新收盘分时
             }
@@ -856,7 +854,7 @@ namespace ZalmeLin.Chart.Pages.Models
 
             needUpdate = true;
             // Data counts as present once last, bid or ask price is non-zero.
-            hasData = (isValidPrice(Value[4]) || isValidPrice(Value[5]) || isValidPrice(Value[11]));
+            hasData = (isValidPrice(Value[(byte) VCPIndex.PriceIndex]) || isValidPrice(Value[(byte) VCPIndex.Bid1Index]) || isValidPrice(Value[(byte) VCPIndex.Ask1Index]));
         }
 
 
@@ -921,20 +919,20 @@ namespace ZalmeLin.Chart.Pages.Models
             double p1 = 8 * BaseModel.FontScale;
             double p2 = 30*BaseModel.FontScale;
             p = new ScreenPoint(p.X, p1);
-            DynDrawItem(rc, p, (byte) 1, FontSize, HorizontalAlignment.Left, openString);
+            DynDrawItem(rc, p, (byte) FieldIndex.OpenIndex, FontSize, HorizontalAlignment.Left, openString);
 
             p += new ScreenVector(delta, 0);
-            DynDrawItem(rc, p, (byte) 2, FontSize, HorizontalAlignment.Left, highString);
+            DynDrawItem(rc, p, (byte) FieldIndex.HighIndex, FontSize, HorizontalAlignment.Left, highString);
 
             p += new ScreenVector(delta, 0);
-            DynDrawItem(rc, p, (byte) 3, FontSize, HorizontalAlignment.Left, lowString);
+            DynDrawItem(rc, p, (byte) FieldIndex.LowIndex, FontSize, HorizontalAlignment.Left, lowString);
 
             p = new ScreenPoint(Dat, p.Y);
             p = new ScreenPoint(p.X, p2);
-            DynDrawItem(rc, p, (byte) 17, FontSize, HorizontalAlignment.Left, volumnString);
+            DynDrawItem(rc, p, (byte) FieldIndex.TotalVolumeIndex, FontSize, HorizontalAlignment.Left, volumnString);
 
             p += new ScreenVector(delta*1.3, 0);
-            DynDrawItem(rc, p, (byte) 18, FontSize, HorizontalAlignment.Left, amountString);
+            DynDrawItem(rc, p, (byte) FieldIndex.AmountIndex, FontSize, HorizontalAlignment.Left, amountString);
         }
 
 
@@ -970,7 +968,7 @@ namespace ZalmeLin.Chart.Pages.Models
             bool haveBackColor = GetSwap((byte) 16);
             // This colours the text against slot 0, not against the previous settle. Equal values
             // come out in DownColor.
-            OxyColor FilledColor = Value[(byte)FieldIndex.PriceIndex] > Value[0] ? 
+            OxyColor FilledColor = Value[(byte)FieldIndex.PriceIndex] > Value[(byte)VCPIndex.CloseIndex] ? 
                 OxyTheme.UpColor : OxyTheme.DownColor ;
             double w = rc.MeasureText(text, null, FontSize).Width;
             if (haveBackColor)
@@ -1000,19 +998,19 @@ namespace ZalmeLin.Chart.Pages.Models
             double deltaPad = BaseModel.FontScale*10;
             DynDrawItemPad(rc, ref p, strPriceUpDown,FontSize);
             p += new ScreenVector(deltaPad, 0);
-            DynDrawItemPad(rc, ref p, (byte) 5, FontSize, bidString);
+            DynDrawItemPad(rc, ref p, (byte) FieldIndex.BuyPriceIndex, FontSize, bidString);
             p += new ScreenVector(deltaPad, 0);
-            DynDrawItemPad(rc, ref p, (byte) 11, FontSize, askString);
+            DynDrawItemPad(rc, ref p, (byte) FieldIndex.SellPriceIndex, FontSize, askString);
             p += new ScreenVector(deltaPad, 0);
-            DynDrawItemPad(rc, ref p, (byte) 1, FontSize, openString);
+            DynDrawItemPad(rc, ref p, (byte) FieldIndex.OpenIndex, FontSize, openString);
             p += new ScreenVector(deltaPad, 0);
-            DynDrawItemPad(rc, ref p, (byte) 2, FontSize, highString);
+            DynDrawItemPad(rc, ref p, (byte) FieldIndex.HighIndex, FontSize, highString);
             p += new ScreenVector(deltaPad, 0);
-            DynDrawItemPad(rc, ref p, (byte) 3, FontSize, lowString);
+            DynDrawItemPad(rc, ref p, (byte) FieldIndex.LowIndex, FontSize, lowString);
             p += new ScreenVector(deltaPad, 0);
-            DynDrawItemPad(rc, ref p, (byte) 17, FontSize, volumnString);
+            DynDrawItemPad(rc, ref p, (byte) FieldIndex.TotalVolumeIndex, FontSize, volumnString);
             p += new ScreenVector(deltaPad, 0);
-            DynDrawItemPad(rc, ref p, (byte) 18, FontSize, amountString);
+            DynDrawItemPad(rc, ref p, (byte) FieldIndex.AmountIndex, FontSize, amountString);
             p += new ScreenVector(deltaPad, 0);
         }
 

@@ -224,13 +224,13 @@ namespace ZalmeLin.Chart.Pages.Models
 			}
 			else switch (Index)
 				{
-					case 134:
-					case 135:
-						Flag = 16UL; break;
+					case (byte)VCPIndex.UpDownIndex:
+					case (byte)VCPIndex.UpDownRateIndex:
+						Flag = (ulong)FieldMask.鼠标; break;
 
-					case 133:
-					case 142:
-					case 143:
+					case (byte)VCPIndex.QuakeIndex:
+					case (byte)VCPIndex.BidAskDiffIndex:
+					case (byte)VCPIndex.BidAskDiffPercentIndex:
 						return false;
 				}
 			foreach (StockItemChangeInfo change in g_UpdatedList)

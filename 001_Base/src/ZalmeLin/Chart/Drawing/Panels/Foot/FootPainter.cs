@@ -5,6 +5,7 @@ using ZalmeLin.Chart.Drawing.Panels;
 using ZalmeLin.Extensions;
 using Base.DataSet.Historic;
 using Base.Drawing.Context;
+using Base.Drawing.Enumerations;
 using Base;
 using OxyPlot;
 using Base.Drawing.Calculus.Timeline;
@@ -145,14 +146,14 @@ namespace ZalmeLin.Chart.Drawing.Panels.Foot
 
         protected override void Draw(IRenderContext rc, double widthParam, double heightParam, int DrawFlag)
         {
-            if ((DrawFlag & 1) != 0)
+            if ((DrawFlag & DrawFlags.DRAW_MODEL_UPDATED) != 0)
             {
                 // Delimiters are drawn only once the frame context is initialized, but the border
                 // is drawn regardless.
                 if (this.frameCtx.IsInicialized)
                     this.Draw(rc);
 
-                if ((DrawFlag & 1) != 0)
+                if ((DrawFlag & DrawFlags.DRAW_MODEL_UPDATED) != 0)
                 {
                     // Width and height are reduced by 1 so the 1 px stroke stays inside the plot
                     // area.
@@ -161,7 +162,7 @@ namespace ZalmeLin.Chart.Drawing.Panels.Foot
 
                 }
             }
-            if ((DrawFlag & 2) != 0)
+            if ((DrawFlag & DrawFlags.DRAW_VIEW_PORT_UPDATED) != 0)
             {
                 if (this.frameCtx.isCrossVisible)
                 {
