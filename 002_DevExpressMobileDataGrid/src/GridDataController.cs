@@ -547,15 +547,15 @@ namespace DevExpress.Mobile.DataGrid {
 		/// </summary>
 		public void DeleteRow(int rowHandle) {
 			UnsubscribeDataSourceEvents();
-			int insertedIndex;
+			int deletedIndex;
 			try {
-				insertedIndex = ActualDataSource.DeleteRow(rowHandle);
+				deletedIndex = ActualDataSource.DeleteRow(rowHandle);
 			}
 			finally {
 				SubscribeDataSourceEvents();
 			}
 			// int.MinValue means nothing was deleted, so no events are raised.
-			if(insertedIndex != int.MinValue) {
+			if(deletedIndex != int.MinValue) {
 				var args = new CustomNotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, new object[] { rowHandle }, rowHandle);
 				OnDataSourceRowCollectionChanged(this, args);
 			}

@@ -21,13 +21,13 @@ namespace DevExpress.Mobile.DataGrid {
             this.containerRow = row;
             this.swipeButtonControls = new ObservableCollection<SwipeButton>();
             this.MaxButtonsWidth = 0;
-            foreach (var i in buttonsInfo) {
+            foreach (var buttonInfo in buttonsInfo) {
                 // SwipeButtonShowing is raised for every button. A hidden one is not added to the
                 // row, gets no tap registration and adds nothing to MaxButtonsWidth.
-                SwipeButtonShowingEventArgs visibleEventargs = new SwipeButtonShowingEventArgs(i, containerRow.RowHandle, owner.GetSourceRowIndex(containerRow.RowHandle));
+                SwipeButtonShowingEventArgs visibleEventargs = new SwipeButtonShowingEventArgs(buttonInfo, containerRow.RowHandle, owner.GetSourceRowIndex(containerRow.RowHandle));
                 owner.RaiseSwipeButtonShowing(visibleEventargs);
                 if (visibleEventargs.IsVisible) {
-                    var btn = new SwipeButton(i);
+                    var btn = new SwipeButton(buttonInfo);
                     row.Children.Add(btn);
                     row.SwipeButtons.Add(btn);
                     var gestureService = owner.GetService<IGestureRecognizerService>();
@@ -37,7 +37,7 @@ namespace DevExpress.Mobile.DataGrid {
                     swipeButtonControls.Add(btn);
                     // For example, two visible buttons of the default width give MaxButtonsWidth
                     // 200.
-                    this.MaxButtonsWidth += i.Width;
+                    this.MaxButtonsWidth += buttonInfo.Width;
                 }
             }
         }

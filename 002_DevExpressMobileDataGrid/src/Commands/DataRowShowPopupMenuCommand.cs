@@ -49,8 +49,8 @@ namespace DevExpress.Mobile.DataGrid.Commands {
             var cellTopY = hitInfo.CellInfo.CellView.ProjectToView(new Point(0, hitInfo.CellInfo.CellView.Y), Control.Adorner).Y;
             // The second anchor is a horizontal strip covering the tapped row across the full grid
             // width.
-            var columnContextBounds = new Rectangle(0, cellTopY, Control.Width, hitInfo.CellInfo.RealCellPosition.Height);
-            Control.ShowPopupMenu(hitInfo, GridPopupMenuType.DataRow, new Rectangle[] { cellContextBounds, columnContextBounds });
+            var rowContextBounds = new Rectangle(0, cellTopY, Control.Width, hitInfo.CellInfo.RealCellPosition.Height);
+            Control.ShowPopupMenu(hitInfo, GridPopupMenuType.DataRow, new Rectangle[] { cellContextBounds, rowContextBounds });
         }
         protected override void UpdateUIStateCore(ICommandUIState state) {
             state.Enabled = Control.IsRowCellMenuEnabled;

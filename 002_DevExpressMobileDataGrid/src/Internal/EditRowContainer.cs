@@ -49,9 +49,9 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 		}
 		protected override void AddChildToContent(View item) {
 			base.AddChildToContent(item);
-			var editor = item as CellView;
-			if(editor != null)
-				editor.Editor.IsFocusedChanged += OnCellIsFocusedChanged;
+			var cellView = item as CellView;
+			if(cellView != null)
+				cellView.Editor.IsFocusedChanged += OnCellIsFocusedChanged;
 		}
 		protected override void CustomizeAndLocateItem(View item, Rectangle itemRect, bool isFirst, bool isLast, bool isLeftFixedColumnBorder, bool isRightFixedColumnBorder) {
 			// Every cell starts with the editor background. ArrangeFinished then recolors the

@@ -96,9 +96,9 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 			// the handle further; any other source maps it to itself.
 			if(rowHandle < 0 || rowHandle >= this.dataSource.RowCount)
 				return -1;
-			var infinitySource = this.dataSource as IInnerGridDataSource;
-			if(infinitySource != null)
-				return infinitySource.GetSourceRowHandle(rowHandle);
+			var innerSource = this.dataSource as IInnerGridDataSource;
+			if(innerSource != null)
+				return innerSource.GetSourceRowHandle(rowHandle);
 			return rowHandle;
 		}
 		public void PopulateSourceRowHandles(int[] rowHandles) {

@@ -70,7 +70,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
             LabelControl label = new LabelControl();
             label.VerticalOptions = LayoutOptions.Center;
             label.HorizontalOptions = LayoutOptions.Center;
-            label.LabelText = SetText();
+            label.LabelText = GetLoadMoreText();
 			loadMoreText = label;
 			// Star rows and columns surround the auto-sized middle cells. This centers the
 			// indicator (column 1) and the text (column 2) side by side in row 1.
@@ -91,7 +91,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 			StartIndicator();
 			Content = new SimplyCellView() { Content = rootGrid };
         }
-        private string SetText() {
+        private string GetLoadMoreText() {
             string text = GridLocalizer.GetString(GridStringId.LoadMore_Row_Label);
             // Ensures a trailing ellipsis: "Load more" becomes "Load more...", while text already
             // ending in "..." is kept as is.

@@ -164,12 +164,12 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 			/// as invalid and end the loops that scan for IsValid.
 			/// </summary>
 			public void Update(RangeD viewport) {
-				RangeD viewport2 = InflateViewport(viewport);
+				RangeD inflatedViewport = InflateViewport(viewport);
 
 				foreach (ItemLayout item in visibleItems)
 					item.Invalidate();
 
-				UpdateItems(viewport2);
+				UpdateItems(inflatedViewport);
 
 				SetItemsBounds();
 			}
@@ -655,11 +655,11 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 				if (r.RowContainer != null) {
 					visibleRows.Add(r.RowContainer);
 					
-					GroupRowContainer rowD = r.RowContainer as GroupRowContainer;
+					GroupRowContainer groupRow = r.RowContainer as GroupRowContainer;
 					// Kept group rows are only redrawn on request, since their collapsed state
 					// only changes on a group refresh.
-					if (rowD != null && refreshGroups) {
-						rowD.UpdateContent(AllowGroupCollapse, r.IsCollapsed);
+					if (groupRow != null && refreshGroups) {
+						groupRow.UpdateContent(AllowGroupCollapse, r.IsCollapsed);
 					}
 				} else {
 					VirtualRowContainer container;
