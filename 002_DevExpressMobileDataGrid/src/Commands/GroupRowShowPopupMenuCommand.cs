@@ -21,8 +21,7 @@ namespace DevExpress.Mobile.DataGrid.Commands {
             IHitTestAccess headers = Control.Headers;
             // Projects the cell's top edge into adorner coordinates. Only the Y is used; X and
             // size come from RealCellPosition.
-            var pt = hitInfo.CellInfo.CellView.ProjectToView(new Point(0, hitInfo.CellInfo.CellView.Y), Control.Adorner);
-            double y = pt.Y;
+            double y = hitInfo.CellInfo.CellView.ProjectToView(new Point(0, hitInfo.CellInfo.CellView.Y), Control.Adorner).Y;
             // Reuses the tap's X at the headers' Y, so the header hit test finds the column
             // directly above the group row.
             Point virtualPt = new Point(hitInfo.Location.X, Control.Headers.Bounds.Y);

@@ -43,8 +43,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 			((IBaseEdit)this).UseFormEditorsFont = false;
 		}
 		Image CreateEditor() {
-			var image = new Image(); 
-			return image;
+			return new Image();
 		}
 		ImageSource TryConvertToImageSource(object value) {
 			ImageSource imageSource = value as ImageSource;

@@ -71,8 +71,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 			// reattaches even if the add throws.
 			UnsubscribeDataSourceEvents();
 			try {
-				var res = this.dataSource.AddNewRow(rowData);
-				return this.NotifyRowAdded(res);
+				return this.NotifyRowAdded(this.dataSource.AddNewRow(rowData));
 			} finally {
 				SubscribeDataSourceEvents();
 			}

@@ -51,8 +51,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 			return getter(obj);
 		}
 		public override T GetValueGeneric<T>(object obj) {
-			var getter = this.GetGenericGetter<T>();
-			return getter(obj);
+			return GetGenericGetter<T>()(obj);
 		}
 		private Func<object, T> GetGenericGetter<T>() {
 			Type propertyType = typeof(T);

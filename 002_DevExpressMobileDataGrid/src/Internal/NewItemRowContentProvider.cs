@@ -112,8 +112,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 			// Only Windows Phone hides the caption at zero row height; elsewhere visibility is
 			// left as is. The label is null until the caption cell has been created.
 			if(Device.OS == TargetPlatform.WinPhone && tapToAddNewRowLabel != null) {
-				double rowHeight = GetRowHeight(0);
-				tapToAddNewRowLabel.IsVisible = rowHeight != 0;
+				tapToAddNewRowLabel.IsVisible = GetRowHeight(0) != 0;
 			}
 		}
 	}

@@ -48,8 +48,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
                 }
                 else {
                     cellData.Index = new CellIndex(rowHandle, column.FieldName, -1);
-                    object value = cachedRowData.GetFieldValue(fieldName);
-                    cellData.Value = value;
+                    cellData.Value = cachedRowData.GetFieldValue(fieldName);
                 }
                 cellData.Source = cachedRowData.DataObject;
                 // A row counts as selected only when a data source exists and the controller's

@@ -539,8 +539,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 
 			if (visibleRows.Count <= 0)
 				return null;
-			double rHeight = GetRowHeight();
-			int rowIndex = (int)((location.Y - visibleRows[0].Y) / rHeight);
+			int rowIndex = (int)((location.Y - visibleRows[0].Y) / GetRowHeight());
 			if (VisibleRows.Count <= rowIndex || rowIndex < 0)
 				return null;			
 			VirtualRowContainer rowContainer = VisibleRows[rowIndex];
@@ -676,8 +675,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 						IVirtualizerAccess rc = container;
 
 						if (r.IsGroup) {
-							GroupRowContainer g = (GroupRowContainer)container;
-							g.UpdateContent(AllowGroupCollapse, r.IsCollapsed);
+							((GroupRowContainer)container).UpdateContent(AllowGroupCollapse, r.IsCollapsed);
 						}
 
 						rc.AwakeForReuse();
@@ -761,8 +759,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 				ScrollToRowInitHandle = rowHandle;
 				return;
 			}
-			double pos = contentStrategy.GetRowLocation(rowHandle);
-			RaiseScrolledTo(new Point(0, pos));
+			RaiseScrolledTo(new Point(0, contentStrategy.GetRowLocation(rowHandle)));
 		}
 
 		/// <summary>

@@ -54,8 +54,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
                 // The queue is copied so a later OpenBatch clearing it cannot affect this layout
                 // pass.
                 List<VirtualRowContainer> rows = new List<VirtualRowContainer>(batchedRows);
-                long batchNumber = lastBatchNumber;
-                ActualLayout(rows, batchNumber);
+                ActualLayout(rows, lastBatchNumber);
             }
         }
         void IRowsLayout.LayoutRow(VirtualRowContainer row, Rectangle rect) {

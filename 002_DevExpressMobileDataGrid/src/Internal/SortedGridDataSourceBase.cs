@@ -138,7 +138,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 			int[] rowHandles = indexMap.ToArray();
 			DataSource.PopulateSourceRowHandles(rowHandles);
 			T[] values = new T[rowHandles.Length];
-			((IGridDataSourceSupportSortCache)DataSource).PopulateColumnValues<T>(rowHandles, descriptor.FieldName, values, descriptor.FieldValueVisitor);
+			DataSource.PopulateColumnValues<T>(rowHandles, descriptor.FieldName, values, descriptor.FieldValueVisitor);
 			MergeSort2.Sort<T>(values, 0, rowHandles.Length - 1, Comparer<T>.Default, indexMap);
 		}
 		void FastSortIndexMapGeneric(List<int> indexMap, SortDescriptor<IRowData> descriptor) {

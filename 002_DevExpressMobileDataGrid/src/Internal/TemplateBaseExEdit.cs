@@ -71,8 +71,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 			// isEditor is fixed at construction, so each instance always produces either the
 			// editor form of the view or the display form. This editor never raises
 			// IsFocusedChanged.
-			View view = Column.CreateView(isEditor);
-			return view;
+			return Column.CreateView(isEditor);
 		}
 	}
 }

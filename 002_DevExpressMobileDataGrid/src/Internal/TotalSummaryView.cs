@@ -26,8 +26,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 			TotalSummaryItemData data = ItemData;
 			ActionDispatcher.BackgroudDispatcher.Equeue(delegate() {
 				if(e.PropertyName == "SummaryText" && data != null && data == ItemData) {
-					string summaryText = data.SummaryText;
-					InternalLabel.LabelText = summaryText;
+					InternalLabel.LabelText = data.SummaryText;
 				}
 			});
 		}

@@ -189,7 +189,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 			}
 		}
 		public void PopulateColumnValues<T>(int[] rowHandles, string fieldName, T[] values, IFieldValueVisitor fieldValueVisitor) {
-			((IGridDataSourceSupportSortCache)DataSource).PopulateColumnValues<T>(rowHandles, fieldName, values, fieldValueVisitor);
+			DataSource.PopulateColumnValues<T>(rowHandles, fieldName, values, fieldValueVisitor);
 		}
 		protected virtual int TranslateRowIndex(int rowHandle) {
 			EnsureIndexMapReady();

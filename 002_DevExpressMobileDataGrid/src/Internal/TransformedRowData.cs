@@ -14,14 +14,12 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 			get { return RowData.DataObject; }
 		}
 		public object GetFieldValue(string fieldName) {
-			object sourceValue = RowData.GetFieldValue(fieldName);
-			return TransformValue(sourceValue);
+			return TransformValue(RowData.GetFieldValue(fieldName));
 		}
 		public T GetFieldValueGeneric<T>(string fieldName) {
-			T sourceValue = RowData.GetFieldValueGeneric<T>(fieldName);
 			// The transformed value is cast back to T, so TransformValue must return a T or null
 			// when T is a reference type.
-			return (T)TransformValue(sourceValue);
+			return (T)TransformValue(RowData.GetFieldValueGeneric<T>(fieldName));
 		}
 		#endregion
 		protected abstract object TransformValue(object value);

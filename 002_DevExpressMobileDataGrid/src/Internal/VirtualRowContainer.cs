@@ -71,7 +71,7 @@ namespace DevExpress.Mobile.DataGrid.Internal {
 		protected override GridCellInfo GetCellInfoByPositionCore(double x) {
 			foreach(var swipeButton in SwipeButtons){
 				if(CellInfoHelper.CheckPositionInChild(x, swipeButton, swipeButton.X, swipeButton.ActualWidth)) {
-					return new GridCellInfo(-1, swipeButton as View, null, swipeButton.Bounds);	
+					return new GridCellInfo(-1, swipeButton, null, swipeButton.Bounds);	
 				}
 			}
 			return base.GetCellInfoByPositionCore(x);

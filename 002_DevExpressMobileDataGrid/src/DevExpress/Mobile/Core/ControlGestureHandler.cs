@@ -49,19 +49,19 @@ namespace DevExpress.Mobile.Core {
                 case Gesture.SingleTap:
                     // data must match the gesture's type or the cast throws InvalidCastException;
                     // a null data passes through as null.
-                    return OnSingleTap((TapGestureData)(object)data);
+                    return OnSingleTap((TapGestureData)data);
                 case Gesture.DoubleTap:
-                    return OnDoubleTap((TapGestureData)(object)data);
+                    return OnDoubleTap((TapGestureData)data);
                 case Gesture.LongTap:
-                    return OnLongTap((TapGestureData)(object)data);
+                    return OnLongTap((TapGestureData)data);
                 case Gesture.Scale:
-                    return OnScale((ScaleGestureData)(object)data);
+                    return OnScale((ScaleGestureData)data);
                 case Gesture.SwipeLeft:
-                    return OnSwipeLeft((SwipeGestureData)(object)data);
+                    return OnSwipeLeft((SwipeGestureData)data);
                 case Gesture.SwipeRight:
-                    return OnSwipeRight((SwipeGestureData)(object)data);
+                    return OnSwipeRight((SwipeGestureData)data);
                 case Gesture.HorisontalDrag:
-                    return OnHorisontalDrag((DragGestureData)(object)data);
+                    return OnHorisontalDrag((DragGestureData)data);
                 default:
                     return false;
             }

@@ -7,8 +7,7 @@ namespace DevExpress.Mobile.Core {
 			// Computed once and cached for every later call. Only an empty result is recomputed.
 			if(string.IsNullOrEmpty(dpiSuffix))
 				dpiSuffix = CalculateDpiSuffix();
-			string resource = CalculateResourceName(resourceFileName, dpiSuffix);
-			return  ImageSource.FromResource(resource);
+			return  ImageSource.FromResource(CalculateResourceName(resourceFileName, dpiSuffix));
 		}
 
 		static string CalculateResourceName(string resourceFileName, string dpiSuffix) {
