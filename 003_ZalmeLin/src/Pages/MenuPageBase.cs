@@ -21,8 +21,8 @@ namespace ZalmeLin.Pages
     /// </summary>
     DevExpress.Mobile.DataGrid.AdornerView contentLayout = new DevExpress.Mobile.DataGrid.AdornerView() { InputTransparent = true };
     protected bool isPopuped;
-    bool am;
-    internal bool IsPropertyViewVisible { set { am = value; } }
+    bool isPropertyViewVisible;
+    internal bool IsPropertyViewVisible { set { isPropertyViewVisible = value; } }
     public MenuPageBase()
     {
       SizeChanged += MenuPageBase_SizeChanged;

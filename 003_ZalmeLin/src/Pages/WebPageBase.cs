@@ -14,12 +14,12 @@ namespace ZalmeLin.Pages
 		#region Constructors
         public WebPageBase():base(false)	
 		{
-            Grid garrt = new Grid();
+            Grid grid = new Grid();
             this.web = new myWebView()
             {
             };
-            garrt.Children.Add(this.web);
-            Content = garrt;
+            grid.Children.Add(this.web);
+            Content = grid;
 
             if (StockItemBase.isPhone && Device.OS == TargetPlatform.Android)
             {
