@@ -119,8 +119,7 @@ namespace ZalmeLin
 		{
 			foreach (var ff in ZalmeLin.Chart.Main.Globals.FieldList.Values)
 			{
-                ZalmeLinStringId T = (ZalmeLinStringId)ff.ID;
-                LocalizeString(ref ff.Name, T);
+                LocalizeString(ref ff.Name, (ZalmeLinStringId)ff.ID);
             }
 
 			foreach (var ss in ZalmeLin.Chart.Main.Globals.VarIDDict.Values)

@@ -78,8 +78,7 @@ namespace ZalmeLin.Pages
 
         public static Page GetStartPage()
         {
-            Page p = Context.Settings.isLoginFirst ? LoginPage.current : GetMainPage();
-            return p;
+            return Context.Settings.isLoginFirst ? LoginPage.current : GetMainPage();
         }
 
         internal static SkyGridPage GetQuotePage()

@@ -161,8 +161,8 @@ namespace ZalmeLin.Pages
 	    
 	        MainGrid.Children.Add(topxy, 0, 2, 0, 1);
             MainGrid.Children.Add(ToolbarGrid, 0, 2, 1, 2);
-            MainGrid.Children.Add((View)chartControl, 0, 2);
-            MainGrid.Children.Add((View)SubGrid, 1, 2);
+            MainGrid.Children.Add(chartControl, 0, 2);
+            MainGrid.Children.Add(SubGrid, 1, 2);
             CurrentItem = item;
 
             Content = MainGrid2;

@@ -174,9 +174,7 @@ namespace ZalmeLin.Pages
             }
             else
             {
-                var m = ZalmeLin.Models.DatamodelsManager.Current.StockModel;
-
-                list.ItemsSource = m.Data;
+                list.ItemsSource = ZalmeLin.Models.DatamodelsManager.Current.StockModel.Data;
             }
 
             ScrollToFirst();

@@ -199,8 +199,7 @@ namespace ZalmeLin.Pages
         string GetVersion()
         {
             // Produces " 1.2", which is appended to the title.
-            var version = string.Format(" {0}.{1}", 1, 2);
-            return version;
+            return string.Format(" {0}.{1}", 1, 2);
         }
         /// <summary>
         /// Refreshes only the title, company text and message, leaving the entries and switches
@@ -227,9 +226,7 @@ namespace ZalmeLin.Pages
         /// </summary>
         void releaseResource(Assembly assemble, string resource, string fileName)
         {
-            bool bExist = FileUtils.file.FileExists(fileName);
-
-            if (!bExist)
+            if (!FileUtils.file.FileExists(fileName))
             {
                 try
                 {
@@ -389,8 +386,7 @@ namespace ZalmeLin.Pages
             else
             {
                 // Prefers the friendly message, then the raw message, then the error code.
-                var m = info.FriendlyErrorMessage ?? info.ErrorMessage ?? info.ErrorCode;
-                SetMessage(m);
+                SetMessage(info.FriendlyErrorMessage ?? info.ErrorMessage ?? info.ErrorCode);
                 Login.IsEnabled = true;
             }
         }

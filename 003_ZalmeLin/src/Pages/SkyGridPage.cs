@@ -477,8 +477,7 @@ namespace ZalmeLin.Pages
 
         private void List_ItemTapped(object sender, ItemTappedEventArgs e)
         {
-            CBlock block = e.Item as CBlock;
-            SetMarket(block);
+            SetMarket(e.Item as CBlock);
         }
 
         public void SetTitle(string title)
@@ -585,8 +584,7 @@ namespace ZalmeLin.Pages
             // stops updates and returns the user to login with its message.
             if (e == null)
             {
-                CBlock block = Globals.selfStock;
-                SetMarket(block);
+                SetMarket(Globals.selfStock);
             }
             else
             {
@@ -677,8 +675,7 @@ namespace ZalmeLin.Pages
 
         public void ClearData()
         {
-            var model = BindingContext as StocksViewModelEx;
-            model.Clear();
+            (BindingContext as StocksViewModelEx).Clear();
         }
 
         public void End()

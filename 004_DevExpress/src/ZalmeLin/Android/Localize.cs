@@ -20,8 +20,7 @@ namespace ZalmeLin.Android
             Console.WriteLine("net:" + netLanguage);
             Console.WriteLine(Thread.CurrentThread.CurrentCulture);
             Console.WriteLine(Thread.CurrentThread.CurrentUICulture);
-            var ci = new CultureInfo(netLanguage);
-            return ci;
+            return new CultureInfo(netLanguage);
         }
 
         public void SetLocale()

@@ -31,8 +31,7 @@ namespace DevExpress.Mobile.DataGrid.Android {
 			if(DevExpress.Utils.DXColor.IsEmpty(Element.Color2) || Element.Color == Element.Color2) {
 				this.SetBackgroundColor(Element.Color.ToAndroid(Color.Transparent));
 			} else {
-				var gd = new GradientDrawable(GradientDrawable.Orientation.LeftRight, new int[] { Element.Color.ToAndroid(Color.Transparent).ToArgb(), Element.Color2.ToAndroid(Color.Transparent).ToArgb() });
-				this.SetBackgroundDrawable(gd);
+				this.SetBackgroundDrawable(new GradientDrawable(GradientDrawable.Orientation.LeftRight, new int[] { Element.Color.ToAndroid(Color.Transparent).ToArgb(), Element.Color2.ToAndroid(Color.Transparent).ToArgb() }));
 			}
 		}
 	}

@@ -61,8 +61,7 @@ namespace DevExpress.Mobile.DataGrid.Android {
 			}
 		}
 		void UpdateItemUIState(PopupMenuItem item, IMenuItem nativeItem) {
-			var state = new MenuItemCommandUIState(nativeItem);
-			RaiseUpdateUIState(item, state);
+			RaiseUpdateUIState(item, new MenuItemCommandUIState(nativeItem));
 		}
 		void IPopupMenuNativeCallback.Close() {
 			if (popupMenu != null) {
@@ -75,8 +74,7 @@ namespace DevExpress.Mobile.DataGrid.Android {
 			}
 		}
 		void OnMenuItemClick(object sender, PopupMenu.MenuItemClickEventArgs e) {
-			int index = e.Item.ItemId;
-			Element.OnMenuItemClick(Element.Items[index]);
+			Element.OnMenuItemClick(Element.Items[e.Item.ItemId]);
 		}
 		void OnDismissEvent(object sender, PopupMenu.DismissEventArgs e) {
 			// Dismissal by the user closes the element; Element may already be gone.

@@ -91,7 +91,7 @@ namespace DevExpress.Mobile.DataGrid.Android
                 // with true, while Execute receives the current text.
                 if (TextElement.TextChangedCommand != null && TextElement.TextChangedCommand.CanExecute(true))
                 {
-                    TextElement.TextChangedCommand.Execute(((Xamarin.Forms.Editor)TextElement).Text);
+                    TextElement.TextChangedCommand.Execute(TextElement.Text);
                 }
 
             }

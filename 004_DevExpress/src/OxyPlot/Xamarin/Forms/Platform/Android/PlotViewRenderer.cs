@@ -58,7 +58,7 @@ namespace OxyPlot.Xamarin.Forms.Platform.Android
             // OnElementPropertyChanged.
             var nativeview = new OxyPlot.Xamarin.Android.PlotView(Context) { DrawMask = Element.DrawMask, Model = Element.Model };
 
-            nativeview.SetBackgroundColor(((VisualElement)Element).BackgroundColor.ToAndroid());
+            nativeview.SetBackgroundColor(Element.BackgroundColor.ToAndroid());
 
             SetNativeControl(nativeview);
         }
@@ -80,7 +80,7 @@ namespace OxyPlot.Xamarin.Forms.Platform.Android
 
             if (e.PropertyName == (VisualElement.BackgroundColorProperty).PropertyName)
             {
-                Control.SetBackgroundColor(((VisualElement)Element).BackgroundColor.ToAndroid());
+                Control.SetBackgroundColor(Element.BackgroundColor.ToAndroid());
             }
         }
     }
