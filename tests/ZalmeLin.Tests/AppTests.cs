@@ -265,22 +265,22 @@ namespace ZalmeLin.Tests
 				platform.Pump();
 			}
 
-			stock.Value[4] = 10.5f;
+			stock.Value[(int)VCPIndex.PriceIndex] = 10.5f;
 			stock.hasData = true;
-			StockItemBase.g_UpdatedList.Add(new StockItemChangeInfo { Item = stock, ChangeFlag = 1UL << 4 });
+			StockItemBase.g_UpdatedList.Add(new StockItemChangeInfo { Item = stock, ChangeFlag = 1UL << (int)VCPIndex.PriceIndex });
 			StockItemBase.CanUpdatePrice = true;
 			StockItemBase.UpdateList(DateTime.Now);
 			Globals.BlockList.Remove(block);
 			Globals.VarIDDict.Remove(stock.ID);
 
 			Func<int, CellView> cell = id => Views<CellView>(grid.GetVisibleRow(0)).Single(c => ((CellData)c.BindingContext).Index.FieldID == id);
-			Assert.Equal("10.50", ((CellData)cell(4).BindingContext).Value);
+			Assert.Equal("10.50", ((CellData)cell((int)VCPIndex.PriceIndex).BindingContext).Value);
 
 			// While a change is still queued its cells show inverted, but never the name.
 			StockItemBase.g_UpdatedList.Add(new StockItemChangeInfo { Item = stock, ChangeFlag = ulong.MaxValue });
 			grid.Update(0);
 			StockItemBase.g_UpdatedList.Clear();
-			Assert.NotEqual(Color.Transparent, cell(4).Editor.Editor.BackgroundColor);
+			Assert.NotEqual(Color.Transparent, cell((int)VCPIndex.PriceIndex).Editor.Editor.BackgroundColor);
 			Assert.Equal(Color.Transparent, cell(SID.名称).Editor.Editor.BackgroundColor);
 		}
 	}

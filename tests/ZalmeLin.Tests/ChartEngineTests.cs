@@ -12,6 +12,7 @@ using Base.Drawing.Calculus;
 using Base.Drawing.Calculus.Scale;
 using Base.Service.Socket;
 using Base.Services.Socket;
+using Base.Services.Socket.Login;
 using Base.Util;
 using Base.Xml;
 using ZalmeLin.Chart.Bridge;
@@ -71,7 +72,7 @@ namespace ZalmeLin.Tests
 		{
 			var body = new MemoryStream();
 			var w = new BinaryWriter(body);
-			w.Write((ushort)9);
+			w.Write((ushort)PacketType.HistoryPacketEx);
 			w.Write(StockId);
 			w.Write((ushort)type);
 			w.Write((short)1);

@@ -66,14 +66,14 @@ namespace ZalmeLin.Tests
 			var item = new StockItem { ID = 9, Code = "600000", Name = "PFYH", Dec = 2, exchange2 = 0 };
 			item.Init();
 			// Last 10.50 over a settle of 10.00; the day's low 9.90 is under the settle.
-			item.Value[22] = 10.00f;
-			item.Value[1] = 10.10f;
-			item.Value[2] = 10.60f;
-			item.Value[3] = 9.90f;
-			item.Value[4] = 10.50f;
-			item.Value[5] = 10.49f;
-			item.Value[6] = 300;
-			item.Value[17] = 12300;
+			item.Value[(int)VCPIndex.LastSettleIndex] = 10.00f;
+			item.Value[(int)VCPIndex.OpenIndex] = 10.10f;
+			item.Value[(int)VCPIndex.HighIndex] = 10.60f;
+			item.Value[(int)VCPIndex.LowIndex] = 9.90f;
+			item.Value[(int)VCPIndex.PriceIndex] = 10.50f;
+			item.Value[(int)VCPIndex.Bid1Index] = 10.49f;
+			item.Value[(int)VCPIndex.BidVolume1Index] = 300;
+			item.Value[(int)VCPIndex.VolumeIndex] = 12300;
 			item.PriceChange();
 			StockItem.FontHeight = 20;
 

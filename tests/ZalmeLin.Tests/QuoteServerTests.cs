@@ -46,7 +46,7 @@ namespace ZalmeLin.Tests
 			Assert.Equal("SZ", Globals.VarIDDict[8].Exchange.MarketString);
 			Assert.Equal(new[] { "SH", "SZ" }, Globals.ExchDict.Values.Select(e => e.MarketString));
 			Assert.Equal(new[] { "上证A股", "深证A股", "指数" }, Globals.BlockList.Skip(1).Select(b => b.Code));
-			Assert.Equal("名称", Globals.FieldList[152].Name);
+			Assert.Equal("名称", Globals.FieldList[SID.名称].Name);
 			Assert.Contains(Globals.CommandList[0], c => c.Name == "行情报价");
 			Assert.Equal("http://127.0.0.1:8810/home", Globals.HomePage.URL);
 			Assert.Equal("示例证券有限公司", Settings.Company);
@@ -69,18 +69,18 @@ namespace ZalmeLin.Tests
 
 			stock.use();
 			SocketHub.UpdateStock();
-			SocketRig.WaitFor(() => stock.Value[4] != 0, "first price");
-			Assert.Equal((float)days[days.Count - 2].Close, stock.Value[22]);
+			SocketRig.WaitFor(() => stock.Value[(int)VCPIndex.PriceIndex] != 0, "first price");
+			Assert.Equal((float)days[days.Count - 2].Close, stock.Value[(int)VCPIndex.LastSettleIndex]);
 			Assert.InRange(stock.DateTime, Bars.ChinaNow.AddMinutes(-1), Bars.ChinaNow.AddMinutes(1));
-			float volume = stock.Value[17];
-			SocketRig.WaitFor(() => stock.Value[17] > volume, "moving volume");
+			float volume = stock.Value[(int)VCPIndex.VolumeIndex];
+			SocketRig.WaitFor(() => stock.Value[(int)VCPIndex.VolumeIndex] > volume, "moving volume");
 
 			stock.unuse();
 			SocketHub.UpdateStock();
 			Thread.Sleep(300);
-			volume = stock.Value[17];
+			volume = stock.Value[(int)VCPIndex.VolumeIndex];
 			Thread.Sleep(400);
-			Assert.Equal(volume, stock.Value[17]);
+			Assert.Equal(volume, stock.Value[(int)VCPIndex.VolumeIndex]);
 		}
 
 		[Fact]

@@ -139,7 +139,7 @@ namespace ZalmeLin.Tests
 
 			var r = new BinaryReader(new MemoryStream(request, 4, request.Length - 4));
 			Assert.Equal(0, r.ReadByte());
-			Assert.Equal(0, r.ReadUInt16());
+			Assert.Equal(Server.Login, r.ReadUInt16());
 			Assert.Equal(3, r.ReadUInt16());
 			Assert.Equal("demo", ByteString(r));
 			Assert.Equal(MD5.HashData(Encoding.UTF8.GetBytes("secret")), r.ReadBytes(r.ReadByte()));
@@ -147,7 +147,7 @@ namespace ZalmeLin.Tests
 			Assert.Equal(0, r.ReadUInt16());
 			Assert.Equal(0, r.BaseStream.Length - r.BaseStream.Position);
 
-			var w = new PacketWriter(0).U16(3).U8(1).BStr("T1").U16(3).U32(11).U32(12).U32(13).U32(14);
+			var w = new PacketWriter(Server.Login).U16(3).U8(1).BStr("T1").U16(3).U32(11).U32(12).U32(13).U32(14);
 			w.U16(1).U8(0x01).U8(1).BStr("上海证券交易所").U8(0).U16('S' | 'H' << 8).U32(0).U8(2).U8(5).U8(0)
 				.U16(570).U16(690).U16(780).U16(900);
 			w.U16(1).U8(0x02).U8(1).U8(4).BStr("最新").U8((byte)FieldType.PriceField).U8(1);
@@ -178,7 +178,7 @@ namespace ZalmeLin.Tests
 			var login = Task.Run(() => SocketRig.Login("demo", "secret"));
 			var peer = listener.AcceptTcpClient();
 			ReadPacket(peer.GetStream());
-			peer.GetStream().Write(new PacketWriter(0).U16(3).U8(1).BStr("T1").U16(3).U32(1).U32(2).U32(3).U32(4).U16(0).ToPacket());
+			peer.GetStream().Write(new PacketWriter(Server.Login).U16(3).U8(1).BStr("T1").U16(3).U32(1).U32(2).U32(3).U32(4).U16(0).ToPacket());
 			Assert.NotNull(login.Result);
 
 			peer.Close();
@@ -188,7 +188,7 @@ namespace ZalmeLin.Tests
 			byte[] request = ReadPacket(again.GetStream());
 
 			var r = new BinaryReader(new MemoryStream(request, 5, request.Length - 5));
-			Assert.Equal(7, r.ReadUInt16());
+			Assert.Equal(Server.ReLogin, r.ReadUInt16());
 			Assert.Equal(3, r.ReadUInt16());
 			Assert.Equal("demo", ByteString(r));
 			Assert.Equal(MD5.HashData(Encoding.UTF8.GetBytes("secret")), r.ReadBytes(r.ReadByte()));
@@ -212,7 +212,7 @@ namespace ZalmeLin.Tests
 
 			var r = new BinaryReader(new MemoryStream(request, 4, request.Length - 4));
 			Assert.Equal(0, r.ReadByte());
-			Assert.Equal(9, r.ReadUInt16());
+			Assert.Equal(Server.HistoryEx, r.ReadUInt16());
 			Assert.Equal(1, r.ReadUInt16());
 			Assert.Equal(5, r.ReadInt32());
 			Assert.Equal((ushort)HistoricDataSetType.Day, r.ReadUInt16());
@@ -224,7 +224,7 @@ namespace ZalmeLin.Tests
 
 			// 100 bars a day apart from 2025-01-02 (China time), low rising 0.10 a bar.
 			uint first = (uint)(new DateTime(2025, 1, 2).AddHours(-8) - new DateTime(1970, 1, 1)).TotalSeconds;
-			var w = new PacketWriter(9).I32(5).U16((ushort)HistoricDataSetType.Day).U16(1).I32(60).F32(0).F32(0);
+			var w = new PacketWriter(Server.HistoryEx).I32(5).U16((ushort)HistoricDataSetType.Day).U16(1).I32(60).F32(0).F32(0);
 			for (int i = 0; i < 100; i++)
 				w.U32(i == 0 ? first / 60 : 1440).I32(20).I32(50).I32(1000 + 10 * i).I32(30).F32(1000).F32(10000).U32(0);
 			byte[] reply = w.ToPacket();

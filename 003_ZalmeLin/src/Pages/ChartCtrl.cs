@@ -6,6 +6,7 @@ using System;
 using ZalmeLin.Controls;
 using Base.DataSet.Historic;
 using Base;
+using Base.Drawing.Enumerations;
 
 namespace ZalmeLin.Pages
 {
@@ -129,12 +130,12 @@ namespace ZalmeLin.Pages
 
             var periodView = new SkyPlotView(modelChartControl.HeaderModel) { HeightRequest = 100 };
             SkyPlotView chartView = new SkyPlotView(modelChartControl.MasterModel);
-            chartView.DrawMask = 1;
+            chartView.DrawMask = DrawFlags.DRAW_MODEL_UPDATED;
             footView = new SkyPlotView(modelChartControl.footModel);
-            footView.DrawMask = 1;
+            footView.DrawMask = DrawFlags.DRAW_MODEL_UPDATED;
 
             footViewBack = new SkyPlotView(modelChartControl.footModel);
-            footViewBack.DrawMask = 2;
+            footViewBack.DrawMask = DrawFlags.DRAW_VIEW_PORT_UPDATED;
 
 
             // v is the row index: header in row 0, price in row 1, the first formula pane in row
@@ -145,7 +146,7 @@ namespace ZalmeLin.Pages
             this.Children.Add(chartView, 0, v);
 
             chartView = new SkyPlotView(chartView.Model); 
-            chartView.DrawMask = 2;
+            chartView.DrawMask = DrawFlags.DRAW_VIEW_PORT_UPDATED;
             this.Children.Add(chartView, 0, v);
 
             modelChartControl.Loaded();
@@ -155,11 +156,11 @@ namespace ZalmeLin.Pages
             CreateFormula("VT");
 
             SkyPlotView secondView = new SkyPlotView(modelChartControl.FormulaModel(0));
-            secondView.DrawMask = 1;
+            secondView.DrawMask = DrawFlags.DRAW_MODEL_UPDATED;
             this.Children.Add(secondView, 0, ++v);
 
             secondView = new SkyPlotView(secondView.Model); 
-            secondView.DrawMask = 2;
+            secondView.DrawMask = DrawFlags.DRAW_VIEW_PORT_UPDATED;
             this.Children.Add(secondView, 0, v);
 
             this.Children.Add(footView, 0, ++v);
@@ -313,11 +314,11 @@ namespace ZalmeLin.Pages
 
             // The added formula is always model index 1, the second formula pane.
             secondFormulaView = new SkyPlotView(modelChartControl.FormulaModel(1));
-            secondFormulaView.DrawMask = 1;
+            secondFormulaView.DrawMask = DrawFlags.DRAW_MODEL_UPDATED;
             Children.Add(secondFormulaView, 0, RowDefinitions.Count - 2);
 
             secondFormulaViewBack = new SkyPlotView(secondFormulaView.Model);
-            secondFormulaViewBack.DrawMask = 2;
+            secondFormulaViewBack.DrawMask = DrawFlags.DRAW_VIEW_PORT_UPDATED;
             Children.Add(secondFormulaViewBack, 0, RowDefinitions.Count - 2);
         }
 

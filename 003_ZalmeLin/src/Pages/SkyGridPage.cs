@@ -38,12 +38,12 @@ namespace ZalmeLin.Pages
         /// Field IDs, kept in this order.
         /// </summary>
         public static byte[] FieldIDs = new byte[] {
-            152, 4, 135,
-            134, 5,
-            11, 17, 19,
-            18, 23,
-            22, 1,
-            2, 3, 133, 143, 142
+            (byte)VCPIndex.FieldCNameIndex, (byte)VCPIndex.PriceIndex, (byte)VCPIndex.UpDownRateIndex,
+            (byte)VCPIndex.UpDownIndex, (byte)VCPIndex.Bid1Index,
+            (byte)VCPIndex.Ask1Index, (byte)VCPIndex.VolumeIndex, (byte)VCPIndex.OpenInterestIndex,
+            (byte)VCPIndex.AmountIndex, (byte)VCPIndex.CurrentVolumeIndex,
+            (byte)VCPIndex.LastSettleIndex, (byte)VCPIndex.OpenIndex,
+            (byte)VCPIndex.HighIndex, (byte)VCPIndex.LowIndex, (byte)VCPIndex.QuakeIndex, (byte)VCPIndex.BidAskDiffPercentIndex, (byte)VCPIndex.BidAskDiffIndex
         };
 
         /// <summary>

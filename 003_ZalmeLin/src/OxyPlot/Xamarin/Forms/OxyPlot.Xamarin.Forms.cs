@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
+using Base.Drawing.Enumerations;
 
 namespace OxyPlot.Xamarin.Forms {
     public static class ExtensionMethods
@@ -49,7 +50,7 @@ namespace OxyPlot.Xamarin.Forms {
         /// </summary>
 
 		public static readonly BindableProperty DrawMaskProperty = BindableProperty.Create<PlotView, int>(
-			p => p.DrawMask, 2, BindingMode.OneWay);
+			p => p.DrawMask, DrawFlags.DRAW_VIEW_PORT_UPDATED, BindingMode.OneWay);
 
 		/// <summary>
 		/// Gets or sets a value indicating whether this is initialized.
@@ -99,7 +100,7 @@ namespace OxyPlot.Xamarin.Forms {
 		{
 			// Bit 2 of DrawMask gates size propagation; the default of 2 leaves it on, and
 			// clearing that bit stops OnSize calls.
-			if ((DrawMask & 2) == 0 || Model == null)
+			if ((DrawMask & DrawFlags.DRAW_VIEW_PORT_UPDATED) == 0 || Model == null)
 				return;
 			Rectangle r = this.Bounds;
 			Model.OnSize (AndroidScale (r.Width), AndroidScale (r.Height));
