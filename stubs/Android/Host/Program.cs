@@ -1,4 +1,4 @@
-// Stand-in for the phone (DESIGN.md "The start"): starts the app's MainLauncher activity on the
+// Stand-in for the phone (README, "Start"): starts the app's MainLauncher activity on the
 // Android stand-in, prints each page it comes to, and reads typed lines from standard input.
 //   dotnet run --project stubs/Android/Host [-- --tablet] [--locale en-US] [--assets DIR] [--storage DIR] [--app TYPE]
 // --app loads that Xamarin.Forms.Application (e.g. GridExample.ExampleApp, the grid's example) in place of the app's.
