@@ -174,8 +174,7 @@ namespace Base.DataSet.Historic
             }
             else
             {// new data condition
-                HistoricRecord oldr = this.LastRecord;
-                var oldClose = oldr.Close;
+                var oldClose = this.LastRecord.Close;
                 HistoricRecord newr = hrc[hrc.Count - 1];
 
                 // A batch ending at or before the first bar is older history and goes to the
