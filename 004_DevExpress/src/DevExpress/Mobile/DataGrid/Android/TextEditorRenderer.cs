@@ -53,7 +53,7 @@ namespace DevExpress.Mobile.DataGrid.Android
             Control.Gravity = CalculateGravity();
             TextElement.OnBackgroundChanged += ElementBackgroundChanged;
             TextElement.OnSingleLineChanged += ElementSingleLineChanged;
-            if (Control != null && !isInititialized)
+            if (!isInititialized)
             {
                 Control.FocusChange += OnControlFocusChange;
                 isInititialized = true;
