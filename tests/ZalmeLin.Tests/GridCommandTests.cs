@@ -77,6 +77,13 @@ namespace ZalmeLin.Tests
 			Assert.Equal(SummaryType.Average, Assert.Single(grid.TotalSummaries).Type);
 			Execute(GridCommandId.ColumnTotalSummaryNone, price);
 			Assert.Empty(grid.TotalSummaries);
+
+			// Group summaries too are kept per column: another column's stays.
+			grid.GroupSummaries.Add(new GridColumnSummary("Name") { Type = SummaryType.Count });
+			Execute(GridCommandId.ColumnGroupSummarySum, price);
+			Assert.Equal(2, grid.GroupSummaries.Count);
+			Execute(GridCommandId.ColumnGroupSummaryNone, price);
+			Assert.Equal("Name", Assert.Single(grid.GroupSummaries).FieldName);
 		}
 
 		[Fact]

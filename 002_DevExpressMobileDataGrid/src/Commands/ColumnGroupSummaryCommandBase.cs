@@ -8,8 +8,7 @@ namespace DevExpress.Mobile.DataGrid.Commands {
 		protected ColumnGroupSummaryCommandBase(GridControl control) : base(control) {
 		}
 		/// <summary>
-		/// Replaces the whole group summary list with one summary for this column. Choosing a
-		/// summary therefore drops summaries for other columns.
+		/// Replaces this column's group summary with a new one; other columns' summaries stay.
 		/// </summary>
 		protected override void AppendOrChangeSummary() {
 			// An invalid column leaves the existing summaries unchanged.
@@ -18,7 +17,8 @@ namespace DevExpress.Mobile.DataGrid.Commands {
 			GridColumnSummary summary = new GridColumnSummary();
 			summary.FieldName = Column.FieldName;
 			summary.Type = SummaryType;
-			Summaries.Clear();
+			for(int i = Summaries.Count - 1; i >= 0; i--)
+				RemoveSummary(Summaries[i]);
 			Summaries.Add(summary);
 		}
 	}

@@ -9,9 +9,8 @@ namespace DevExpress.Mobile.DataGrid.Commands {
         protected override SummaryType SummaryType { get { return SummaryType.None; } }
         public ColumnGroupSummaryNoneCommand(GridControl control) : base(control) { }
         /// <summary>
-        /// Removes every summary passed in, whatever its field name, so running this command clears
-        /// the whole group summary list and not just this column's entry.
+        /// Removes the summary passed in when it is this column's, so other columns' entries stay.
         /// </summary>
-        protected override void RemoveSummary(GridColumnSummary summary) { Summaries.Remove(summary); }
+        protected override void RemoveSummary(GridColumnSummary summary) { if(summary.FieldName == Column.FieldName) Summaries.Remove(summary); }
     }
 }
