@@ -10,6 +10,7 @@ using Base.Context;
 using Base.Services.Socket;
 using DevExpress.Mobile.Core;
 using DevExpress.Mobile.DataGrid;
+using DevExpress.Mobile.DataGrid.Internal;
 using OxyPlot.Xamarin.Forms;
 using QuoteServer;
 using Xamarin.Forms;
@@ -282,6 +283,31 @@ namespace ZalmeLin.Tests
 			StockItemBase.g_UpdatedList.Clear();
 			Assert.NotEqual(Color.Transparent, cell((int)VCPIndex.PriceIndex).Editor.Editor.BackgroundColor);
 			Assert.Equal(Color.Transparent, cell(SID.名称).Editor.Editor.BackgroundColor);
+		}
+
+		/// <summary>
+		/// The grid's cell views lose the row's binding context when taken out of their row: they
+		/// then keep no row and draw nothing.
+		/// </summary>
+		[Fact]
+		public void GridCellsTakenOutOfTheirRowKeepNoRowAndDrawNothing()
+		{
+			StartApp();
+			var row = new StackLayout { BindingContext = new GridColumnData(new TemplateColumn { FieldID = 1 }) };
+			var header = new SkyGridCellHeader3();
+			row.Children.Add(header);
+			row.Children.Remove(header);
+
+			var cell = new SkyGridCell2();
+			var data = new CellData { Index = new CellIndex(0, "", 1), Source = new StockItem() };
+			row.BindingContext = data;
+			row.Children.Add(cell);
+			row.Children.Remove(cell);
+			// The row's cell data goes on to another stock.
+			data.Source = new StockItem();
+			var model = (SkyGridModel2)cell.Model;
+			Assert.Null(model.Item);
+			OxyPlot.SvgExporter.ExportToString(model, 100, 20, false);
 		}
 	}
 }

@@ -146,13 +146,18 @@ namespace ZalmeLin.Pages
 			}
 		}
 		/// <summary>
-		/// Unlike SkyGridModel, this neither registers with the item nor detaches from the previous
-		/// cell's PropertyChanged, so repeated assignment stacks handlers.
+		/// Unlike SkyGridModel, this does not register with the item. Like it, it leaves the
+		/// previous cell and its item first.
 		/// </summary>
 		public CellData Cell
 		{
 			set
 			{
+				if (cell != null)
+				{
+					Item = null;
+					cell.PropertyChanged -= Cell_PropertyChanged;
+				}
 				cell = value;
 				if (cell != null)
 				{
@@ -295,8 +300,12 @@ namespace ZalmeLin.Pages
 			base.OnBindingContextChanged();
 			var model = (SkyGridModel3)this.Model;
 			// The header is bound to column data, not CellData, so the side comes from the
-			// column's FieldID; a different context type would throw here.
-			model.FieldID = (this.BindingContext as DevExpress.Mobile.DataGrid.Internal.GridColumnData).Column.FieldID;
+			// column's FieldID; without it (a header taken out of the grid) the side stays.
+			var columnData = this.BindingContext as DevExpress.Mobile.DataGrid.Internal.GridColumnData;
+			if (columnData != null)
+			{
+				model.FieldID = columnData.Column.FieldID;
+			}
 			model.InvalidatePlot(false);
 		}
 	}
