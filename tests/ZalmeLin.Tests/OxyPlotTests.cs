@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using OxyPlot;
@@ -121,6 +123,30 @@ namespace ZalmeLin.Tests
 			Assert.Equal(Rgb(OxyTheme.UpColor), Fill(header, bar.Close.ToString("F2") + " "));
 			Assert.Equal(Rgb(OxyTheme.UpColor), Fill(header, "H" + bar.High.ToString("F2")));
 			Assert.Equal(Rgb(OxyTheme.DownColor), Fill(header, "L" + bar.Low.ToString("F2")));
+		}
+
+		/// <summary>
+		/// The same bars in the mountain layout: the area under the closes is filled down to the
+		/// price pane's bottom.
+		/// </summary>
+		[Fact]
+		public void MountainLayoutFillsUnderTheClosesDownToThePanesBottom()
+		{
+			var chart = new ChartEngineTests().chart;
+			chart.SetChartType(HistoricLayout.Mountain);
+			chart.MasterModel.OnSize(400, 300);
+			string model = Svg(rc => chart.MasterModel.Render(rc, new OxyRect(0, 0, 400, 300), 1), 400, 300);
+
+			var points = Regex.Match(model, "<polygon points=\"([^\"]+)\"").Groups[1].Value.Split(' ')
+				.Select(p => p.Split(',').Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray()).ToList();
+			int n = points.Count;
+			// The closes rise, so each lies above the bottom edge, which runs from under the last
+			// close back to under the first.
+			Assert.True(n > 3);
+			Assert.Equal(points[n - 3][0], points[n - 2][0]);
+			Assert.Equal(points[0][0], points[n - 1][0]);
+			Assert.Equal(points[n - 2][1], points[n - 1][1]);
+			Assert.All(points.Take(n - 2), p => Assert.True(p[1] < points[n - 1][1]));
 		}
 	}
 }

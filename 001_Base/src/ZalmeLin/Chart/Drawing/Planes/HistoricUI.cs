@@ -186,6 +186,10 @@ namespace ZalmeLin.Chart.Drawing.Planes
                     FormulaUI.currentColorIndex++;
                     break;
                 case HistoricLayout.Mountain:
+                    // Closed along the pane's bottom, from under the last close to under the first.
+                    double baseLine = context.Fy(context.Bottom);
+                    upList.Add(new ScreenPoint(upList[upList.Count - 1].X, baseLine));
+                    upList.Add(new ScreenPoint(upList[0].X, baseLine));
                     rc.DrawPolygon(upList, OxyColors.Blue, stroke);
                     FormulaUI.currentColorIndex++;
                   break;
