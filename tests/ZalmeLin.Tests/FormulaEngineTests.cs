@@ -128,7 +128,7 @@ namespace ZalmeLin.Tests
 			output.Outputs[0].StartIndex = -1;
 			var input = new CompilerInput { formula = unknown, DataCount = 10, Close = Ramp(10), Open = Ramp(10), High = Ramp(10),
 				Low = Ramp(10), Vol = Ramp(10), Amount = Ramp(10), OI = Ramp(10), Time = new uint[10] };
-			engine.CalculateFormula(ref input, ref output);
+			Assert.False(engine.CalculateFormula(ref input, ref output));
 			Assert.Equal(-1, output.Outputs[0].StartIndex);
 		}
 	}

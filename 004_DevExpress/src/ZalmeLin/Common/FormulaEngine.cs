@@ -80,11 +80,13 @@ namespace ZalmeLin.Common
 
             // The fixed structs are instance fields shared by every call; the native run and
             // result copy are serialized per engine.
+            bool done;
             lock (this)
             {
-                // Nonzero signals success, and only then are start indexes copied back; true is
-                // returned either way.
-                if (CompilerAndRun(ref fixedInputRun, ref fixedOutputRun) != 0)
+                // Nonzero signals success, and only then are start indexes copied back and true
+                // returned.
+                done = CompilerAndRun(ref fixedInputRun, ref fixedOutputRun) != 0;
+                if (done)
                 {
 
                     GetOutput(ref output, ref fixedOutputRun);
@@ -94,7 +96,7 @@ namespace ZalmeLin.Common
             foreach (var pin in pins)
                 pin.Free();
 
-            return true;
+            return done;
         }
 
         /// <summary>
