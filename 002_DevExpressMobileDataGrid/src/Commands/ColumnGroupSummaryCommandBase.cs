@@ -17,8 +17,7 @@ namespace DevExpress.Mobile.DataGrid.Commands {
 			GridColumnSummary summary = new GridColumnSummary();
 			summary.FieldName = Column.FieldName;
 			summary.Type = SummaryType;
-			for(int i = Summaries.Count - 1; i >= 0; i--)
-				RemoveSummary(Summaries[i]);
+			RemoveSummary();
 			Summaries.Add(summary);
 		}
 	}

@@ -8,9 +8,5 @@ namespace DevExpress.Mobile.DataGrid.Commands {
         public override GridStringId MenuCaptionStringId { get { return GridStringId.MenuCmd_ColumnGroupSummaryNone; } }
         protected override SummaryType SummaryType { get { return SummaryType.None; } }
         public ColumnGroupSummaryNoneCommand(GridControl control) : base(control) { }
-        /// <summary>
-        /// Removes the summary passed in when it is this column's, so other columns' entries stay.
-        /// </summary>
-        protected override void RemoveSummary(GridColumnSummary summary) { if(summary.FieldName == Column.FieldName) Summaries.Remove(summary); }
     }
 }

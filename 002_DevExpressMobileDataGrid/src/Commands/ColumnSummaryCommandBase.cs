@@ -30,7 +30,7 @@ namespace DevExpress.Mobile.DataGrid.Commands {
             // column with no summary counts as None.
             state.Checked = ObtainColumnSummaryType() == SummaryType;
         }
-        GridColumnSummary RemoveSummary() {
+        protected GridColumnSummary RemoveSummary() {
             if(!IsColumnValid)
                 return null;
             // Goes backwards so that removing an entry does not shift the items that are still to
